@@ -138,6 +138,7 @@ public class trigger_LevelEndGate : MonoBehaviour {
 			p2in = true;
 		}
 
+		if (!p1in && !p2in) return;
 		switch (MouseLookY.GAMEMODE) {
 			case e.GM.SOLO:
 			case e.GM.CUSTOM_SOLO:

@@ -4,7 +4,7 @@ public class trigger_physicsPusher : MonoBehaviour {
 
 	Rigidbody rb;
 
-	void OnTriggerEnTer(Collider co){
+	void OnTriggerEnter(Collider co){
 		if( co.gameObject.layer == 13){
 				do_HandleColl(co);
 		}

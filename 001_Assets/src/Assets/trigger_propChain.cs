@@ -15,8 +15,8 @@ public class trigger_propChain : MonoBehaviour {
 	}
 	void handleColl(Collider coll){
 		if(!colled){
-			colled = true;
 			if ( coll.tag == "Player1") {
+				colled = true;
 				chainRb.AddForceAtPosition( (hitpos.position-game_Manager.p1Items.transform.position).normalized * 100f, hitpos.position  );
 				StartCoroutine( waitColl() );
 			}

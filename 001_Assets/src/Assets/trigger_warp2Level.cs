@@ -49,7 +49,7 @@ public class trigger_warp2Level : MonoBehaviour {
 		}
 	}
 	
-	void OnEnabled(){
+	void OnEnable(){
 		isWarpStarted = false;
 	}
 
@@ -70,6 +70,7 @@ public class trigger_warp2Level : MonoBehaviour {
 					if ( !wtls.isActive ) {
 						
 						entity_WarpToLevelScreen.WTLS.SetActive(true);
+						wtls.setWarpMsg("Warp to level "+ warpPoints[i].i_level2load);
 						isP1IN = true;
 						isP2IN = false;
 						break;

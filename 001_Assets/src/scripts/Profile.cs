@@ -1214,7 +1214,7 @@ public class Profile : MonoBehaviour {
 			new CryptoStream(inFs, aesManaged.CreateDecryptor(), CryptoStreamMode.Read);
 
 		byte[] byteArray = new byte[fileSize];
-		inStreamEncrypted.Read(byteArray, 0, fileSize);
+		inStreamEncrypted.ReadAtLeast(byteArray, fileSize, false);
 
 		ASCIIEncoding ascii = new ASCIIEncoding();
 

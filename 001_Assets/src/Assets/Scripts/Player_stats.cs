@@ -378,6 +378,7 @@ text_p2Score.text = Profile.Instance.currentPlayerExp[2].ToString();
    if(isp1done && isp2done){
    
    if(MouseLookY.GAMEMODE==e.GM.CUSTOM_VERSUS ||MouseLookY.GAMEMODE==e.GM.VERSUS){
+      if(id!=1) return;
       if(id==1){
  
    StopAllCoroutines();

@@ -2797,13 +2797,13 @@ public class menu_gameMenu : MonoBehaviour {
                 MouseLookY.customMenuCode[0] = UnityEngine.Random.Range(1, levelNames.cStageNames.Length);
                 levelcode_text[0].text = levelNames.cStageNames[MouseLookY.customMenuCode[0]];
                 MouseLookY.Instance.menuTicket.setStageSigil(MouseLookY.customMenuCode[0]);
-                MouseLookY.customMenuCode[3] = UnityEngine.Random.Range(1, levelNames.PLength);
+                MouseLookY.customMenuCode[3] = UnityEngine.Random.Range(1, levelNames.PLength + 1);
                 levelcode_text[2].text = levelNames.propNames[MouseLookY.customMenuCode[3]];
                 MouseLookY.Instance.menuTicket.setCustomPropSigil(MouseLookY.customMenuCode[3]);
-                MouseLookY.customMenuCode[4] = UnityEngine.Random.Range(1, levelNames.ELength);
+                MouseLookY.customMenuCode[4] = UnityEngine.Random.Range(1, levelNames.ELength + 1);
                 levelcode_text[3].text = levelNames.E[MouseLookY.customMenuCode[4]];
                 MouseLookY.Instance.menuTicket.setCustomBgSigil(MouseLookY.customMenuCode[4]);
-                MouseLookY.customMenuCode[5] = UnityEngine.Random.Range(1, levelNames.FLength);
+                MouseLookY.customMenuCode[5] = UnityEngine.Random.Range(1, levelNames.FLength + 1);
                 levelcode_text[4].text = levelNames.F[MouseLookY.customMenuCode[5]];
                 MouseLookY.Instance.menuTicket.setCustomNpcSigils(MouseLookY.customMenuCode[5]);
                 MouseLookY.setLevelCodeFromCustom(

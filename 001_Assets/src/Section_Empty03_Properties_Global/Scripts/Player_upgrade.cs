@@ -508,9 +508,8 @@ public class Player_upgrade : MonoBehaviour
 	void getInput()
 	{
 		if (isContinue) return;
-		if (canGetInput1)
+		if (canGetInput1 && p1Root.activeInHierarchy)
 		{
-			if (!p1Root.activeInHierarchy) return;
 			getP_Input(1);
 			if (p_Input[1] != e.D.NONE)
 			{

@@ -19,7 +19,7 @@ public class npc_Cache : MonoBehaviour {
 		
 		if(bossTargets != null && bossTargets.Length > 0){
 			bTargets1 = bossTargets;
-			bTargets2 = bTargets1;
+			bTargets2 = (Transform[])bTargets1.Clone();
 			System.Array.Reverse(bTargets2);
 			bTargets = new Transform[bTargets1.Length];
 		}

@@ -961,9 +961,16 @@ public class npc_Self : MonoBehaviour
 		}
 	}
 
+	private GameObject npcMaster;
+
 	public void npc_SetId(int id)
 	{
 		this.npc_Id = id;
+	}
+
+	public void npc_SetMaster(GameObject master)
+	{
+		this.npcMaster = master;
 	}
 
 	public void setTargetLock(int newTargeter, int sender)
@@ -2493,7 +2500,8 @@ public class npc_Self : MonoBehaviour
 				switch (this.npcState.NPCTYPE)
 				{
 				case npc_State.TYPE.SCARABEUS:
-					this.npc_pushedByPlayer(dColl.rigidbody);
+					this.PAINTYPE = npc_Self.PTYPE.PLAYERPUSH;
+					this.npc_Pain(dColl.rigidbody);
 					break;
 				default:
 					this.npc_SetPainType();
@@ -2579,6 +2587,7 @@ public class npc_Self : MonoBehaviour
 			return;
 		}
 		this.npcAggroTarget = attacker;
+		this.npcAttacker = (attacker == 1) ? e.AT.P1_WAVE : e.AT.P2_WAVE;
 		this.damage = game_Manager.waveBombDamage;
 		this.npcSfx.nsPlay(npc_sfx.NSF.SFX_PAIN);
 		this.INFLICTOR = e.AA.WAVE;
@@ -2838,7 +2847,8 @@ public class npc_Self : MonoBehaviour
 				{
 				case npc_State.TYPE.SCARABEUS:
 				case npc_State.TYPE.WORM:
-					this.npc_pushedByPlayer(dColl.rigidbody);
+					this.PAINTYPE = npc_Self.PTYPE.PLAYERPUSH;
+					this.npc_Pain(dColl.rigidbody);
 					break;
 				default:
 					this.INFLICTOR = e.AA.GUN;
@@ -2886,7 +2896,8 @@ public class npc_Self : MonoBehaviour
 				{
 				case npc_State.TYPE.SCARABEUS:
 				case npc_State.TYPE.WORM:
-					this.npc_pushedByPlayer(dColl.rigidbody);
+					this.PAINTYPE = npc_Self.PTYPE.PLAYERPUSH;
+					this.npc_Pain(dColl.rigidbody);
 					break;
 				default:
 					this.INFLICTOR = e.AA.GUN;
@@ -3787,6 +3798,10 @@ public class npc_Self : MonoBehaviour
 		else
 		{
 			game_Manager.gm.npcDeath(this.npcWaveId, e.SP.BOSS_DEATH);
+		}
+		if (this.npcMaster != null)
+		{
+			this.npcMaster.SendMessage("MESSAGE", Ents.E.NPCKILLED);
 		}
 		base.StopAllCoroutines();
 		this.setProjectileChargePfx(false);

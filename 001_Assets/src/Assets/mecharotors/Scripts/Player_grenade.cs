@@ -25,6 +25,10 @@ public class Player_grenade : MonoBehaviour
       tform = null;
     }
  
+    // the owner travels in the "Grenade1/2" tag that game_Manager sets
+    void setOwner(int owner) {
+    }
+ 
     void FixedUpdate() {
       target = game_Manager.getClosestPlayer(transform.position);
       switch(target) {

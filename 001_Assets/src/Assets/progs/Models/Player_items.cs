@@ -649,7 +649,7 @@ public class Player_items : MonoBehaviour
 		this.attacker = 0;
 		if (this.pDamage > 2f)
 		{
-			this.playerWalk.ragdollDamage(Vector3.up, base.transform.position - damColl.transform.position.normalized);
+			this.playerWalk.ragdollDamage(Vector3.up, (base.transform.position - damColl.transform.position).normalized);
 		}
 		if (this.pDamage > 0f)
 		{
@@ -877,6 +877,7 @@ public class Player_items : MonoBehaviour
 		}
 		else
 		{
+			this.tempArmor = 0f;
 			this.tempHealth = this.playerWalk.playerHealth - DMG;
 		}
 		if (this.tempHealth > 0f)

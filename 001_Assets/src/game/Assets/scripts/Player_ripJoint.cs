@@ -4,7 +4,8 @@ public class Player_ripJoint : MonoBehaviour
 {
 	public Rigidbody rb_Rip;
 	public ConfigurableJoint confJoint;
-	private Transform tr_confJointPos;
+	private Vector3 v_confJointPos;
+	private Quaternion q_confJointRot;
 	public AudioSource[] auSrc;
 	public ParticleSystem[] ps_p1_BloodSprays;
 	public ParticleSystem[] ps_p2_BloodSprays;
@@ -13,7 +14,8 @@ public class Player_ripJoint : MonoBehaviour
 	private Vector3 coolUpPos;
 	public void do_Awake()
 	{
-		this.tr_confJointPos = this.confJoint.transform;
+		this.v_confJointPos = this.confJoint.transform.localPosition;
+		this.q_confJointRot = this.confJoint.transform.localRotation;
 	}
 	void Start()
 	{
@@ -100,8 +102,8 @@ public class Player_ripJoint : MonoBehaviour
 	}
 	public void mendJoint(int playerPID)
 	{
-		this.confJoint.transform.position = this.tr_confJointPos.position;
-		this.confJoint.transform.rotation = this.tr_confJointPos.rotation;
+		this.confJoint.transform.localPosition = this.v_confJointPos;
+		this.confJoint.transform.localRotation = this.q_confJointRot;
 		this.confJoint.xMotion = ConfigurableJointMotion.Locked;
 		this.confJoint.yMotion = ConfigurableJointMotion.Locked;
 		this.confJoint.zMotion = ConfigurableJointMotion.Locked;

@@ -117,7 +117,7 @@ public class entity_StartMenu : MonoBehaviour {
 			fadeInStarted = Time.time;
 			while(Time.time - fadeInStarted <= fadeInTime){
 				fc.a = Mathf.Lerp( 1f , 0f, ( Time.time - fadeInStarted ) / fadeInTime );
-				auSrc.volume = Mathf.Lerp( 0f, 1f , ( Time.time - fadeInStarted ) / fadeInTime );
+				auSrc.volume = Mathf.Lerp( 0f, PlayerPrefs.GetInt( "MUTEAUDIO" ) == 1 ? 0f : 1f , ( Time.time - fadeInStarted ) / fadeInTime );
 				fadePlane.sharedMaterial.color = fc;
 				yield return 0;
 			}

@@ -5,7 +5,7 @@ public class npc_projectileChain_child : MonoBehaviour {
 	public npc_projectileChain chainMaster ;
 	public Collider myCollider;
 
-	private void OnColliderEnter (Collider oc) {
+	private void OnTriggerEnter (Collider oc) {
 		chainMaster.do_OnTriggerEnter(oc, myCollider);
 	}
 }

@@ -1,0 +1,1 @@
+public enum Publisher {Steam, Standalone, Amazon, GooglePlay, Samsung, OperaAndroid, HumbleAndroid, Humble, Apple, iOS};

@@ -1,0 +1,75 @@
+public static class e {
+	// game
+	public enum GM {NONE, SOLO, DUO, VERSUS, CUSTOM_SOLO, CUSTOM_DUO, CUSTOM_VERSUS};
+	public enum GS {PLAY, PAUSED};
+	public enum GD {EASY = 1, NORMAL = 2, HARD = 3};
+	public enum tl {NONE, H, I, IH, II, IIH, III};
+	public enum SP {NONE, FIRST, ON_NPC_DEATH, BOSS_FIRST, BOSS_ON_MINION_DEATH, BOSS_DEATH};
+
+	// controls and menus
+	public enum CC {GUN, SWORD, JUMP, HEXD, SPEC1, MFORWARD, MBACK, MLEFT, MRIGHT, TLOCK};
+	public enum ML {MOVELOOK, LOOKMOVE};
+	public enum I {NONE};
+	public enum D {NONE, ACT, UP, DOWN, LEFT, RIGHT};
+	public enum S {NORMAL, FAST};
+	public enum U {SPEED, GUN, SWORD, UPGR1, UPGR2, UPGR3, UPGR4, UPGR5, UPGR6, UPGR7, UPGR8, UPGR9, UPGR10, UPGR11, UPGR12, OK, CANCEL};
+	public enum UT {Xp, Res};
+	public enum TIP {OK, CANCEL, SGW, NODE};
+
+	// items and combat
+	public enum RT {ECTO, HEALTH, ARMOR};
+	public enum P {DEFAULT, BONEBALL, WIZARDHAWK, WIZARDBOMB, MUMMY2SHADOW, MUMMY24HAND, PMASTER_BALLISTICS};
+	public enum F {NONE, LOCKED_SWORDED};
+	public enum AT {NONE,
+		P1GUN, P2GUN,
+		P1_CHARGEDGUN, P2_CHARGEDGUN,
+		P1_LOCKED_CHARGEDGUN, P2_LOCKED_CHARGEDGUN,
+		P1_LOCK_SWORD, P2_LOCK_SWORD,
+		P1_FREE_SWORD, P2_FREE_SWORD,
+		P1_SCISSOR, P2_SCISSOR,
+		P1_STINGER, P2_STINGER,
+		P1_PLUNGE, P2_PLUNGE,
+		P1_DAMAGEPLUNGE, P2_DAMAGEPLUNGE,
+		P1_SAWBLADE, P2_SAWBLADE,
+		P1_WAVE, P2_WAVE};
+	public enum AA {NONE, GUN, CHARGEDGUN, LOCKED_CHARGEDGUN, LOCK_SWORD, FREE_SWORD, SCISSOR, STINGER, SWORD, PLUNGE, DAMAGEPLUNGE, WAVE};
+
+	public static AA convAT2AA(AT at){
+		switch(at){
+			case AT.P1GUN:
+			case AT.P2GUN:
+			case AT.P1_SAWBLADE:
+			case AT.P2_SAWBLADE:
+				return AA.GUN;
+			case AT.P1_CHARGEDGUN:
+			case AT.P2_CHARGEDGUN:
+				return AA.CHARGEDGUN;
+			case AT.P1_LOCKED_CHARGEDGUN:
+			case AT.P2_LOCKED_CHARGEDGUN:
+				return AA.LOCKED_CHARGEDGUN;
+			case AT.P1_LOCK_SWORD:
+			case AT.P2_LOCK_SWORD:
+				return AA.LOCK_SWORD;
+			case AT.P1_FREE_SWORD:
+			case AT.P2_FREE_SWORD:
+				return AA.FREE_SWORD;
+			case AT.P1_SCISSOR:
+			case AT.P2_SCISSOR:
+				return AA.SCISSOR;
+			case AT.P1_STINGER:
+			case AT.P2_STINGER:
+				return AA.STINGER;
+			case AT.P1_PLUNGE:
+			case AT.P2_PLUNGE:
+				return AA.PLUNGE;
+			case AT.P1_DAMAGEPLUNGE:
+			case AT.P2_DAMAGEPLUNGE:
+				return AA.DAMAGEPLUNGE;
+			case AT.P1_WAVE:
+			case AT.P2_WAVE:
+				return AA.WAVE;
+			default:
+				return AA.NONE;
+		}
+	}
+}

@@ -1,0 +1,5 @@
+public partial class helper_general_DrawIcon
+{
+    public string icon;
+    public float hm;
+}

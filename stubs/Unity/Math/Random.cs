@@ -1,0 +1,65 @@
+// Stand-in for UnityEngine.Random (Unity engine, absent here): a seeded xorshift generator, so runs repeat.
+using System;
+
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static uint s0, s1, s2, s3;
+
+		static Random() { InitState(0); }
+
+		public static void InitState(int seed)
+		{
+			s0 = (uint)seed;
+			s1 = s0 * 1812433253u + 1u;
+			s2 = s1 * 1812433253u + 1u;
+			s3 = s2 * 1812433253u + 1u;
+		}
+
+		static uint Next()
+		{
+			uint t = s0 ^ (s0 << 11);
+			s0 = s1;
+			s1 = s2;
+			s2 = s3;
+			s3 = s3 ^ (s3 >> 19) ^ t ^ (t >> 8);
+			return s3;
+		}
+
+		public static float value { get { return (Next() & 0x7FFFFFu) / 8388607f; } }
+
+		public static float Range(float min, float max) { return min + (max - min) * value; }
+
+		public static int Range(int min, int max)
+		{
+			if (min == max)
+				return min;
+			long span = (long)max - min;
+			return (int)(min + (long)(Next() % (ulong)Math.Abs(span)) * Math.Sign(span));
+		}
+
+		public static Vector3 onUnitSphere
+		{
+			get
+			{
+				float z = Range(-1f, 1f);
+				float angle = Range(0f, 2f * Mathf.PI);
+				float r = Mathf.Sqrt(1f - z * z);
+				return new Vector3(r * Mathf.Cos(angle), r * Mathf.Sin(angle), z);
+			}
+		}
+
+		public static Vector3 insideUnitSphere { get { return onUnitSphere * (float)Math.Cbrt(value); } }
+
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				float angle = Range(0f, 2f * Mathf.PI);
+				float r = Mathf.Sqrt(value);
+				return new Vector2(r * Mathf.Cos(angle), r * Mathf.Sin(angle));
+			}
+		}
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for UnityStandardAssets.ImageEffects.Antialiasing (Unity's Standard Assets, absent here): the effect keeps its mode.
+using UnityEngine;
+
+namespace UnityStandardAssets.ImageEffects
+{
+	public enum AAMode { FXAA2 = 0, FXAA3Console = 1, FXAA1PresetA = 2, FXAA1PresetB = 3, NFAA = 4, SSAA = 5, DLAA = 6 }
+
+	public class Antialiasing : MonoBehaviour
+	{
+		public AAMode mode = AAMode.FXAA3Console;
+	}
+}
