@@ -31,6 +31,7 @@ public static class PrefabMonsters
 		npc_sfx sfx = Add<npc_sfx>(root);
 		st.NPCTYPE = type;
 		st.npcSelf = s;
+		Bind(st, "npcGun2");
 		Bind(sfx, "npcAudioSrc npcDeathSrc npc_charge npc_pain npc_pain_2 npc_death npc_idle npc_closeHit npc_meleeHit npc_meleeCharge npc_Spawn npc_Flee npc_Strafe npc_FastSpeed");
 		sfx.npc_meleeCharge = Clip("npc_meleeCharge", 0.4f);
 
@@ -71,7 +72,7 @@ public static class PrefabMonsters
 
 		Bind(s, "npcMesh*1 npcPainMesh*1 npcProjectileChargePfx*1 npc_FirePos npc_FirePos2 deathFxPos inFronOfNpc npcAttackPos1 lockTarget Leftps Rightps Left2ps Right2ps psFx1 npcLeftL npcRightL");
 		Bind(s, "turnOffOnDeath*" + (type == npc_State.TYPE.SQUID2 ? 4 : 2));
-		foreach (Transform t in new[] { s.npcMesh[0].transform, s.npcPainMesh[0].transform, s.npc_FirePos, s.npc_FirePos2, s.deathFxPos, s.inFronOfNpc, s.npcAttackPos1, s.lockTarget }) {
+		foreach (Transform t in new[] { st.npcGun2, s.npcMesh[0].transform, s.npcPainMesh[0].transform, s.npc_FirePos, s.npc_FirePos2, s.deathFxPos, s.inFronOfNpc, s.npcAttackPos1, s.lockTarget }) {
 			t.SetParent(body.transform, false);
 		}
 		s.npc_FirePos.localPosition = new Vector3(0f, 0.3f, 0.7f);
@@ -137,7 +138,7 @@ public static class PrefabMonsters
 		anim.clip = s.ac_Spawn;
 		if (boss) {
 			npc_bossAnims ba = Add<npc_bossAnims>(root);
-			Bind(ba, "idle*2 closeMeleeStart*3 closeMelee*3 midMeleeStart*3 midMelee*3 farMeleeStart*3 farMelee*3 vulnerAttackStart*1 vulnerAttack*1 specAttackStart*2 specAttack*2 death*2 aFx*7");
+			Bind(ba, "idle*2 closeMeleeStart*5 closeMelee*5 midMeleeStart*3 midMelee*3 farMeleeStart*3 farMelee*3 vulnerAttackStart*1 vulnerAttack*1 specAttackStart*2 specAttack*2 death*2 aFx*7");
 			ba.npcSelf = s;
 			s.npcBossAnims = ba;
 			AddClips(anim, ba);

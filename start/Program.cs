@@ -36,7 +36,7 @@ public static class Program
 			}
 	}
 
-	static void Command(string[] w)
+	public static void Command(string[] w)
 	{
 		if (w.Length == 0 || w[0].StartsWith("#"))
 			return;
@@ -87,7 +87,7 @@ public static class Program
 		return cam == null || v.z > 0f && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
 	}
 
-	static void PrintScreen()
+	public static void PrintScreen()
 	{
 		Camera cam = Camera.main;
 		foreach (Component c in Engine.Live<Component>())

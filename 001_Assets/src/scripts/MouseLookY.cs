@@ -429,6 +429,10 @@ public class MouseLookY : MonoBehaviour {
 	}
 
 	public void loadUpgradeScene(){
+		if(SceneManager.GetActiveScene().buildIndex == menuScene){
+			isPlayerSpawned[1] = menu_gameMenu.ITEM_P_INPUT[1] != -2;
+			isPlayerSpawned[2] = menu_gameMenu.ITEM_P_INPUT[2] != -2 && !(isPlayerSpawned[1] && (GAMEMODE == e.GM.SOLO || GAMEMODE == e.GM.CUSTOM_SOLO));
+		}
 		menuHide();
 		hideGameHudStuff();
 		loadScene("upgrade");

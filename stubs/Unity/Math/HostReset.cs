@@ -12,7 +12,6 @@ namespace UnityEngine
 			{
 				Random.InitState(0);
 				PlayerPrefs.Forget();
-				Screen.SetResolution(1920, 1080, true);
 				QualitySettings.masterTextureLimit = 0;
 				QualitySettings.vSyncCount = 1;
 				QualitySettings.antiAliasing = 0;

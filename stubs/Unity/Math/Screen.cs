@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Screen and UnityEngine.Resolution (Unity engine, absent here): a 1920x1080 fullscreen
-// display whose size and mode keep what SetResolution and fullScreen set.
+// display whose size and mode keep what SetResolution and fullScreen set, in PlayerPrefs as Unity's player does.
 namespace UnityEngine
 {
 	public struct Resolution
@@ -15,9 +15,11 @@ namespace UnityEngine
 	{
 		static readonly Resolution desktop = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
 
-		public static int width { get; private set; } = 1920;
-		public static int height { get; private set; } = 1080;
-		public static bool fullScreen { get; set; } = true;
+		const string W = "Screenmanager Resolution Width", H = "Screenmanager Resolution Height", F = "Screenmanager Is Fullscreen mode";
+
+		public static int width { get { return PlayerPrefs.GetInt(W, 1920); } }
+		public static int height { get { return PlayerPrefs.GetInt(H, 1080); } }
+		public static bool fullScreen { get { return PlayerPrefs.GetInt(F, 1) == 1; } set { PlayerPrefs.SetInt(F, value ? 1 : 0); } }
 		public static float dpi { get { return 96f; } }
 
 		public static Resolution[] resolutions
@@ -42,8 +44,8 @@ namespace UnityEngine
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
-			Screen.width = width;
-			Screen.height = height;
+			PlayerPrefs.SetInt(W, width);
+			PlayerPrefs.SetInt(H, height);
 			fullScreen = fullscreen;
 		}
 	}
