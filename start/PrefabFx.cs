@@ -7,7 +7,7 @@ using static PrefabKit;
 public static class PrefabFx
 {
 	public const int projectileLayer = 19;
-	public const int hurtLayer = 26;
+	public const int playerTriggerLayer = 26;
 
 	public static GameObject Blank(string name)
 	{
@@ -80,10 +80,12 @@ public static class PrefabFx
 		if (trajectory) {
 			npc_projectileTrajectory t = Add<npc_projectileTrajectory>(g);
 			Bind(t, "exploRange");
+			t.exploRange.isTrigger = true;
 			t.auSrc = Sound(g, name);
 		} else {
 			npc_projectile p = Add<npc_projectile>(g);
 			Bind(p, "exploRange");
+			p.exploRange.isTrigger = true;
 			p.rbSelf = g.GetComponent<Rigidbody>();
 			p.auSrc = Sound(g, name);
 			p.specProjectileType = kind;
@@ -108,7 +110,7 @@ public static class PrefabFx
 	// red-hand twigs: a kinematic trigger that hurts the player it touches
 	public static GameObject Twigs(string name)
 	{
-		GameObject g = Node(name, null, 0f, 0f, 0f, "redhandProj1", hurtLayer);
+		GameObject g = Node(name, null, 0f, 0f, 0f, "redhandProj1", playerTriggerLayer);
 		Body(g, true, false);
 		npc_triggerProjectile t = Add<npc_triggerProjectile>(g);
 		t.myC = Ball(g, 1f, true);
@@ -121,7 +123,7 @@ public static class PrefabFx
 	// gas, skull balls and red-hand balls: an entity_squidGas on a child, hurting by trigger until its effect ends
 	public static GameObject Gas(string name, bool skull, bool rhBall)
 	{
-		GameObject root = Node(name, null, 0f, 0f, 0f, null, hurtLayer);
+		GameObject root = Node(name, null, 0f, 0f, 0f, null, playerTriggerLayer);
 		Rigidbody rb = Body(root, !skull && !rhBall, false);
 		GameObject g = Node("gas", root.transform, 0f, 0f, 0f, skull ? "SKULLBALL" : rhBall ? "REDHAND" : "GAS");
 		Ball(g, skull || rhBall ? 0.4f : 1.5f, true);
@@ -181,7 +183,7 @@ public static class PrefabFx
 	// the red hand's ground waves: a hurting trigger
 	public static GameObject Wave(string name)
 	{
-		GameObject g = Node(name, null, 0f, 0f, 0f, "REDHAND", hurtLayer);
+		GameObject g = Node(name, null, 0f, 0f, 0f, "REDHAND", playerTriggerLayer);
 		Body(g, true, false);
 		Ball(g, 1.5f, true);
 		Add<trigger_Hurt>(g).tWait = 0.5f;

@@ -75,6 +75,8 @@ public static class PrefabMonsters
 		foreach (Transform t in new[] { st.npcGun2, s.npcMesh[0].transform, s.npcPainMesh[0].transform, s.npc_FirePos, s.npc_FirePos2, s.deathFxPos, s.inFronOfNpc, s.npcAttackPos1, s.lockTarget }) {
 			t.SetParent(body.transform, false);
 		}
+		s.npcMesh[0].name = name;
+		s.npcPainMesh[0].name = name + "_pain";
 		s.npc_FirePos.localPosition = new Vector3(0f, 0.3f, 0.7f);
 		s.npc_FirePos2.localPosition = new Vector3(0f, 0.6f, 0.7f);
 		s.inFronOfNpc.localPosition = new Vector3(0f, -0.5f, 1.5f);
@@ -84,13 +86,13 @@ public static class PrefabMonsters
 		s.npcSfx = sfx;
 		s.npc_RootMover = body;
 		s.isBoss = boss;
-		s.npc_Health = boss ? 120f : 10f;
-		s.npc_Health_Duo = boss ? 180f : 10f;
-		s.npcProjectileDamage = 8f;
-		s.npc_painChance = 0.5f;
+		s.npc_Health = boss ? 80f : 6f;
+		s.npc_Health_Duo = boss ? 120f : 6f;
+		s.npcProjectileDamage = 5f;
+		s.npc_painChance = 0.6f;
 		s.npc_strafeChance = 0.3f;
-		s.npc_meleeChance = 0.7f;
-		s.npc_fleeChance = boss ? 0f : 0.1f;
+		s.npc_meleeChance = 0.5f;
+		s.npc_fleeChance = boss ? 0f : 0.15f;
 		s.npc_PainTime = 0.5f;
 		s.npc_SwordPainTimeMin = 0.4f;
 		s.npc_SwordPainTimeMax = 0.8f;
@@ -124,7 +126,7 @@ public static class PrefabMonsters
 			mw.npcSelf = s;
 			mw.MELEETYPE = type;
 			mw.coll = Ball(hand, 0.35f, false, "npc_generic_pmat");
-			mw.meleeRend = Add<MeshRenderer>(hand);
+			if (type == npc_State.TYPE.REDHAND) { mw.meleeRend = Add<MeshRenderer>(hand); }
 			s.npcMeleeWeapons[i] = mw;
 			if (i == 0) { s.npcLeftHand = hrb; } else { s.npcRightHand = hrb; }
 		}

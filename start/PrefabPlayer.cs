@@ -41,7 +41,6 @@ public static class PrefabPlayer
 		for (int i = 0; i < 5; i++) {
 			w.farPos[i].localPosition = new Vector3((i == 0 ? 0 : (i % 2 == 1 ? -1 : 1) * ((i + 1) / 2)) * 3f, 1.2f, 20f);
 		}
-		w.ammoText.gameObject.SetActive(false);
 		w.playerAnim = Add<Animation>(p);
 		w.playerAnim.playAutomatically = false;
 		w.SWING = Anim(w.playerAnim, "SWING", 0.4f);

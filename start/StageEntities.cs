@@ -5,9 +5,9 @@ using static PrefabKit;
 // a row along the left side (x -14) and one along the right side (x 14), from the spawners (z -10) to the gate (z 20).
 public static class StageEntities
 {
-	static GameObject Trigger(string name, float x, float z, float sx, float sy, float sz, string tag = null)
+	static GameObject Trigger(string name, float x, float z, float sx, float sy, float sz, string tag = null, int layer = 0)
 	{
-		GameObject g = Node(name, null, x, sy / 2f + 0.05f, z, tag);
+		GameObject g = Node(name, null, x, sy / 2f + 0.05f, z, tag, layer);
 		Box(g, sx, sy, sz, true);
 		return g;
 	}
@@ -50,14 +50,18 @@ public static class StageEntities
 		Add<trigger_teleport>(tele).teleportTargetPos = Node("teleportTarget", null, 0f, 0.2f, -6f).transform;
 		Add<trigger_teleportMirror>(Trigger("teleportMirror", -14f, 8f, 1.5f, 2f, 1.5f));
 
-		GameObject ballGo = Node("pullBall", null, -14f, 0.4f, 12f, "Physics", 13);
+		GameObject ballGo = Node("pullBall", null, -11f, 0.4f, 12f, "Physics", 13);
 		Rigidbody ball = Body(ballGo, false);
+		ball.mass = 3f;
+		ball.drag = 3f;
 		Ball(ballGo, 0.4f, false, "wood");
 		GameObject pull = Trigger("pullToward", -14f, 12f, 4f, 2f, 4f);
 		Add<trigger_pushToward>(pull).rb = ball;
 
 		GameObject chainGo = Node("chain", null, -14f, 1.2f, 16f, "Physics", 13);
 		Rigidbody chain = Body(chainGo, false, false);
+		chain.mass = 5f;
+		chain.drag = 3f;
 		Ball(chainGo, 0.3f, false, "metal");
 		GameObject chainTrig = Trigger("propChain", -14f, 16f, 2f, 2f, 2f);
 		trigger_propChain pc = Add<trigger_propChain>(chainTrig);
@@ -66,6 +70,8 @@ public static class StageEntities
 
 		GameObject magBall = Node("magnetBall", null, 14f, 0.4f, -8f, "Physics", 13);
 		Rigidbody mb = Body(magBall, false);
+		mb.mass = 5f;
+		mb.drag = 1f;
 		Ball(magBall, 0.4f, false, "metal");
 		Add<entity_playerMagnet>(Trigger("playerMagnet", 14f, -8f, 5f, 2f, 5f)).useRb = mb;
 
@@ -82,7 +88,7 @@ public static class StageEntities
 		hdoor.hdLow = 1f;
 		hdoor.hdHigh = 5f;
 
-		GameObject di = Trigger("distanceIndicator", 14f, 8f, 3f, 2f, 3f);
+		GameObject di = Trigger("distanceIndicator", 14f, 8f, 3f, 2f, 3f, null, PrefabFx.playerTriggerLayer);
 		entity_PlayerDistanceIndicator pdi = Add<entity_PlayerDistanceIndicator>(di);
 		Bind(pdi, "iLights*2");
 		pdi.iLights[0].color = pdi.iLights[1].color = Color.yellow;
@@ -93,7 +99,7 @@ public static class StageEntities
 		GameObject senderGo = Node("sender", null, 14f, 0.5f, 10f);
 		entity_Sender sender = Add<entity_Sender>(senderGo);
 		sender.targetEntity = door.gameObject;
-		GameObject di2 = Trigger("senderIndicator", 14f, 11f, 1.5f, 2f, 1.5f);
+		GameObject di2 = Trigger("senderIndicator", 14f, 11f, 1.5f, 2f, 1.5f, null, PrefabFx.playerTriggerLayer);
 		entity_PlayerDistanceIndicator pdi2 = Add<entity_PlayerDistanceIndicator>(di2);
 		Bind(pdi2, "iLights*1");
 		pdi2.Target = senderGo;
@@ -130,7 +136,7 @@ public static class StageEntities
 	static void Props()
 	{
 		entity_propSpawnPoints sp = Add<entity_propSpawnPoints>(Node("propSpawnPoints"));
-		sp.propSpawnPoints = new[] { Node("propPoint0", sp.transform, -8f, 0.6f, -8f).transform, Node("propPoint1", sp.transform, 8f, 0.6f, -8f).transform };
+		sp.propSpawnPoints = new[] { Node("propPoint0", sp.transform, -8f, 1f, -8f).transform, Node("propPoint1", sp.transform, 8f, 1f, -8f).transform };
 		GameObject pusher = Trigger("physicsPusher", 8f, -8f, 2f, 2f, 2f);
 		Add<trigger_physicsPusher>(pusher);
 		entity_physicsPropList pl = Add<entity_physicsPropList>(Node("propList"));
@@ -143,7 +149,9 @@ public static class StageEntities
 		GameObject g = Node("barrel", null, 0f, 0f, 0f, "Physics", 13);
 		entity_physicsProp p = Add<entity_physicsProp>(g);
 		p.rigidbod = Body(g, false);
-		p.collid = Box(g, 1f, 1.2f, 1f);
+		p.rigidbod.mass = 20f;
+		p.rigidbod.drag = 1f;
+		p.collid = Box(g, 1f, 2f, 1f);
 		p.collid.sharedMaterial = new PhysicMaterial("wood");
 		p.allRb = new[] { p.rigidbod };
 		p.isBreakable = true;
@@ -151,8 +159,8 @@ public static class StageEntities
 		p.itemsToDrop = new[] { Load("start/item_health") };
 		p.itemMaxs = new[] { 2 };
 		Bind(p, "spawnPoints*2 spawnFx");
-		p.spawnPoints[0].localPosition = new Vector3(-0.4f, 0.8f, 0f);
-		p.spawnPoints[1].localPosition = new Vector3(0.4f, 0.8f, 0f);
+		p.spawnPoints[0].localPosition = new Vector3(-0.4f, 1.2f, 0f);
+		p.spawnPoints[1].localPosition = new Vector3(0.4f, 1.2f, 0f);
 		p.spawnFx.SetActive(false);
 		p.propRespawn = Add<entity_propRespawn>(Node("propRespawn", g.transform));
 		return g;
@@ -217,7 +225,7 @@ public static class StageEntities
 	// dead, sends the door FIRE again
 	static void Spawner(entity_Door door)
 	{
-		GameObject g = Trigger("npcMaker", 6f, 8f, 2f, 1f, 2f);
+		GameObject g = Trigger("npcMaker", 6f, 8f, 2f, 1f, 2f, null, PrefabFx.playerTriggerLayer);
 		Body(g, true, false);
 		entity_npc_spawn_at_target s = Add<entity_npc_spawn_at_target>(g);
 		s.monster = Load("start/npc/SCARABEUS");

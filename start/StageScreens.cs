@@ -10,7 +10,7 @@ public static class StageScreens
 	{
 		GameObject gate = Node("levelEndGate", null, 0f, 1.1f, 20f);
 		Body(gate, true, false);
-		Box(gate, 4f, 2f, 1f, true);
+		Box(gate, 16f, 2f, 2f, true);
 		trigger_LevelEndGate leg = Add<trigger_LevelEndGate>(gate);
 		leg.auSrc = Add<AudioSource>(gate);
 		leg.auSrc.clip = Clip("gateEnter");

@@ -13,9 +13,9 @@ public static class Stages
 	// each stage's waves: "TYPE:count ..." per wave, waves split by '|'; the boss stages hold their boss
 	public static readonly string[] stageMonsters = {
 		"",
-		"SKELETON1:3", "SKELETON1:2 RAVEN1:2", "SKELETON2:2 RAVEN1:2", "SKELETON1:2 | SKELETON2:2 RAVEN1:1",
+		"MUMMY1:3", "MUMMY1:2 RAVEN1:2", "SKELETON1:2 RAVEN1:2", "SKELETON1:2 | SKELETON2:2 RAVEN1:1",
 		"MERMAD1:3", "MERMAD1:2 SNAKE1:2", "SNAKE2:2 SQUID1:2", "MERMAD2:2 | SQUID2:2", "SQUIDBOSS:1",
-		"MUMMY1:3", "MUMMY1:2 MUMMY2:2", "MUMMY2:2 | MUMMY1:2", "MUMMY1:2 MUMMY2:2 | MUMMY2:1",
+		"MUMMY2:3", "MUMMY1:2 MUMMY2:2", "MUMMY2:2 | MUMMY1:2", "MUMMY1:2 MUMMY2:2 | MUMMY2:1",
 		"SKELETON3:3", "SKELETON3:2 WIZARD1:2", "WIZARD1:3", "SKELETON3:2 | WIZARD1:2", "REDHAND:1",
 		"BISHOP1:3", "BISHOP1:2 BISHOP2:2", "BISHOP3:2 WIZARD2:2", "WIZARD2:2 | BISHOP3:2",
 		"MOUTHSPAWN:3", "MOUTHSPAWN:2 TINY:2", "MOUTHSPAWN2:2 EYETOWER:2", "MOUTHSPAWN:2 | MOUTHSPAWN2:2 TINY:1", "PMASTER:1"
@@ -56,13 +56,14 @@ public static class Stages
 		Build("", warpTargets);
 	}
 
-	// the physics layers the project keeps apart: monster projectiles pass their casters, hurt volumes touch players only,
+	// the physics layers the project keeps apart: monster projectiles pass their casters, player triggers (26: gas, twigs,
+	// waves, the monster maker, distance indicators) touch players only,
 	// own stakes pass their shooter, collected resources (22) fly through players and props
 	public static void Layers()
 	{
 		foreach (int l in new[] { 2, 17, 19, 21, 26 }) { Physics.IgnoreLayerCollision(PrefabFx.projectileLayer, l); }
 		for (int l = 0; l < 32; l++) {
-			if (l != 15 && l != 29) { Physics.IgnoreLayerCollision(PrefabFx.hurtLayer, l); }
+			if (l != 15 && l != 29) { Physics.IgnoreLayerCollision(PrefabFx.playerTriggerLayer, l); }
 		}
 		Physics.IgnoreLayerCollision(11, 15);
 		Physics.IgnoreLayerCollision(24, 29);

@@ -282,15 +282,15 @@ public class MouseLookY : MonoBehaviour {
 
 	// ---------- options and input ----------
 	void loadOptions(){
-		menu_gameMenu.ITEM_TEXTUREQUALITY = PlayerPrefs.GetInt("TEXQUALITY", menu_gameMenu.ITEM_TEXTUREQUALITY);
+		menu_gameMenu.ITEM_TEXTUREQUALITY = PlayerPrefs.GetInt("TEXQUALITY", 2 - QualitySettings.masterTextureLimit);
 		menu_gameMenu.ITEM_1t10_MOUSESENS_X = PlayerPrefs.GetInt("MOUSESENS", menu_gameMenu.ITEM_1t10_MOUSESENS_X);
 		menu_gameMenu.ITEM_MUTEAUDIO = PlayerPrefs.GetInt("MUTEAUDIO", menu_gameMenu.ITEM_MUTEAUDIO);
 		menu_gameMenu.ITEM_VIBRATION = PlayerPrefs.GetInt("VIBRATION", menu_gameMenu.ITEM_VIBRATION);
 		menu_gameMenu.ITEM_0t10_MUSIC = PlayerPrefs.GetInt("MUSICVOLUME", menu_gameMenu.ITEM_0t10_MUSIC);
 		menu_gameMenu.ITEM_0t10_AUDIO = PlayerPrefs.GetInt("SFXVOLUME", menu_gameMenu.ITEM_0t10_AUDIO);
-		menu_gameMenu.ITEM_ANTIALIAS = PlayerPrefs.GetInt("ANTIALIAS", menu_gameMenu.ITEM_ANTIALIAS);
-		menu_gameMenu.ITEM_STICKS1 = PlayerPrefs.GetInt("STICKS1", menu_gameMenu.ITEM_STICKS1);
-		menu_gameMenu.ITEM_STICKS2 = PlayerPrefs.GetInt("STICKS2", menu_gameMenu.ITEM_STICKS2);
+		menu_gameMenu.ITEM_ANTIALIAS = PlayerPrefs.GetInt("ANTIALIAS", 0);
+		menu_gameMenu.ITEM_STICKS1 = PlayerPrefs.GetInt("STICKS1", 0);
+		menu_gameMenu.ITEM_STICKS2 = PlayerPrefs.GetInt("STICKS2", 0);
 
 		QualitySettings.masterTextureLimit = 2 - menu_gameMenu.ITEM_TEXTUREQUALITY;
 		am_Sfx.SetFloat("master_volume", menu_gameMenu.ITEM_MUTEAUDIO == 1 ? -80f : 0f);
