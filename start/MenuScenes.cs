@@ -64,7 +64,9 @@ public static class MenuScenes
 		MouseLookY.gameMusic.as_gameMusic.loop = true;
 		MouseLookY.gameMusic.level = Clips("level", 1, 120f);
 		Sfx(hub.AddComponent<sfx>(), h);
-		Fill(ml, h, "crowdSound", "p1ResColl", "p2ResColl");
+		Fill(ml, h, "crowdSound");
+		MouseLookY.p1ResColl = ResCollect(h, 1);
+		MouseLookY.p2ResColl = ResCollect(h, 2);
 		ml.crowdClips = Clips("crowd", 4, 2f);
 		MouseLookY.hand = Anim(Obj("hand", h), 2f, "pull", "hidden");
 		Fill(ml, MouseLookY.hand.transform, "stringPull[4]");
@@ -224,7 +226,22 @@ public static class MenuScenes
 			"p2_plasmColl", "skullRanks[1-2]", "statAS", "statBonusAS", "statClips[3]", "p1pfxs[6]", "p2pfxs[6]", "statPfx[1]");
 		ps.rotStuff = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 		for (int p = 1; p < 3; p++)
+		{
 			Fill(ps.skullRanks[p], ps.skullRanks[p].transform, "Ranks[4]");
+			for (int r = 0; r < 4; r++)
+				ps.skullRanks[p].Ranks[r].AddComponent<TextMesh>().text = "skull rank " + r;
+		}
+	}
+
+	// Where collected resources fly: a trigger in the camera's view that counts them for its player.
+	static Transform ResCollect(Transform h, int p)
+	{
+		trigger_ResCollect rc = Add<trigger_ResCollect>("p" + p + "ResColl", h, p == 1 ? -3f : 3f, 2f, 8f);
+		rc.playerNum = p;
+		SphereCollider c = rc.gameObject.AddComponent<SphereCollider>();
+		c.isTrigger = true;
+		c.radius = 0.5f;
+		return rc.transform;
 	}
 
 	static entity_healthBar Bar(GameObject g)

@@ -149,12 +149,13 @@ public static class PrefabFx
 		return g;
 	}
 
+	// the mummy's ghost: it copies the pose of its caster's bones (three: body and hands)
 	public static GameObject Shadow(string name)
 	{
 		GameObject g = Node(name, null, 0f, 0f, 0f, "npcProjectile", projectileLayer);
 		Body(g, false, false);
 		entity_mummy2Projectile m = Add<entity_mummy2Projectile>(g);
-		Bind(m, "nrbs*1");
+		Bind(m, "nrbs*3");
 		m.auSrc = Sound(g, name);
 		entity_mummy2ProjectileHelper h = Add<entity_mummy2ProjectileHelper>(g);
 		h.master = m;

@@ -104,32 +104,32 @@ public static class PrefabMonsters
 		s.npc_useMeleeAttack = true;
 		s.npc_useProjectileAttack = type != npc_State.TYPE.TINY && type != npc_State.TYPE.EYETOWER;
 		s.npcLookMask = 1 | (1 << 15) | (1 << 29);
-		s.npc_Rigidbodies = new[] { brb };
-		s.npc_AnimBones = new[] { eye.transform };
-		if (type == npc_State.TYPE.SNAKE1 || type == npc_State.TYPE.SNAKE2) {
-			// the snake's neck bones: its melee and movement turn the first three bones toward the animation
-			s.npc_Rigidbodies = new[] { brb, null, null };
-			s.npc_AnimBones = new[] { eye.transform, null, null };
-			for (int i = 1; i < 3; i++) {
-				GameObject neck = Node("neck" + i, body.transform, 0f, 0.3f * i, 0.3f * i);
-				s.npc_Rigidbodies[i] = Body(neck, true);
-				Add<FixedJoint>(neck).connectedBody = brb;
-				s.npc_AnimBones[i] = Node("neckBone" + i, eye.transform, 0f, 0.3f * i, 0.3f * i).transform;
-			}
-		}
-
+		// the bones: the body, the snakes' two neck bones, the two hands (the melee weapons), each held to the body by a
+		// joint and following its animation bone under the agent's eye during melee
+		bool snake = type == npc_State.TYPE.SNAKE1 || type == npc_State.TYPE.SNAKE2;
+		string[] bones = snake ? new[] { "neck1", "neck2", "lhand", "rhand" } : new[] { "lhand", "rhand" };
+		s.npc_Rigidbodies = new Rigidbody[bones.Length + 1];
+		s.npc_AnimBones = new Transform[bones.Length + 1];
+		s.npc_Rigidbodies[0] = brb;
+		s.npc_AnimBones[0] = eye.transform;
 		s.npcMeleeWeapons = new npc_meleeWeapon[2];
-		for (int i = 0; i < 2; i++) {
-			GameObject hand = Node(i == 0 ? "lhand" : "rhand", body.transform, i == 0 ? -0.4f : 0.4f, 0f, 0.4f);
-			Rigidbody hrb = Body(hand, true, false);
-			npc_meleeWeapon mw = Add<npc_meleeWeapon>(hand);
+		for (int i = 0; i < bones.Length; i++) {
+			bool hand = bones[i].EndsWith("hand");
+			Vector3 at = hand ? new Vector3(bones[i] == "lhand" ? -0.4f : 0.4f, 0f, 0.4f) : new Vector3(0f, 0.3f, 0.3f) * (i + 1);
+			GameObject b = Node(bones[i], body.transform, at.x, at.y, at.z);
+			s.npc_Rigidbodies[i + 1] = Body(b, true, false);
+			Add<FixedJoint>(b).connectedBody = brb;
+			s.npc_AnimBones[i + 1] = Node(bones[i] + "Bone", eye.transform, at.x, at.y, at.z).transform;
+			if (!hand) { continue; }
+			npc_meleeWeapon mw = Add<npc_meleeWeapon>(b);
 			mw.npcSelf = s;
 			mw.MELEETYPE = type;
-			mw.coll = Ball(hand, 0.35f, false, "npc_generic_pmat");
-			if (type == npc_State.TYPE.REDHAND) { mw.meleeRend = Add<MeshRenderer>(hand); }
-			s.npcMeleeWeapons[i] = mw;
-			if (i == 0) { s.npcLeftHand = hrb; } else { s.npcRightHand = hrb; }
+			mw.coll = Ball(b, 0.35f, false, "npc_generic_pmat");
+			if (type == npc_State.TYPE.REDHAND) { mw.meleeRend = Add<MeshRenderer>(b); }
+			s.npcMeleeWeapons[bones[i] == "lhand" ? 0 : 1] = mw;
 		}
+		s.npcLeftHand = s.npcMeleeWeapons[0].GetComponent<Rigidbody>();
+		s.npcRightHand = s.npcMeleeWeapons[1].GetComponent<Rigidbody>();
 		s.npcLeftL.transform.SetParent(s.npcLeftHand.transform, false);
 		s.npcRightL.transform.SetParent(s.npcRightHand.transform, false);
 

@@ -68,12 +68,12 @@ public static class StageEntities
 		pc.chainRb = chain;
 		pc.hitpos = chainGo.transform;
 
-		GameObject magBall = Node("magnetBall", null, 14f, 0.4f, -8f, "Physics", 13);
+		GameObject magBall = Node("magnetBall", null, 14f, 0.4f, -4f, "Physics", 13);
 		Rigidbody mb = Body(magBall, false);
 		mb.mass = 5f;
 		mb.drag = 1f;
 		Ball(magBall, 0.4f, false, "metal");
-		Add<entity_playerMagnet>(Trigger("playerMagnet", 14f, -8f, 5f, 2f, 5f)).useRb = mb;
+		Add<entity_playerMagnet>(Trigger("playerMagnet", 14f, -4f, 5f, 2f, 5f)).useRb = mb;
 
 		entity_Door door = Door();
 		GameObject lamp = Node("actorLight", null, 14f, 3f, 0f);
@@ -168,7 +168,7 @@ public static class StageEntities
 
 	static entity_Door Door()
 	{
-		GameObject g = Trigger("door", 14f, -4f, 3f, 2.5f, 2f);
+		GameObject g = Trigger("door", 14f, -9f, 3f, 2.5f, 2f);
 		Body(g, true, false);
 		entity_Door d = Add<entity_Door>(g);
 		Animation anim = Add<Animation>(g);

@@ -5,7 +5,8 @@ using static PrefabKit;
 // The stage scenes "lev01".."lev27" and the warp hub "warp". A stage is its game_Manager (inspector fields, the player
 // prefab), the "npcList" whose waves hold the stage's monsters (from the table below), the "levelfloor", the two
 // player spawners, the npc_Cache spawn points, the level-end gate and the level entities (the failure and victory
-// screens and entity_fxWait are the hub's). A custom game (MouseLookY.GAMEMODE CUSTOM_*) takes its monsters from the level code's monster set.
+// screens and entity_fxWait are the hub's). A custom game (MouseLookY.GAMEMODE CUSTOM_*) takes its monsters from the
+// level code's monster set.
 public static class Stages
 {
 	public const int lastStage = 27;
@@ -13,7 +14,7 @@ public static class Stages
 	// each stage's waves: "TYPE:count ..." per wave, waves split by '|'; the boss stages hold their boss
 	public static readonly string[] stageMonsters = {
 		"",
-		"MUMMY1:3", "MUMMY1:2 RAVEN1:2", "SKELETON1:2 RAVEN1:2", "SKELETON1:2 | SKELETON2:2 RAVEN1:1",
+		"RAVEN1:3", "MUMMY1:2 RAVEN1:2", "SKELETON1:2 RAVEN1:2", "SKELETON1:2 | SKELETON2:2 RAVEN1:1",
 		"MERMAD1:3", "MERMAD1:2 SNAKE1:2", "SNAKE2:2 SQUID1:2", "MERMAD2:2 | SQUID2:2", "SQUIDBOSS:1",
 		"MUMMY2:3", "MUMMY1:2 MUMMY2:2", "MUMMY2:2 | MUMMY1:2", "MUMMY1:2 MUMMY2:2 | MUMMY2:1",
 		"SKELETON3:3", "SKELETON3:2 WIZARD1:2", "WIZARD1:3", "SKELETON3:2 | WIZARD1:2", "REDHAND:1",
@@ -58,7 +59,8 @@ public static class Stages
 
 	// the physics layers the project keeps apart: monster projectiles pass their casters, player triggers (26: gas, twigs,
 	// waves, the monster maker, distance indicators) touch players only,
-	// own stakes pass their shooter, collected resources (22) fly through players and props
+	// own stakes pass their shooter, collected resources (22) fly through players and props, and the remains of dead
+	// monsters (2) through players
 	public static void Layers()
 	{
 		foreach (int l in new[] { 2, 17, 19, 21, 26 }) { Physics.IgnoreLayerCollision(PrefabFx.projectileLayer, l); }
@@ -68,6 +70,8 @@ public static class Stages
 		Physics.IgnoreLayerCollision(11, 15);
 		Physics.IgnoreLayerCollision(24, 29);
 		foreach (int l in new[] { 13, 15, 29 }) { Physics.IgnoreLayerCollision(22, l); }
+		Physics.IgnoreLayerCollision(2, 15);
+		Physics.IgnoreLayerCollision(2, 29);
 	}
 
 	public static void Build(string monsters, int[] warps)

@@ -411,6 +411,9 @@ public class game_Manager : MonoBehaviour {
 			waveBombs[i].name = "waveBomb" + i.ToString();
 			waveBombs[i].SetActive(false);
 		}
+		if(skullExplo == null){
+			initSkullExplo(20, (GameObject)Resources.Load("fireBall4_Explo", typeof(GameObject)));
+		}
 		npcDeFx = (GameObject)Instantiate(Resources.Load("npc_Defx", typeof(GameObject)));
 		npcDeFx.SetActive(false);
 		p1DeFx = (GameObject)Instantiate(Resources.Load("p1_Defx", typeof(GameObject)));
