@@ -163,6 +163,7 @@ public class Player_walk : Player_mm
 	public void respawnW(Quaternion rot)
 	{
 		transform.rotation = rot;
+		refreshPINPUT();
 		playerRB.velocity = Vector3.zero;
 		playerHealth = playerMaxHealth;
 		playerArmor = playerMaxArmor;
@@ -549,6 +550,11 @@ public class Player_walk : Player_mm
 		if (PLAYER == P.SHIELD && !a.SWORD.IsPressed) { setState(grounded ? P.STAND : P.JUMP); }
 		if (PLAYER != P.STAND && !isAir(PLAYER) && PLAYER != P.SWORDATTACK) { return; }
 		mInput = Vector3.ClampMagnitude(new Vector3(a.M_right.Value - a.M_left.Value, 0f, a.M_up.Value - a.M_down.Value), 1f);
+		if (pInput >= 0 && pInput < InputManager.Devices.Count && MouseLookY.Instance.STICKS[PID] == e.ML.LOOKMOVE) {
+			InputDevice d = InputManager.Devices[pInput];
+			mInput = Vector3.ClampMagnitude(new Vector3(d.GetControl(InputControlType.RightStickRight).Value - d.GetControl(InputControlType.RightStickLeft).Value, 0f,
+				d.GetControl(InputControlType.RightStickUp).Value - d.GetControl(InputControlType.RightStickDown).Value), 1f);
+		}
 		if (PLAYER == P.SWORDATTACK) { return; }
 		if (a.JUMP.WasPressed) { jump(); }
 		if (a.GUN.WasPressed) {
