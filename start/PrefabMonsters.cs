@@ -102,7 +102,7 @@ public static class PrefabMonsters
 		s.npcSwordPainVelocityMagn = 3f;
 		s.npc_SpecProj1Chance = 0.3f;
 		s.npc_useMeleeAttack = true;
-		s.npc_useProjectileAttack = type != npc_State.TYPE.TINY && type != npc_State.TYPE.EYETOWER;
+		s.npc_useProjectileAttack = type != npc_State.TYPE.TINY && type != npc_State.TYPE.EYETOWER && type != npc_State.TYPE.SCARABEUS;
 		s.npcLookMask = 1 | (1 << 15) | (1 << 29);
 		// the bones: the body, the snakes' two neck bones, the two hands (the melee weapons), each held to the body by a
 		// joint and following its animation bone under the agent's eye during melee

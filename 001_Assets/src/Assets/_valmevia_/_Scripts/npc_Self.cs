@@ -3791,17 +3791,17 @@ public class npc_Self : MonoBehaviour
 		{
 			yield return new WaitForSeconds(2f);
 		}
-		if (!this.isBoss)
+		if (this.npcMaster != null)
+		{
+			this.npcMaster.SendMessage("MESSAGE", Ents.E.NPCKILLED);
+		}
+		else if (!this.isBoss)
 		{
 			game_Manager.gm.npcDeath(this.npcWaveId, e.SP.NONE);
 		}
 		else
 		{
 			game_Manager.gm.npcDeath(this.npcWaveId, e.SP.BOSS_DEATH);
-		}
-		if (this.npcMaster != null)
-		{
-			this.npcMaster.SendMessage("MESSAGE", Ents.E.NPCKILLED);
 		}
 		base.StopAllCoroutines();
 		this.setProjectileChargePfx(false);
