@@ -71,4 +71,27 @@ public class MenuRulesTests
 		pad.SetControl(c, 0f);
 		Play.Do("wait 0.5");
 	}
+
+	[Fact]
+	public void WithTheKeyboardOnPlayerTwoAloneTheCustomSoloUpgradeScreenTakesHisKeys()
+	{
+		Play.Menu();
+		MouseLookY.gameMenu.attachDevice(2, -1);	// as the device beam does
+		Play.Do("Return");
+		Profile.Instance.playerExp[2] = 100;
+		Play.Do("Return", "DownArrow", "DownArrow", "DownArrow", "Return",	// custom game, solo
+			"DownArrow", "DownArrow", "DownArrow", "DownArrow", "DownArrow", "DownArrow", "Return", "wait 3");	// PLAY
+		Play.Do("D");	// player 2's speed bar
+		Assert.Equal("exp2: 50", Play.Line("exp2"));
+	}
+
+	[Fact]
+	public void AMutedPlayerHearsNoIntroTrackThroughItsFadeIn()
+	{
+		Play.Boot();
+		PlayerPrefs.SetInt("MUTEAUDIO", 1);
+		Play.Boot(Play.dir);
+		Play.Do("wait 5");
+		Assert.Equal(0f, Object.FindObjectOfType<entity_StartMenu>().auSrc.volume);
+	}
 }

@@ -123,6 +123,7 @@ public class StageRulesTests
 		}
 		Assert.True(StageTests.Until(() => maker == null, 4f));
 		Assert.NotEqual(entity_Door.DS.CLOSED, door.DOORSTATE);
+		Assert.Equal(0, game_Manager.npcKills);	// the maker's monsters are not the stage's
 	}
 
 	[Fact]
