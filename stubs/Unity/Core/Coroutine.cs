@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Coroutine, YieldInstruction, WaitForSeconds, WaitForSecondsRealtime, WaitForFixedUpdate and
-// WaitForEndOfFrame (Unity engine, absent here), and the scheduler that resumes coroutines and fires Invoke timers.
+// WaitForEndOfFrame (Unity engine, absent here), and the scheduler that resumes coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,19 +38,9 @@ namespace UnityEngine
 
 	internal enum Wait { Frame, Seconds, Realtime, Fixed, EndOfFrame, Routine }
 
-	internal sealed class Timer
-	{
-		internal MonoBehaviour owner;
-		internal string method;
-		internal double due;
-		internal float repeat;
-		internal bool dead;
-	}
-
 	internal static class Scheduler
 	{
 		internal static readonly List<Coroutine> routines = new List<Coroutine>();
-		internal static readonly List<Timer> invokes = new List<Timer>();
 		const double Epsilon = 1e-6;
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
@@ -147,38 +137,6 @@ namespace UnityEngine
 				foreach (Coroutine c in routines)
 					if (!c.done && ReferenceEquals(c.owner, owner) && match(c))
 						End(c);
-		}
-
-		internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			invokes.Add(new Timer { owner = owner, method = method, due = Time.now + time, repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			foreach (Timer t in invokes)
-				if (ReferenceEquals(t.owner, owner) && (method == null || t.method == method))
-					t.dead = true;
-		}
-
-		internal static void RunInvokes()
-		{
-			foreach (Timer t in invokes.ToArray())
-			{
-				if (t.dead || t.due > Time.now + Epsilon)
-					continue;
-				if (t.repeat > 0f && !t.owner.destroyed)
-					t.due += t.repeat;
-				else
-					t.dead = true;
-				if (t.owner.destroyed)
-					continue;
-				if (Messages.Pick(Messages.Methods(t.owner.GetType(), t.method), null, out var m, out object[] args))
-					Engine.Call(m, t.owner, args);
-				else
-					Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
-			}
-			invokes.RemoveAll(t => t.dead);
 		}
 	}
 }

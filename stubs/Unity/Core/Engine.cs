@@ -62,7 +62,6 @@ namespace UnityEngine
 			RunStarts();
 			ForEach(c => c.update);
 			Scheduler.Resume(Wait.Frame);
-			Scheduler.RunInvokes();
 			ForEach(c => c.lateUpdate);
 			onBeginGUI?.Invoke();
 			ForEach(c => c.onGUI);
@@ -107,7 +106,6 @@ namespace UnityEngine
 			resourceBuilds.Clear();
 			resources.Clear();
 			Scheduler.routines.Clear();
-			Scheduler.invokes.Clear();
 			assetDepth = building = 0;
 			loadRequest = -1;
 			dirty = quitRequested = false;

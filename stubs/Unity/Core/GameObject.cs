@@ -18,8 +18,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -36,7 +34,7 @@ namespace UnityEngine
 			get { return activeFlag && (transform.parentT is null || transform.parentT.gameObject.activeInHierarchy); }
 		}
 
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public bool active { set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -48,8 +46,6 @@ namespace UnityEngine
 		{
 			Engine.ChangeActive(this, () => { foreach (GameObject g in Engine.Subtree(this)) g.activeFlag = state; });
 		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		internal Component AddInternal(Type type)
 		{
@@ -115,13 +111,10 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(string type) { return components.Find(c => c.GetType().Name == type); }
-		public Component[] GetComponents(Type type) { return Gather(type, 0, true, false).ToArray(); }
 		public T[] GetComponents<T>() { return Cast<T>(Gather(typeof(T), 0, true, false)); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return First<T>(Gather(typeof(T), 1, includeInactive, true)); }
+		public T GetComponentInChildren<T>() { return First<T>(Gather(typeof(T), 1, false, true)); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Cast<T>(Gather(typeof(T), 1, includeInactive, false)); }
 		public T GetComponentInParent<T>() { return First<T>(Gather(typeof(T), -1, false, true)); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return Cast<T>(Gather(typeof(T), -1, includeInactive, false)); }
 
 		public static GameObject Find(string name)
 		{
@@ -173,13 +166,13 @@ namespace UnityEngine
 			Messages.Check(received, methodName, options);
 		}
 
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void BroadcastMessage(string methodName, object parameter = null)
 		{
 			bool received = false;
 			foreach (GameObject g in Engine.Subtree(this))
 				if (g.activeInHierarchy)
 					received |= Messages.Deliver(g, methodName, parameter);
-			Messages.Check(received, methodName, options);
+			Messages.Check(received, methodName, SendMessageOptions.RequireReceiver);
 		}
 
 		internal void SendMessageInternal(string name, object arg) { Messages.Deliver(this, name, arg); }

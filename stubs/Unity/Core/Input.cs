@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input and UnityEngine.KeyCode (Unity engine, absent here): keys and the mouse as set by the
-// start or a test; a change takes effect at the next frame, and Down/Up hold for that one frame.
+// start or a test; a change takes effect at the next frame, and Down holds for that one frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,7 +7,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly List<(KeyCode key, bool down)> queued = new List<(KeyCode, bool)>();
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>();
 
 		public static void SetKey(KeyCode key, bool down) { queued.Add((key, down)); }
 
@@ -17,17 +17,14 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static bool anyKey { get { return held.Count > 0; } }
 		public static bool anyKeyDown { get { return pressed.Count > 0; } }
 
 		internal static void NextFrame()
 		{
 			pressed.Clear();
-			released.Clear();
 			HashSet<KeyCode> changed = new HashSet<KeyCode>();
 			List<(KeyCode, bool)> later = new List<(KeyCode, bool)>();
 			foreach ((KeyCode key, bool down) e in queued)
@@ -37,7 +34,8 @@ namespace UnityEngine
 				else if (e.down ? held.Add(e.key) : held.Remove(e.key))
 				{
 					changed.Add(e.key);
-					(e.down ? pressed : released).Add(e.key);
+					if (e.down)
+						pressed.Add(e.key);
 				}
 			}
 			queued.Clear();
@@ -49,7 +47,6 @@ namespace UnityEngine
 			queued.Clear();
 			held.Clear();
 			pressed.Clear();
-			released.Clear();
 			mousePosition = Vector3.zero;
 		}
 	}

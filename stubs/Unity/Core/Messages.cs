@@ -1,5 +1,5 @@
 // Stand-in for Unity's script messaging (Unity engine, absent here): the per-type lookup of Awake, Start, Update... and of
-// methods called by name (SendMessage, Invoke, StartCoroutine(string)), public or private, inherited or not.
+// methods called by name (SendMessage, StartCoroutine(string)), public or private, inherited or not.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.MonoBehaviour (Unity engine, absent here): the base of the game's scripts, with coroutines,
-// Invoke timers and print.
+// CancelInvoke (no Invoke is ever scheduled) and print.
 using System.Collections;
 
 namespace UnityEngine
@@ -21,15 +21,9 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) { Scheduler.Stop(this, c => c.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, c => c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Scheduler.Stop(this, c => c == routine); }
 		public void StopAllCoroutines() { Scheduler.Stop(this, c => true); }
 
-		public void Invoke(string methodName, float time) { Scheduler.Invoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.Invoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Scheduler.invokes.Exists(i => !i.dead && ReferenceEquals(i.owner, this) && i.method == methodName); }
+		public void CancelInvoke() { }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

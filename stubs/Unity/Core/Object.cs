@@ -35,8 +35,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj, float t = 0f) { Engine.ScheduleDestroy(obj, t); }
 
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject g = target as GameObject ?? ((Component)target).gameObject;

@@ -19,7 +19,5 @@ namespace UnityEngine.SceneManagement
 		public static Scene GetActiveScene() { return Engine.activeScene; }
 
 		public static void LoadScene(string sceneName) { Engine.RequestLoad(Engine.SceneIndex(sceneName), sceneName); }
-
-		public static void LoadScene(int sceneBuildIndex) { Engine.RequestLoad(sceneBuildIndex, "#" + sceneBuildIndex); }
 	}
 }

@@ -39,32 +39,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return parentT is null ? this : parentT.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
-
-		public Transform Find(string name)
-		{
-			Transform t = this;
-			foreach (string part in name.Split('/'))
-				if ((t = t.children.Find(c => c.name == part)) is null)
-					return null;
-			return t;
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; !(t is null); t = t.parentT)
-				if (ReferenceEquals(t, parent))
-					return true;
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray())
-				c.parent = null;
-		}
-
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Vector3 position
@@ -102,12 +76,9 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		static Vector3 Divide(Vector3 a, Vector3 b) { return new Vector3(a.x / b.x, a.y / b.y, a.z / b.z); }
 
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -117,28 +88,15 @@ namespace UnityEngine
 				rotation = Quaternion.LookRotation(d, worldUp);
 		}
 
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { Turn(Quaternion.Euler(eulers), relativeTo); }
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { Turn(Quaternion.AngleAxis(angle, axis), relativeTo); }
-
-		void Turn(Quaternion q, Space relativeTo)
+		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
 		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			if (relativeTo == Space.Self)
 				localRotation = localRotation * q;
 			else
 				rotation = q * rotation;
 		}
 
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		}
+		public void Translate(Vector3 translation) { position += TransformDirection(translation); }
 	}
 }

@@ -29,7 +29,7 @@ namespace InControl
 
 	public enum BindingSourceType
 	{
-		None, DeviceBindingSource, KeyBindingSource, MouseBindingSource
+		DeviceBindingSource, KeyBindingSource, MouseBindingSource
 	}
 
 	public abstract class BindingSource
@@ -42,7 +42,6 @@ namespace InControl
 		}
 
 		public abstract string Name { get; }
-		public abstract string DeviceName { get; }
 		public abstract BindingSourceType BindingSourceType { get; }
 		internal abstract float Read(IEnumerable<InputDevice> devices);
 
@@ -108,7 +107,6 @@ namespace InControl
 		}
 
 		public Key Control { get { return (Key)code; } }
-		public override string DeviceName { get { return "Keyboard"; } }
 		public override BindingSourceType BindingSourceType { get { return BindingSourceType.KeyBindingSource; } }
 		protected override string CodeName { get { return Control.ToString(); } }
 
@@ -178,7 +176,6 @@ namespace InControl
 
 		public Mouse Control { get { return (Mouse)code; } }
 		public override string Name { get { return names[code]; } }
-		public override string DeviceName { get { return "Mouse"; } }
 		public override BindingSourceType BindingSourceType { get { return BindingSourceType.MouseBindingSource; } }
 		protected override string CodeName { get { return Control.ToString(); } }
 
@@ -204,7 +201,6 @@ namespace InControl
 
 		public InputControlType Control { get { return (InputControlType)code; } }
 		public override string Name { get { return Words(Control.ToString()); } }
-		public override string DeviceName { get { return "Controller"; } }
 		public override BindingSourceType BindingSourceType { get { return BindingSourceType.DeviceBindingSource; } }
 		protected override string CodeName { get { return Control.ToString(); } }
 

@@ -1,5 +1,5 @@
 // Stand-in for InControl.InputControl and TwoAxisInputControl (InControl input library, absent here): a control's
-// pressed state, press/release edges and held repeats, updated once a frame (a second update in the same frame keeps
+// pressed state, press edges and held repeats, updated once a frame (a second update in the same frame keeps
 // the larger value, so several sources can feed one control).
 using System;
 using UnityEngine;
@@ -11,7 +11,6 @@ namespace InControl
 		public float Value { get; private set; }
 		public bool IsPressed { get; private set; }
 		public bool WasPressed { get; private set; }
-		public bool WasReleased { get; private set; }
 		public bool WasRepeated { get; private set; }
 		int tick = -1;
 		bool wasOn;
@@ -30,7 +29,6 @@ namespace InControl
 			Value = value;
 			IsPressed = Math.Abs(value) > 0.5f;
 			WasPressed = IsPressed && !wasOn;
-			WasReleased = !IsPressed && wasOn;
 			float now = Time.realtimeSinceStartup;
 			repeatAt = tickRepeatAt;
 			WasRepeated = WasPressed || (IsPressed && now + 0.001f >= repeatAt);
@@ -58,8 +56,6 @@ namespace InControl
 		public readonly InputControl Left = new InputControl();
 		public readonly InputControl Right = new InputControl();
 		int tick = -1;
-
-		public Vector2 Value { get { return new Vector2(X, Y); } }
 
 		public void UpdateWithAxes(float x, float y)
 		{

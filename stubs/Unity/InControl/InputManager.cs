@@ -23,8 +23,6 @@ namespace InControl
 		public static readonly InputDevice Null = new InputDevice("None");
 
 		public string Name;
-		public string Meta;
-		public float Vibration { get; private set; }
 		public readonly TwoAxisInputControl Direction = new TwoAxisInputControl();
 		public readonly InputControl AnyButton = new InputControl();
 		readonly InputControl[] controls;
@@ -33,7 +31,6 @@ namespace InControl
 		public InputDevice(string name)
 		{
 			Name = name;
-			Meta = name;
 			int n = Enum.GetValues(typeof(InputControlType)).Length;
 			controls = new InputControl[n];
 			raw = new float[n];
@@ -52,15 +49,7 @@ namespace InControl
 			raw[(int)type] = value;
 		}
 
-		public void Vibrate(float intensity)
-		{
-			Vibration = intensity;
-		}
-
-		public void StopVibration()
-		{
-			Vibrate(0f);
-		}
+		public void Vibrate(float intensity) { }
 
 		internal bool Update()
 		{
@@ -99,7 +88,6 @@ namespace InControl
 		static readonly List<InputDevice> devices = new List<InputDevice>();
 		public static readonly ReadOnlyCollection<InputDevice> Devices = devices.AsReadOnly();
 		public static InputDevice ActiveDevice { get; private set; } = InputDevice.Null;
-		public static bool Enabled = true;
 
 		internal static int tick;
 		internal static float mouseDeltaX, mouseDeltaY;
@@ -119,12 +107,6 @@ namespace InControl
 		{
 			devices.Add(device);
 			if (ActiveDevice == InputDevice.Null) ActiveDevice = device;
-		}
-
-		public static void DetachDevice(InputDevice device)
-		{
-			devices.Remove(device);
-			if (ActiveDevice == device) ActiveDevice = devices.Count > 0 ? devices[0] : InputDevice.Null;
 		}
 
 		static void Update()
@@ -150,7 +132,6 @@ namespace InControl
 			sets.Clear();
 			held.Clear();
 			ActiveDevice = InputDevice.Null;
-			Enabled = true;
 			tick = 0;
 			mouseKnown = false;
 		}

@@ -8,22 +8,12 @@ using System.Text;
 
 namespace InControl
 {
-	public enum BindingSourceRejectionType
-	{
-		DuplicateBindingOnAction, DuplicateBindingOnActionSet
-	}
-
 	public class BindingListenOptions
 	{
 		public bool IncludeKeys = true;
 		public bool IncludeMouseButtons = true;
 		public bool IncludeControllers = true;
-		public int MaxAllowedBindings;
-		public bool AllowDuplicateBindingsPerSet;
-		public bool UnsetDuplicateBindingsOnSet;
-		public Func<PlayerAction, BindingSource, bool> OnBindingFound;
 		public Action<PlayerAction, BindingSource> OnBindingAdded;
-		public Action<PlayerAction, BindingSource, BindingSourceRejectionType> OnBindingRejected;
 	}
 
 	public class PlayerActionSet
@@ -31,8 +21,6 @@ namespace InControl
 		readonly List<PlayerAction> actions = new List<PlayerAction>();
 		readonly List<PlayerTwoAxisAction> twoAxisActions = new List<PlayerTwoAxisAction>();
 		public InputDevice Device;
-		public readonly List<InputDevice> IncludeDevices = new List<InputDevice>();
-		public bool Enabled = true;
 		public BindingListenOptions ListenOptions = new BindingListenOptions();
 
 		public PlayerActionSet()
@@ -44,10 +32,7 @@ namespace InControl
 		public ReadOnlyCollection<PlayerAction> Actions { get; }
 
 		internal IEnumerable<InputDevice> Devices {
-			get {
-				if (Device != null) return new[] { Device };
-				return IncludeDevices.Count > 0 ? IncludeDevices : InputManager.Devices;
-			}
+			get { return Device != null ? new[] { Device } : InputManager.Devices; }
 		}
 
 		public PlayerAction CreatePlayerAction(string name)
@@ -129,7 +114,6 @@ namespace InControl
 		public string Name { get; }
 		public PlayerActionSet Owner { get; }
 		public ReadOnlyCollection<BindingSource> Bindings { get; }
-		public BindingSourceType LastInputType { get; private set; }
 		public bool IsListeningForBinding { get; private set; }
 
 		public void AddDefaultBinding(BindingSource binding)
@@ -158,11 +142,6 @@ namespace InControl
 			if (bindings.Contains(binding)) return false;
 			bindings.Add(binding);
 			return true;
-		}
-
-		public bool RemoveBinding(BindingSource binding)
-		{
-			return bindings.Remove(binding);
 		}
 
 		public void ClearBindings()
@@ -202,27 +181,15 @@ namespace InControl
 			BindingSource found = Found(options);
 			if (found == null) return;
 			InputManager.held.Add(found);
-			if (options.OnBindingFound != null && !options.OnBindingFound(this, found)) return;
-			if (bindings.Contains(found) && found != replacing) {
-				Reject(options, found, BindingSourceRejectionType.DuplicateBindingOnAction);
-				return;
-			}
-			if (!options.AllowDuplicateBindingsPerSet) {
-				foreach (PlayerAction other in Owner.Actions) {
-					if (other == this || !other.bindings.Contains(found)) continue;
-					if (!options.UnsetDuplicateBindingsOnSet) {
-						Reject(options, found, BindingSourceRejectionType.DuplicateBindingOnActionSet);
-						return;
-					}
-					other.RemoveBinding(found);
-				}
+			if (bindings.Contains(found) && found != replacing) return;
+			foreach (PlayerAction other in Owner.Actions) {
+				if (other != this && other.bindings.Contains(found)) return;
 			}
 			int at = replacing == null ? -1 : bindings.IndexOf(replacing);
 			if (at >= 0) {
 				bindings[at] = found;
 			}
 			else {
-				if (options.MaxAllowedBindings > 0 && bindings.Count >= options.MaxAllowedBindings) bindings.RemoveAt(0);
 				bindings.Add(found);
 			}
 			StopListeningForBinding();
@@ -251,23 +218,13 @@ namespace InControl
 			return null;
 		}
 
-		void Reject(BindingListenOptions options, BindingSource found, BindingSourceRejectionType type)
-		{
-			if (options.OnBindingRejected != null) options.OnBindingRejected(this, found, type);
-		}
-
 		internal void Update()
 		{
 			float value = 0f;
-			if (Owner.Enabled && InputManager.Enabled) {
-				IEnumerable<InputDevice> devices = Owner.Devices;
-				foreach (BindingSource binding in bindings) {
-					float read = binding.GetValue(devices);
-					if (read > value) {
-						value = read;
-						LastInputType = binding.BindingSourceType;
-					}
-				}
+			IEnumerable<InputDevice> devices = Owner.Devices;
+			foreach (BindingSource binding in bindings) {
+				float read = binding.GetValue(devices);
+				if (read > value) value = read;
 			}
 			UpdateWithValue(value);
 		}

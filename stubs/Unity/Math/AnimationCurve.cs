@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.AnimationCurve and UnityEngine.Keyframe (Unity engine, absent here): a curve of keys
-// evaluated by cubic Hermite interpolation between them, clamped before the first and after the last key.
+// evaluated by cubic Hermite interpolation with flat tangents between them, clamped before the first and after the last key.
 using System;
 
 namespace UnityEngine
@@ -9,18 +9,8 @@ namespace UnityEngine
 	{
 		public float time;
 		public float value;
-		public float inTangent;
-		public float outTangent;
 
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			this.time = time;
-			this.value = value;
-			this.inTangent = inTangent;
-			this.outTangent = outTangent;
-		}
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	[Serializable]
@@ -30,16 +20,10 @@ namespace UnityEngine
 
 		public AnimationCurve() { k = new Keyframe[0]; }
 
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-		public Keyframe[] keys
+		public AnimationCurve(params Keyframe[] keys)
 		{
-			get { return (Keyframe[])k.Clone(); }
-			set
-			{
-				k = (Keyframe[])value.Clone();
-				Array.Sort(k, (a, b) => a.time.CompareTo(b.time));
-			}
+			k = (Keyframe[])keys.Clone();
+			Array.Sort(k, (a, b) => a.time.CompareTo(b.time));
 		}
 
 		public float Evaluate(float time)
@@ -55,13 +39,9 @@ namespace UnityEngine
 			while (time > k[i + 1].time)
 				i++;
 			Keyframe a = k[i], b = k[i + 1];
-			if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent))
-				return a.value;
-			float dt = b.time - a.time;
-			float t = (time - a.time) / dt;
+			float t = (time - a.time) / (b.time - a.time);
 			float t2 = t * t, t3 = t2 * t;
-			return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * a.outTangent * dt
-				+ (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * b.inTangent * dt;
+			return (2f * t3 - 3f * t2 + 1f) * a.value + (-2f * t3 + 3f * t2) * b.value;
 		}
 	}
 }

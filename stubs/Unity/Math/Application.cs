@@ -22,7 +22,6 @@ namespace UnityEngine
 		}
 
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 
 		public static void Quit() { Engine.quitRequested = true; }
 	}

@@ -29,9 +29,6 @@ namespace UnityEngine
 
 		public static Color operator *(Color a, float b) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
 
-		public static bool operator ==(Color lhs, Color rhs) { return lhs.Equals(rhs); }
-		public static bool operator !=(Color lhs, Color rhs) { return !lhs.Equals(rhs); }
-
 		public bool Equals(Color other) { return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a); }
 		public override bool Equals(object other) { return other is Color c && Equals(c); }
 		public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }

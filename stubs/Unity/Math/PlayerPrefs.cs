@@ -84,7 +84,6 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 
 		public static int GetInt(string key, int defaultValue = 0)
@@ -92,14 +91,9 @@ namespace UnityEngine
 			return Values().TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
+		public static string GetString(string key)
 		{
-			return Values().TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		}
-
-		public static string GetString(string key, string defaultValue = "")
-		{
-			return Values().TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+			return Values().TryGetValue(key, out object v) && v is string s ? s : "";
 		}
 
 		public static bool HasKey(string key) { return Values().ContainsKey(key); }
@@ -108,12 +102,6 @@ namespace UnityEngine
 		{
 			if (Values().Remove(key))
 				Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values().Clear();
-			Save();
 		}
 	}
 }

@@ -32,9 +32,6 @@ namespace UnityEngine
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
@@ -66,7 +63,6 @@ namespace UnityEngine
 				Quaternion yaw = this * AngleAxis(-ez, Vector3.forward) * AngleAxis(-ex, Vector3.right);
 				return new Vector3(Wrap(ex), Wrap(2 * Math.Atan2(yaw.y, yaw.w) * Mathf.Rad2Deg), Wrap(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Wrap(double degrees)
@@ -142,14 +138,6 @@ namespace UnityEngine
 		{
 			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
 			return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
-
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			if (Dot(a, b) < 0f)
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
 
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }

@@ -51,15 +51,5 @@ namespace UnityEngine
 		}
 
 		public static Vector3 insideUnitSphere { get { return onUnitSphere * (float)Math.Cbrt(value); } }
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float angle = Range(0f, 2f * Mathf.PI);
-				float r = Mathf.Sqrt(value);
-				return new Vector2(r * Mathf.Cos(angle), r * Mathf.Sin(angle));
-			}
-		}
 	}
 }

@@ -13,17 +13,7 @@ namespace UnityEngine
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-		public Vector2 position
-		{
-			get { return new Vector2(x, y); }
-			set { x = value.x; y = value.y; }
-		}
-
-		public Vector2 size
-		{
-			get { return new Vector2(width, height); }
-			set { width = value.x; height = value.y; }
-		}
+		public Vector2 position { get { return new Vector2(x, y); } }
 
 		public float xMin { get { return Math.Min(x, x + width); } }
 		public float xMax { get { return Math.Max(x, x + width); } }
@@ -31,9 +21,6 @@ namespace UnityEngine
 		public float yMax { get { return Math.Max(y, y + height); } }
 
 		public bool Contains(Vector2 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
-
-		public static bool operator ==(Rect lhs, Rect rhs) { return lhs.Equals(rhs); }
-		public static bool operator !=(Rect lhs, Rect rhs) { return !lhs.Equals(rhs); }
 
 		public bool Equals(Rect other) { return x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height); }
 		public override bool Equals(object other) { return other is Rect r && Equals(r); }

@@ -1,13 +1,11 @@
-// Stand-in for UnityEngine.Animation (legacy), AnimationState, AnimationClip, AnimationEvent, PlayMode, QueueMode and WrapMode
-// (Unity engine, absent here): a clip is a timed state that runs for its length / speed on scaled time, loops with
-// WrapMode.Loop and calls its events' functions on the object; no pose is computed.
+// Stand-in for UnityEngine.Animation (legacy), AnimationState, AnimationClip, AnimationEvent, PlayMode and QueueMode
+// (Unity engine, absent here): a clip is a timed state that runs once for its length / speed on scaled time and calls
+// its events' functions on the object; no pose is computed.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
@@ -16,10 +14,6 @@ namespace UnityEngine
 	{
 		public float time;
 		public string functionName;
-		public int intParameter;
-		public float floatParameter;
-		public string stringParameter;
-		public Object objectReferenceParameter;
 	}
 
 	public class AnimationClip : Object
@@ -27,7 +21,6 @@ namespace UnityEngine
 		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
 
 		public float length { get; internal set; }
-		public WrapMode wrapMode;
 
 		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
 	}
@@ -38,12 +31,9 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public float speed = 1f;
 		public float time;
-		public float weight;
 		public bool enabled;
-		public WrapMode wrapMode;
 
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
 
 	public class Animation : Behaviour
@@ -52,7 +42,6 @@ namespace UnityEngine
 		List<AnimationState> states = new List<AnimationState>();
 
 		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 
 		// Setting the default clip also adds it to the animation's clips.
 		public AnimationClip clip
@@ -70,8 +59,6 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
 
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
-
 		public AnimationClip GetClip(string name) { return this[name]?.clip; }
 
 		public void AddClip(AnimationClip clip, string newName)
@@ -80,7 +67,6 @@ namespace UnityEngine
 			if (s == null)
 				states.Add(s = new AnimationState { name = newName });
 			s.clip = clip;
-			s.wrapMode = clip.wrapMode;
 		}
 
 		public bool Play() { return m_Clip != null && Play(m_Clip.name); }
@@ -100,23 +86,15 @@ namespace UnityEngine
 					o.time = 0f;
 				}
 			s.enabled = true;
-			s.weight = 1f;
 			return true;
 		}
 
-		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(animation, mode); }
+		public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }
 
-		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
+		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers)
 		{
-			CrossFade(animation, fadeLength, mode);
+			CrossFade(animation, fadeLength);
 			return this[animation];
-		}
-
-		public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
-		{
-			AnimationState s = this[animation];
-			s.enabled = true;
-			s.weight = targetWeight;
 		}
 
 		public void Stop()
@@ -157,19 +135,8 @@ namespace UnityEngine
 				}
 				if (from < len)
 					Fire(s, from, len, true);
-				WrapMode wrap = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
-				if (wrap == WrapMode.Loop || wrap == WrapMode.PingPong)
-				{
-					s.time = len > 0f ? s.time % len : 0f;
-					Fire(s, 0f, s.time, false);
-				}
-				else if (wrap == WrapMode.ClampForever)
-					s.time = len;
-				else
-				{
-					s.enabled = false;
-					s.time = 0f;
-				}
+				s.enabled = false;
+				s.time = 0f;
 			}
 		}
 
@@ -196,11 +163,9 @@ namespace UnityEngine
 
 		static object Arg(AnimationEvent ev, Type t)
 		{
-			if (t == typeof(int)) return ev.intParameter;
-			if (t == typeof(float)) return ev.floatParameter;
-			if (t == typeof(string)) return ev.stringParameter;
-			if (t == typeof(AnimationEvent)) return ev;
-			return ev.objectReferenceParameter;
+			if (t == typeof(int)) return 0;
+			if (t == typeof(float)) return 0f;
+			return t == typeof(AnimationEvent) ? ev : null;
 		}
 	}
 }

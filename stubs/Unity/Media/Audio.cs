@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AudioSource, AudioClip, AudioListener and UnityEngine.Audio.AudioMixer / AudioMixerGroup
+// Stand-in for UnityEngine.AudioSource, AudioClip and UnityEngine.Audio.AudioMixer / AudioMixerGroup
 // (Unity engine, absent here): a source plays its clip for the clip's length / pitch on unscaled time (for good when it
 // loops); a mixer keeps the values set on it; nothing is heard.
 using System;
@@ -12,85 +12,27 @@ namespace UnityEngine
 		public float length { get; internal set; }
 	}
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
-	}
-
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
-		public float spatialBlend;
-		public int priority = 128;
-		public float minDistance = 1f;
-		public float maxDistance = 500f;
 		public AudioMixerGroup outputAudioMixerGroup;
 
-		[NonSerialized] bool playing, paused;
-		[NonSerialized] float startAt, pausedAt, oneShotEnd;
+		[NonSerialized] bool playing;
+		[NonSerialized] float startAt;
 
-		static float Now { get { return Time.unscaledTime; } }
-
-		float Played { get { return ((paused ? pausedAt : Now) - startAt) * Mathf.Abs(pitch); } }
-
-		public bool isPlaying { get { return !paused && (playing && clip != null && (loop || Played < clip.length) || Now < oneShotEnd); } }
-
-		public float time
-		{
-			get
-			{
-				if (!playing || clip == null || clip.length <= 0f || !loop && Played >= clip.length)
-					return 0f;
-				float t = Mathf.Max(0f, Played);
-				return loop ? t % clip.length : t;
-			}
-			set { startAt = (paused ? pausedAt : Now) - value / Mathf.Abs(pitch); }
-		}
+		public bool isPlaying { get { return playing && clip != null && (loop || (Time.unscaledTime - startAt) * Mathf.Abs(pitch) < clip.length); } }
 
 		public void Play()
 		{
 			playing = true;
-			paused = false;
-			startAt = Now;
+			startAt = Time.unscaledTime;
 		}
 
-		public void Play(ulong delay) { PlayDelayed(delay / 44100f); }
-
-		public void PlayDelayed(float delay)
-		{
-			Play();
-			startAt += delay;
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { oneShotEnd = Mathf.Max(oneShotEnd, Now + clip.length / Mathf.Abs(pitch)); }
-
-		public void Stop()
-		{
-			playing = paused = false;
-			oneShotEnd = 0f;
-		}
-
-		public void Pause()
-		{
-			if (paused)
-				return;
-			paused = true;
-			pausedAt = Now;
-		}
-
-		public void UnPause()
-		{
-			if (!paused)
-				return;
-			paused = false;
-			startAt += Now - pausedAt;
-		}
+		public void Stop() { playing = false; }
 
 		void OnEnable()
 		{
@@ -99,17 +41,6 @@ namespace UnityEngine
 		}
 
 		void OnDisable() { Stop(); }
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
-		{
-			GameObject go = new GameObject("One shot audio");
-			go.transform.position = position;
-			AudioSource s = go.AddComponent<AudioSource>();
-			s.clip = clip;
-			s.volume = volume;
-			s.Play();
-			Object.Destroy(go, clip.length * Mathf.Max(Time.timeScale, 0.01f));
-		}
 	}
 }
 

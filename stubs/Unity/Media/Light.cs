@@ -6,7 +6,6 @@ namespace UnityEngine
 		public float intensity = 1f;
 		public Color color = Color.white;
 		public float range = 10f;
-		public float spotAngle = 30f;
 	}
 
 	public class LensFlare : Behaviour

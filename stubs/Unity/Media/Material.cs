@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Material, Shader, Texture, Texture2D, RenderTexture and Graphics (Unity engine, absent here):
+// Stand-in for UnityEngine.Material, Shader, Texture, RenderTexture and Graphics (Unity engine, absent here):
 // materials keep the properties set on them; nothing is drawn.
 using System.Collections.Generic;
 
@@ -8,20 +8,17 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 
-		public Shader shader;
-
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader) { }
 
 		public Material(Material source)
 		{
 			name = source.name;
-			shader = source.shader;
 			props = new Dictionary<string, object>(source.props);
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Vector2 mainTextureOffset { get { return Get("_MainTex_ST.offset", Vector2.zero); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return Get("_MainTex_ST.scale", Vector2.one); } set { props["_MainTex_ST.scale"] = value; } }
+		public Vector2 mainTextureScale { get { return Get("_MainTex_ST.scale", Vector2.one); } }
 
 		T Get<T>(string key, T fallback) { return props.TryGetValue(key, out object v) ? (T)v : fallback; }
 
@@ -32,23 +29,11 @@ namespace UnityEngine
 		public void SetTextureOffset(string name, Vector2 value) { props[name + "_ST.offset"] = value; }
 	}
 
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
+	public class Shader : Object { }
 
-	public class Texture : Object
-	{
-		public int width { get; protected set; }
-		public int height { get; protected set; }
-	}
+	public class Texture : Object { }
 
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
-
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, DefaultHDR = 9 }
+	public enum RenderTextureFormat { ARGB32 = 0 }
 
 	public class RenderTexture : Texture
 	{

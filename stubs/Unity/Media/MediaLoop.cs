@@ -1,5 +1,5 @@
 // Stand-in plumbing for the media part of the Unity stand-in: at the end of each frame the running animations and particle
-// emitters advance by the frame's scaled time; each OnGUI pass starts a fresh GUI record; a reset forgets the statics.
+// systems advance by the frame's scaled time; each OnGUI pass starts a fresh GUI record; a reset forgets the statics.
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -23,16 +23,11 @@ namespace UnityEngine
 			foreach (ParticleSystem p in Engine.Live<ParticleSystem>())
 				if (p.running)
 					p.Tick(dt);
-			foreach (ParticleEmitter e in Engine.Live<ParticleEmitter>())
-				if (e.running)
-					e.Tick(dt);
 		}
 
 		static void Reset()
 		{
 			GUI.BeginFrame();
-			AudioListener.volume = 1f;
-			AudioListener.pause = false;
 			RenderTexture.active = null;
 		}
 	}

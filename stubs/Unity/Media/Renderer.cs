@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Renderer and its kin (MeshRenderer, SkinnedMeshRenderer, TrailRenderer, LineRenderer) and
+// Stand-in for UnityEngine.Renderer and its kin (MeshRenderer, TrailRenderer, LineRenderer) and
 // TextMesh (Unity engine, absent here): they keep their values; nothing is drawn.
 namespace UnityEngine
 {
@@ -25,28 +25,22 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
-	public class SkinnedMeshRenderer : Renderer { }
-
 	public class TrailRenderer : Renderer { }
 
 	public class LineRenderer : Renderer
 	{
 		Vector3[] positions = new Vector3[2];
 
-		public Color startColor = Color.white;
-		public Color endColor = Color.white;
-
 		public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
 
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+		public void SetColors(Color start, Color end) { }
 	}
 
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public Color color = Color.white;
-		public float characterSize = 1f;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity's uGUI module, absent here): Graphic, MaskableGraphic, Text, Image, Toggle and Shadow
+// Stand-in for UnityEngine.UI (Unity's uGUI module, absent here): Graphic, MaskableGraphic, Text, Toggle and Shadow
 // keep their values; nothing is laid out or drawn.
 namespace UnityEngine.UI
 {
@@ -12,10 +12,7 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
-
-	public class Image : MaskableGraphic { }
 
 	public class Toggle : MonoBehaviour
 	{
@@ -24,7 +21,6 @@ namespace UnityEngine.UI
 
 	public class Shadow : MonoBehaviour
 	{
-		public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
 		public Vector2 effectDistance = new Vector2(1f, -1f);
 	}
 }

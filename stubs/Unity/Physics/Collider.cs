@@ -39,25 +39,23 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
 		internal override void Fill(PhysicsShape s)
 		{
 			Vector3 h = Vector3.Scale(size, transform.lossyScale) * 0.5f;
-			s.SetBox(transform.TransformPoint(center), transform.rotation, new Vector3(Mathf.Abs(h.x), Mathf.Abs(h.y), Mathf.Abs(h.z)));
+			s.SetBox(transform.TransformPoint(Vector3.zero), transform.rotation, new Vector3(Mathf.Abs(h.x), Mathf.Abs(h.y), Mathf.Abs(h.z)));
 		}
 	}
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 
 		internal override void Fill(PhysicsShape s)
 		{
 			Vector3 ls = transform.lossyScale;
-			Vector3 c = transform.TransformPoint(center);
+			Vector3 c = transform.TransformPoint(Vector3.zero);
 			s.SetCapsule(c, c, radius * MaxAbs(ls.x, MaxAbs(ls.y, ls.z)));
 		}
 	}
@@ -83,7 +81,6 @@ namespace UnityEngine
 
 	public class PhysicMaterial : Object
 	{
-		public PhysicMaterial() { }
 		public PhysicMaterial(string name) { this.name = name; }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 	public class NavMeshAgent : Behaviour
 	{
 		public float speed = 3.5f;
-		public float angularSpeed = 120f;
 		public float stoppingDistance;
 		public bool updateRotation = true;
 		public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
@@ -69,7 +68,7 @@ namespace UnityEngine
 			transform.position += dir * Mathf.Min(speed * dt, dist);
 			walking = dir * speed;
 			if (updateRotation)
-				transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(dir), angularSpeed * dt);
+				transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(dir), 120f * dt);
 		}
 	}
 

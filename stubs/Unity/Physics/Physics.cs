@@ -17,12 +17,10 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Collider collider;
 
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null; } }
 	}
 
 	public struct ContactPoint
@@ -89,18 +87,10 @@ namespace UnityEngine
 			};
 		}
 
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		public static void IgnoreLayerCollision(int layer1, int layer2)
 		{
-			if (ignore)
-			{
-				ignoredLayers[layer1] |= 1 << layer2;
-				ignoredLayers[layer2] |= 1 << layer1;
-			}
-			else
-			{
-				ignoredLayers[layer1] &= ~(1 << layer2);
-				ignoredLayers[layer2] &= ~(1 << layer1);
-			}
+			ignoredLayers[layer1] |= 1 << layer2;
+			ignoredLayers[layer2] |= 1 << layer1;
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -113,20 +103,19 @@ namespace UnityEngine
 			foreach (PhysicsShape s in Shapes(layerMask, queryTriggerInteraction))
 			{
 				float t;
-				Vector3 n;
-				if (s.Ray(origin, dir, out t, out n) && t <= maxDistance && (!found || t < hitInfo.distance))
+				if (s.Ray(origin, dir, out t) && t <= maxDistance && (!found || t < hitInfo.distance))
 				{
-					hitInfo = new RaycastHit { point = origin + dir * t, normal = n, distance = t, collider = s.collider };
+					hitInfo = new RaycastHit { point = origin + dir * t, distance = t, collider = s.collider };
 					found = true;
 				}
 			}
 			return found;
 		}
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
 		{
 			List<Collider> found = new List<Collider>();
-			foreach (PhysicsShape s in Shapes(layerMask, queryTriggerInteraction))
+			foreach (PhysicsShape s in Shapes(layerMask, QueryTriggerInteraction.UseGlobal))
 				if (s.Distance(position) <= radius)
 					found.Add(s.collider);
 			return found.ToArray();

@@ -202,15 +202,13 @@ namespace UnityEngine
 		}
 
 		// A ray (unit dir) entering this shape from outside; a ray that starts inside does not hit it, as in Unity.
-		public bool Ray(Vector3 o, Vector3 dir, out float dist, out Vector3 normal)
+		public bool Ray(Vector3 o, Vector3 dir, out float dist)
 		{
 			dist = float.MaxValue;
-			normal = Vector3.zero;
 			if (box)
 			{
 				Vector3 lo = Local(o), ld = new Vector3(Vector3.Dot(dir, a0), Vector3.Dot(dir, a1), Vector3.Dot(dir, a2));
 				float near = float.MinValue, far = float.MaxValue;
-				int axis = 0;
 				for (int i = 0; i < 3; i++)
 				{
 					if (Mathf.Abs(ld[i]) < 1e-8f)
@@ -227,22 +225,18 @@ namespace UnityEngine
 						t2 = s;
 					}
 					if (t1 > near)
-					{
 						near = t1;
-						axis = i;
-					}
 					far = Mathf.Min(far, t2);
 				}
 				if (near < 0f || near > far)
 					return false;
 				dist = near;
-				normal = (axis == 0 ? a0 : axis == 1 ? a1 : a2) * -Mathf.Sign(ld[axis]);
 				return true;
 			}
 			if ((OnSegment(p0, p1, o) - o).sqrMagnitude < r * r)
 				return false;
-			SphereRay(p0, o, dir, ref dist, ref normal);
-			SphereRay(p1, o, dir, ref dist, ref normal);
+			SphereRay(p0, o, dir, ref dist);
+			SphereRay(p1, o, dir, ref dist);
 			Vector3 axisV = p1 - p0;
 			float len = axisV.magnitude;
 			if (len > 1e-6f)
@@ -255,16 +249,13 @@ namespace UnityEngine
 					float t = (-B - Mathf.Sqrt(disc)) / (2f * A);
 					float along = Vector3.Dot(m + dir * t, ax);
 					if (t >= 0f && t < dist && along >= 0f && along <= len)
-					{
 						dist = t;
-						normal = (mp + dp * t) / r;
-					}
 				}
 			}
 			return dist < float.MaxValue;
 		}
 
-		void SphereRay(Vector3 center, Vector3 o, Vector3 dir, ref float dist, ref Vector3 normal)
+		void SphereRay(Vector3 center, Vector3 o, Vector3 dir, ref float dist)
 		{
 			Vector3 m = o - center;
 			float b = Vector3.Dot(m, dir), disc = b * b - (Vector3.Dot(m, m) - r * r);
@@ -272,10 +263,7 @@ namespace UnityEngine
 				return;
 			float t = -b - Mathf.Sqrt(disc);
 			if (t >= 0f && t < dist)
-			{
 				dist = t;
-				normal = (m + dir * t) / r;
-			}
 		}
 	}
 }

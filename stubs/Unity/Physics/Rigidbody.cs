@@ -88,8 +88,8 @@ namespace UnityEngine
 			}
 		}
 
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.rotation * force, mode); }
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * torque, mode); }
+		public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force); }
+		public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.rotation * torque); }
 
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
 		{
@@ -97,14 +97,14 @@ namespace UnityEngine
 			AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
 		}
 
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f)
 		{
 			Vector3 com = worldCenterOfMass;
 			float dist = (com - explosionPosition).magnitude;
 			if (explosionRadius > 0f && dist > explosionRadius)
 				return;
 			float f = explosionRadius > 0f ? explosionForce * (1f - dist / explosionRadius) : explosionForce;
-			AddForce((com - (explosionPosition - Vector3.up * upwardsModifier)).normalized * f, mode);
+			AddForce((com - (explosionPosition - Vector3.up * upwardsModifier)).normalized * f);
 		}
 
 		internal Vector3 Frozen(Vector3 v, int shift)
