@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
-using static Build;
+using static PrefabKit;
 
 public static class MenuScenes
 {
@@ -12,7 +12,7 @@ public static class MenuScenes
 	{
 		Add<Camera>("Main Camera").tag = "MainCamera";
 		entity_StartMenu sm = Add<entity_StartMenu>("entity_StartMenu", null, 0f, 0f, 10f);
-		Fill(sm, sm.transform, "stopPfx", "arteryLogo", "pkeyPFX", "fadePlane", "auSrc", "auSrc2", "pressanykey");
+		Bind(sm, "stopPfx arteryLogo pkeyPFX fadePlane auSrc auSrc2 pressanykey", true);
 		sm.alMoveCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 		sm.cBlack = Color.black;
 		sm.isWaitingForKey = true;
@@ -25,7 +25,7 @@ public static class MenuScenes
 			Hub();
 		game_Manager gm = Add<game_Manager>("game_Manager");
 		gm.resBase = new Transform[0];
-		gm.au_Sfx = Audio(gm.gameObject);
+		gm.au_Sfx = Add<AudioSource>(gm.gameObject);
 		GUIStyle[] flags = System.Array.ConvertAll(new[] { "english", "french", "espanol", "german", "magyar", "russian" }, n => new GUIStyle { name = n });
 		Add<LanguageMenu>("LanguageMenu").gui_skin = new GUISkin { name = "gui_skin", customStyles = flags };
 	}
@@ -33,12 +33,12 @@ public static class MenuScenes
 	// The hub, kept across scenes: MouseLookY with its camera, curtains, sounds, profile, menu, HUD and end screens.
 	public static void Hub()
 	{
-		GameObject hub = Obj("MouseLookY");
+		GameObject hub = Node("MouseLookY");
 		Transform h = hub.transform;
 		MouseLookY ml = hub.AddComponent<MouseLookY>();
 		ml.curtainAnim = Anim(hub, 1f, "open", "close");
 		ml.curtainAnim.GetClip("open").AddEvent(new AnimationEvent { time = 1f, functionName = "OnCurtainFullyOpened" });
-		MouseLookY.curtainsRoot = Obj("curtains", h, 0f, 0f, 5f).transform;
+		MouseLookY.curtainsRoot = Node("curtains", h, 0f, 0f, 5f).transform;
 		MouseLookY.mainCamera = Add<Camera>("mainCamera", h);
 		MouseLookY.mainCamera.tag = "MainCamera";
 		ml.AA = MouseLookY.mainCamera.gameObject.AddComponent<Antialiasing>();
@@ -57,23 +57,23 @@ public static class MenuScenes
 		pr.p_tempExp = new int[3];
 
 		ml.gameSound = hub.AddComponent<game_Sound>();
-		Fill(ml.gameSound, h, "pSound", "menuAsrc", "playerUpgrSounds[1-2]");
+		Bind(ml.gameSound, "pSound menuAsrc playerUpgrSounds[1-2]", true);
 		Blanks(ml.gameSound, 0.2f);
 		MouseLookY.gameMusic = hub.AddComponent<game_music>();
-		Fill(MouseLookY.gameMusic, h, "as_gameMusic");
+		Bind(MouseLookY.gameMusic, "as_gameMusic", true);
 		MouseLookY.gameMusic.as_gameMusic.loop = true;
 		MouseLookY.gameMusic.level = Clips("level", 1, 120f);
 		Sfx(hub.AddComponent<sfx>(), h);
-		Fill(ml, h, "crowdSound");
+		Bind(ml, "crowdSound", true);
 		MouseLookY.p1ResColl = ResCollect(h, 1);
 		MouseLookY.p2ResColl = ResCollect(h, 2);
 		ml.crowdClips = Clips("crowd", 4, 2f);
-		MouseLookY.hand = Anim(Obj("hand", h), 2f, "pull", "hidden");
-		Fill(ml, MouseLookY.hand.transform, "stringPull[4]");
-		Fill(ml, Obj("npcIndicators", h).transform, "ind_npc[64]");
+		MouseLookY.hand = Anim(Node("hand", h), 2f, "pull", "hidden");
+		Bind(ml, "stringPull[4]", true, MouseLookY.hand.transform);
+		Bind(ml, "ind_npc[64]", true, Node("npcIndicators", h).transform);
 
 		ml.menuTicket = Add<menuTicket>("menuTicket", h, 6f, -4f, 10f);
-		Fill(ml.menuTicket, ml.menuTicket.transform, "stageSigils[28]", "gameModes[3]", "propSigils[7]", "bgSigils[7]", "npcSigils[7]");
+		Bind(ml.menuTicket, "stageSigils[28] gameModes[3] propSigils[7] bgSigils[7] npcSigils[7]", true);
 		Menu(ml, h);
 		Hud(ml, h);
 		EndScreens(h);
@@ -81,29 +81,18 @@ public static class MenuScenes
 
 	static void Sfx(sfx s, Transform h)
 	{
-		s.sfxRoot = Obj("sfxRoot", h).transform;
-		Fill(s, s.sfxRoot, "AuSrcs[8]", "DMAT_NBLOODS[5]");
+		s.sfxRoot = Node("sfxRoot", h).transform;
+		Bind(s, "AuSrcs[8] DMAT_NBLOODS[5]", true, s.sfxRoot);
 		Blanks(s, 0.5f);
 		s.floorMask = -1;
-		s.DUSTFX1 = Fx("DUSTFX1");
-		s.WATERFX1 = Fx("WATERFX1");
-		s.BLOODSPLASH01 = Fx("BLOODSPLASH01");
-		s.P1SPLASH1 = Fx("P1SPLASH1");
-		s.P2SPLASH1 = Fx("P2SPLASH1");
-		s.HITP1FX = Fx("HITP1FX");
-		s.HITP2FX = Fx("HITP2FX");
-		s.WOODFX1 = Prefab("WOODFX1", g => g.AddComponent<ParticleEmitter>());
-		s.POTFX1 = Prefab("POTFX1", g => g.AddComponent<ParticleEmitter>());
-		s.STONEFX1 = Prefab("STONEFX1", g => g.AddComponent<ParticleEmitter>());
-		s.METALFX1 = Prefab("METALFX1", g => g.AddComponent<ParticleEmitter>());
+		// effect prefabs that restart their particle system on "PfxEnabled", then the emitters'
+		foreach (string n in new[] { "DUSTFX1", "WATERFX1", "BLOODSPLASH01", "P1SPLASH1", "P2SPLASH1", "HITP1FX", "HITP2FX" })
+			typeof(sfx).GetField(n).SetValue(s, Prefab(n, g =>
+				g.AddComponent<entity_particleFx>().pSystem = new[] { g.AddComponent<ParticleSystem>() }));
+		foreach (string n in new[] { "WOODFX1", "POTFX1", "STONEFX1", "METALFX1" })
+			typeof(sfx).GetField(n).SetValue(s, Prefab(n, g => g.AddComponent<ParticleEmitter>()));
 		s.MEATFX1 = Prefab("MEATFX1", g => { });
 		s.DECAL_DEF = Prefab("DECAL_DEF", g => g.AddComponent<MeshRenderer>().sharedMaterial = Mat("decal"));
-	}
-
-	// An effect prefab that restarts its particle system on "PfxEnabled".
-	static GameObject Fx(string name)
-	{
-		return Prefab(name, g => g.AddComponent<entity_particleFx>().pSystem = new[] { g.AddComponent<ParticleSystem>() });
 	}
 
 	static void Menu(MouseLookY ml, Transform h)
@@ -117,18 +106,18 @@ public static class MenuScenes
 		m.mNormalColor = new Color(0.5f, 0.5f, 0.5f);
 		m.mWhiteColor = Color.white;
 		m.cDark = new Color(0.2f, 0.2f, 0.2f);
-		Fill(m, mt, "menuRot", "levelArrows[4]", "pNoCtrlFx[1-2]", "changeMenuPfx", "mapSfx[6]", "menuRotFx[10]", "pGlows[1-2]",
-			"blackPlane", "singleCoopMenuDeco[2]", "todTitleText", "todLogo", "darkCurtain", "guiCurtain", "ttLight", "cmFX",
-			"tipTexts[3]", "tipActs[3]", "menuCurrentItemFx");
+		Bind(m, "menuRot levelArrows[4] pNoCtrlFx[1-2] changeMenuPfx mapSfx[6] menuRotFx[10] pGlows[1-2] blackPlane " +
+			"singleCoopMenuDeco[2] todTitleText todLogo darkCurtain guiCurtain ttLight cmFX tipTexts[3] tipActs[3] " +
+			"menuCurrentItemFx", true);
 		m.tod_title_Light = m.ttLight.transform;
 		foreach (entity_audioFader f in m.mapSfx)
-			f.auSrc = Audio(f.gameObject);
-		Fill(m.menuCurrentItemFx, m.menuCurrentItemFx.transform, "itemFx[1]");
+			f.auSrc = Add<AudioSource>(f.gameObject);
+		Bind(m.menuCurrentItemFx, "itemFx[1]", true);
 
 		// menu groups 1..12 (11 and 12 share the yes/no panel), away below until shown
 		Transform[] r = m.menuRoots = new Transform[13];
 		for (int i = 0; i < 12; i++)
-			r[i] = Obj("menuRoot" + i, m.menuRot, 0f, -500f).transform;
+			r[i] = Node("menuRoot" + i, m.menuRot, 0f, -500f).transform;
 		r[12] = r[11];
 		m.save_select_menu = Labels("save_select_menu", r[1], "", "", "", "", "");
 		m.new_main_menu = Labels("new_main_menu", r[2], "PLAY", "OPTIONS", "QUIT");
@@ -143,23 +132,23 @@ public static class MenuScenes
 		m.gameDiffs = Labels("gameDiffs", r[9], "EASY", "NORMAL", "HARD");
 		m.gametypes_menu = Labels("gametypes_menu", r[10], "SOLO PLAY", "DUOLOGUE", "DRAMA", "CUSTOM GAME");
 		m.confirmyn_menu = Labels("confirmyn_menu", r[11], "YES", "NO");
-		Fill(m, r[4], "item_mouse_X", "item_music", "item_audio", "item_csens", "item_p_input[1-2]");
+		Bind(m, "item_mouse_X item_music item_audio item_csens item_p_input[1-2]", true, r[4]);
 		m.item_muteaudio = Label("item_muteaudio", r[4], 0f, "on").gameObject;
 		m.item_vibration = Label("item_vibration", r[4], 0f, "on").gameObject;
-		Fill(m, r[5], "playerControlsTitle", "tip_Controls", "item_controlTex[10]");
-		Fill(m, r[6], "item_reso", "item_texqual", "item_aas");
+		Bind(m, "playerControlsTitle tip_Controls item_controlTex[10]", true, r[5]);
+		Bind(m, "item_reso item_texqual item_aas", true, r[6]);
 		m.item_fullscr = Label("item_fullscr", r[6], 0f, "on").gameObject;
 		m.item_vsyn = Label("item_vsyn", r[6], 0f, "on").gameObject;
-		Fill(m, r[8], "levelcode_text[8]");
-		Fill(m, r[9], "gameMode_text", "nameOfStageNum", "stageNames[3]");
-		Fill(m, r[11], "confirmyn_text");
+		Bind(m, "levelcode_text[8]", true, r[8]);
+		Bind(m, "gameMode_text nameOfStageNum stageNames[3]", true, r[9]);
+		Bind(m, "confirmyn_text", true, r[11]);
 		m.menuCampaignMap = Add<menu_campaignMap>("menu_campaignMap", r[9]);
-		m.menuCampaignMap.map = Obj("map", m.menuCampaignMap.transform).transform;
-		Fill(m.menuCampaignMap, m.menuCampaignMap.map, "lockFx[28]", "posPfx[28]");
+		m.menuCampaignMap.map = Node("map", m.menuCampaignMap.transform).transform;
+		Bind(m.menuCampaignMap, "lockFx[28] posPfx[28]", true, m.menuCampaignMap.map);
 
 		// the players' top panels: pins (what the device beams hit), device names, Ep and Exp
-		ml.p1root = Obj("p1root", mt, -6f, 4f).transform;
-		ml.p2root = Obj("p2root", mt, 6f, 4f).transform;
+		ml.p1root = Node("p1root", mt, -6f, 4f).transform;
+		ml.p2root = Node("p2root", mt, 6f, 4f).transform;
 		m.pPins = new Rigidbody[3];
 		m.pTopInputTexts = new TextMesh[3];
 		m.pTopEps = new TextMesh[3];
@@ -167,18 +156,17 @@ public static class MenuScenes
 		for (int p = 1; p < 3; p++)
 		{
 			Transform top = p == 1 ? ml.p1root : ml.p2root;
-			GameObject pin = Obj("pin" + p, top, 0f, 0f, 0f, "Player" + p);
+			GameObject pin = Node("pin" + p, top, 0f, 0f, 0f, "Player" + p);
 			pin.AddComponent<BoxCollider>();
-			m.pPins[p] = pin.AddComponent<Rigidbody>();
-			m.pPins[p].isKinematic = true;
+			m.pPins[p] = Body(pin, true);
 			m.pTopInputTexts[p] = Label("pTopInputText" + p, top, -0.5f);
 			m.pTopEps[p] = Label("pTopEp" + p, top, -1f);
 			m.pTopExps[p] = Label("pTopExp" + p, top, -1.5f);
 		}
 
 		// device icons (0 keyboard and mouse, 1..4 pads), each casting its beam upwards onto a player's pin
-		ml.controlAssignStuff = Obj("controlAssignStuff", mt, 0f, 4.5f);
-		Fill(ml, ml.controlAssignStuff.transform, "ctrlDummieIcons[5]", "ctrlDummieIconPos[5]");
+		ml.controlAssignStuff = Node("controlAssignStuff", mt, 0f, 4.5f);
+		Bind(ml, "ctrlDummieIcons[5] ctrlDummieIconPos[5]", true, ml.controlAssignStuff.transform);
 		for (int i = 0; i < 5; i++)
 		{
 			entity_raycaster rc = ml.ctrlDummieIcons[i].gameObject.AddComponent<entity_raycaster>();
@@ -186,48 +174,48 @@ public static class MenuScenes
 			rc.raycastRate = 0.1f;
 			rc.gameMenu = m;
 			rc.rcStart = rc.transform;
-			rc.rcPoint = Obj("beam", rc.transform, 0f, 1f).transform;
+			rc.rcPoint = Node("beam", rc.transform, 0f, 1f).transform;
 			rc.rcMask = -1;
 		}
 	}
 
 	static void Hud(MouseLookY ml, Transform h)
 	{
-		ml.gameHud = Obj("gameHud", h, 0f, 0f, 10f);
+		ml.gameHud = Node("gameHud", h, 0f, 0f, 10f);
 		Transform hud = ml.gameHud.transform;
-		Fill(ml, hud, "pPanels[1-2]", "pDeathSigns[1-2]", "pExpT[1-2]", "m_ECG[1-2]", "hudTexts[1-2]", "globalHudtext", "playerHudScores[1-2]",
-			"stressClock", "hud_victoryAlert", "headCount", "pFallWarnings[1-2]", "screenDarkPfx",
-			"p1_hudPain", "p2_hudPain", "p1fx_h", "p1fx_arm", "p1fx_res", "p2fx_h", "p2fx_arm", "p2fx_res");
-		Fill(ml, ml.pPanels[1].transform, "t_p1_health", "t_p1_armor", "t_p1_res", "p1_hudAnims[3]");
-		Fill(ml, ml.pPanels[2].transform, "t_p2_health", "t_p2_armor", "t_p2_res", "p2_hudAnims[3]");
+		Bind(ml, "pPanels[1-2] pDeathSigns[1-2] pExpT[1-2] m_ECG[1-2] hudTexts[1-2] globalHudtext playerHudScores[1-2] " +
+			"stressClock hud_victoryAlert headCount pFallWarnings[1-2] screenDarkPfx p1_hudPain p2_hudPain p1fx_h " +
+			"p1fx_arm p1fx_res p2fx_h p2fx_arm p2fx_res", true, hud);
+		Bind(ml, "t_p1_health t_p1_armor t_p1_res p1_hudAnims[3]", true, ml.pPanels[1].transform);
+		Bind(ml, "t_p2_health t_p2_armor t_p2_res p2_hudAnims[3]", true, ml.pPanels[2].transform);
 		ml.pColor = new[] { Color.white, new Color(0.2f, 0.6f, 1f), new Color(1f, 0.3f, 0.2f) };
 		for (int p = 1; p < 3; p++)
 		{
 			ml.hudTexts[p].hText = Label("hText", ml.hudTexts[p].transform);
-			Fill(ml.playerHudScores[p], ml.playerHudScores[p].transform, "s_shadow1", "s_shadow2", "scoreText", "scoreFx1");
+			Bind(ml.playerHudScores[p], "s_shadow1 s_shadow2 scoreText scoreFx1", true);
 		}
 		ml.globalHudtext.gText = Label("gText", ml.globalHudtext.transform);
-		ml.bossHealthBar = Bar(Obj("bossHealthBar", hud));
+		ml.bossHealthBar = Bar(Node("bossHealthBar", hud));
 	}
 
 	// The end-of-stage screens (LCS: failure, VCS: victory) live in the hub, as their after-load resets expect.
 	static void EndScreens(Transform h)
 	{
 		entity_levelCompleteScreen lcs = Add<entity_levelCompleteScreen>("LCS", h, 0f, 0f, 10f);
-		Fill(lcs, lcs.transform, "auSrc_LCS", "k_restart", "k_esc", "c_restart", "c_esc", "rolRoot", "contRoot", "tm_continue");
+		Bind(lcs, "auSrc_LCS k_restart k_esc c_restart c_esc rolRoot contRoot tm_continue", true);
 		entity_VictoryScreen vcs = Add<entity_VictoryScreen>("VCS", h, 0f, 0f, 10f);
-		Fill(vcs, vcs.transform, "skullRank[3]", "winSigns[3]", "offPanels[1-2]", "auSrc_LCS", "etcRoot", "p1roots[3]", "p2roots[3]",
-			"ppanels[1-2]", "rolRoot", "endRolRoot", "cusendRoot", "playerStats");
-		Fill(vcs, vcs.rolRoot.transform, "rol[3]");
-		Fill(vcs, vcs.endRolRoot.transform, "end[1]");
-		Fill(vcs, vcs.cusendRoot.transform, "cus_end[1]");
+		Bind(vcs, "skullRank[3] winSigns[3] offPanels[1-2] auSrc_LCS etcRoot p1roots[3] p2roots[3] ppanels[1-2] rolRoot " +
+			"endRolRoot cusendRoot playerStats", true);
+		Bind(vcs, "rol[3]", true, vcs.rolRoot.transform);
+		Bind(vcs, "end[1]", true, vcs.endRolRoot.transform);
+		Bind(vcs, "cus_end[1]", true, vcs.cusendRoot.transform);
 		Player_stats ps = vcs.playerStats;
-		Fill(ps, ps.transform, "text_levelTime", "text_p1Score", "text_p2Score", "p1_plasmWasted", "p1_plasmColl", "p2_plasmWasted",
-			"p2_plasmColl", "skullRanks[1-2]", "statAS", "statBonusAS", "statClips[3]", "p1pfxs[6]", "p2pfxs[6]", "statPfx[1]");
+		Bind(ps, "text_levelTime text_p1Score text_p2Score p1_plasmWasted p1_plasmColl p2_plasmWasted p2_plasmColl " +
+			"skullRanks[1-2] statAS statBonusAS statClips[3] p1pfxs[6] p2pfxs[6] statPfx[1]", true);
 		ps.rotStuff = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 		for (int p = 1; p < 3; p++)
 		{
-			Fill(ps.skullRanks[p], ps.skullRanks[p].transform, "Ranks[4]");
+			Bind(ps.skullRanks[p], "Ranks[4]", true);
 			for (int r = 0; r < 4; r++)
 				ps.skullRanks[p].Ranks[r].AddComponent<TextMesh>().text = "skull rank " + r;
 		}
@@ -238,16 +226,14 @@ public static class MenuScenes
 	{
 		trigger_ResCollect rc = Add<trigger_ResCollect>("p" + p + "ResColl", h, p == 1 ? -3f : 3f, 2f, 8f);
 		rc.playerNum = p;
-		SphereCollider c = rc.gameObject.AddComponent<SphereCollider>();
-		c.isTrigger = true;
-		c.radius = 0.5f;
+		Ball(rc.gameObject, 0.5f, true);
 		return rc.transform;
 	}
 
 	static entity_healthBar Bar(GameObject g)
 	{
 		entity_healthBar b = g.AddComponent<entity_healthBar>();
-		Fill(b, g.transform, "startPos", "endPos", "startBone", "endBone", "AstartPos", "AendPos", "AstartBone", "AendBone", "armorR");
+		Bind(b, "startPos endPos startBone endBone AstartPos AendPos AstartBone AendBone armorR", true);
 		b.endPos.localPosition = b.AendPos.localPosition = Vector3.right;
 		return b;
 	}
@@ -257,10 +243,9 @@ public static class MenuScenes
 	public static void Upgrade()
 	{
 		Player_upgrade u = Add<Player_upgrade>("Player_upgrade");
-		Fill(u, u.transform, "pUp[1-2]", "pDown[1-2]", "wfop[1-2]", "auSrc[1-2]", "gunRoot[1-2]", "gtRoots[1-2]", "isPREADY[3]", "lines[1-2]",
-			"nodePriceText[1-2]", "comboText[1-2]", "NodeExplanation[1-2]", "nodePriceIcon[1-2]", "currentFx1", "currentFx2",
-			"tipTexts1[3]", "tipActs1[3]", "tipTexts2[3]", "tipActs2[3]", "p1lines[5]", "p2lines[5]", "menuPos1[16]", "menuPos2[16]",
-			"p1Root", "p2Root");
+		Bind(u, "pUp[1-2] pDown[1-2] wfop[1-2] auSrc[1-2] gunRoot[1-2] gtRoots[1-2] isPREADY[3] lines[1-2] " +
+			"nodePriceText[1-2] comboText[1-2] NodeExplanation[1-2] nodePriceIcon[1-2] currentFx1 currentFx2 tipTexts1[3] " +
+			"tipActs1[3] tipTexts2[3] tipActs2[3] p1lines[5] p2lines[5] menuPos1[16] menuPos2[16] p1Root p2Root", true);
 		u.punchAct1 = u.punchFail1 = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.1f, 0.1f), new Keyframe(1f, 0f));
 		u.wfop[1].text = u.wfop[2].text = "WAITING FOR THE OTHER PLAYER";
 		u.pBars = new Player_upgrade.pb[3];
@@ -279,7 +264,7 @@ public static class MenuScenes
 			menu_genericMenuItem[] item = new menu_genericMenuItem[16];
 			for (int i = 0; i < 16; i++)
 			{
-				GameObject g = Obj((e.U)i + "_" + p, root, i < 3 || i == 15 ? 0f : 1f + (i - 3) % 4, -0.5f * i);
+				GameObject g = Node((e.U)i + "_" + p, root, i < 3 || i == 15 ? 0f : 1f + (i - 3) % 4, -0.5f * i);
 				item[i] = g.AddComponent<menu_genericMenuItem>();
 				item[i].mItem = (e.U)i;
 				item[i].pid = p;

@@ -23,13 +23,6 @@ public static class PrefabFx
 		return g;
 	}
 
-	public static AudioSource Sound(GameObject g, string clip)
-	{
-		AudioSource a = Add<AudioSource>(g);
-		a.clip = Clip(clip);
-		return a;
-	}
-
 	public static GameObject Stake(int pid)
 	{
 		GameObject g = Node("pStake" + pid, null, 0f, 0f, 0f, "pStake" + pid, pid == 1 ? 11 : 24);
@@ -103,7 +96,7 @@ public static class PrefabFx
 		c.auSrc = Sound(g, name);
 		c.lifeTime = 3f;
 		c.projectileSpeed = 0.15f;
-		Bind(c, "pS rbChilds*2");
+		Bind(c, "pS rbChilds[2]");
 		return g;
 	}
 
@@ -144,7 +137,7 @@ public static class PrefabFx
 		npc_bomb b = Add<npc_bomb>(g);
 		b.myColl = Ball(g, 1f, true);
 		Body(g, true, false);
-		Bind(b, "wbps*1 explops*1");
+		Bind(b, "wbps[1] explops[1]");
 		b.ausrcs = new[] { Sound(g, "wizBomb_fuse"), Sound(g, "wizBomb_explo") };
 		return g;
 	}
@@ -155,7 +148,7 @@ public static class PrefabFx
 		GameObject g = Node(name, null, 0f, 0f, 0f, "npcProjectile", projectileLayer);
 		Body(g, false, false);
 		entity_mummy2Projectile m = Add<entity_mummy2Projectile>(g);
-		Bind(m, "nrbs*3");
+		Bind(m, "nrbs[3]");
 		m.auSrc = Sound(g, name);
 		entity_mummy2ProjectileHelper h = Add<entity_mummy2ProjectileHelper>(g);
 		h.master = m;

@@ -70,8 +70,8 @@ public static class PrefabMonsters
 		GameObject head = Node("head", body.transform, 0f, 0.4f, 0f);
 		m.npcEyes = new[] { Node("eyeL", head.transform, 0f, 0f, 0.3f).transform };
 
-		Bind(s, "npcMesh*1 npcPainMesh*1 npcProjectileChargePfx*1 npc_FirePos npc_FirePos2 deathFxPos inFronOfNpc npcAttackPos1 lockTarget Leftps Rightps Left2ps Right2ps psFx1 npcLeftL npcRightL");
-		Bind(s, "turnOffOnDeath*" + (type == npc_State.TYPE.SQUID2 ? 4 : 2));
+		Bind(s, "npcMesh[1] npcPainMesh[1] npcProjectileChargePfx[1] npc_FirePos npc_FirePos2 deathFxPos inFronOfNpc npcAttackPos1 lockTarget Leftps Rightps Left2ps Right2ps psFx1 npcLeftL npcRightL");
+		Bind(s, "turnOffOnDeath[" + (type == npc_State.TYPE.SQUID2 ? 4 : 2) + "]");
 		foreach (Transform t in new[] { st.npcGun2, s.npcMesh[0].transform, s.npcPainMesh[0].transform, s.npc_FirePos, s.npc_FirePos2, s.deathFxPos, s.inFronOfNpc, s.npcAttackPos1, s.lockTarget }) {
 			t.SetParent(body.transform, false);
 		}
@@ -136,11 +136,11 @@ public static class PrefabMonsters
 		Animation anim = Add<Animation>(root);
 		anim.playAutomatically = false;
 		s.npc_Animation = anim;
-		Bind(s, "ac_Spawn ac_MeleeStarts*3 ac_MeleeAttack*3 ac_ProjStarts*2 ac_ProjAttack*2");
+		Bind(s, "ac_Spawn ac_MeleeStarts[3] ac_MeleeAttack[3] ac_ProjStarts[2] ac_ProjAttack[2]");
 		anim.clip = s.ac_Spawn;
 		if (boss) {
 			npc_bossAnims ba = Add<npc_bossAnims>(root);
-			Bind(ba, "idle*2 closeMeleeStart*5 closeMelee*5 midMeleeStart*3 midMelee*3 farMeleeStart*3 farMelee*3 vulnerAttackStart*1 vulnerAttack*1 specAttackStart*2 specAttack*2 death*2 aFx*7");
+			Bind(ba, "idle[2] closeMeleeStart[5] closeMelee[5] midMeleeStart[3] midMelee[3] farMeleeStart[3] farMelee[3] vulnerAttackStart[1] vulnerAttack[1] specAttackStart[2] specAttack[2] death[2] aFx[7]");
 			ba.npcSelf = s;
 			s.npcBossAnims = ba;
 			AddClips(anim, ba);

@@ -29,7 +29,7 @@ public static class PrefabPlayer
 		Player_sound snd = Add<Player_sound>(p);
 		Player_targetLock tl = Add<Player_targetLock>(p);
 
-		Bind(w, "tpts*16 P_ROOT_H gunPos gunFirePos shellPos farPos*5 ammoText dir2ELT lowHealthPfx useHealth useArmor p_MuzzleFlash*6 pDoomedSelf*3 pSuitLines*15 pFlare playerMats*15");
+		Bind(w, "tpts[16] P_ROOT_H gunPos gunFirePos shellPos farPos[5] ammoText dir2ELT lowHealthPfx useHealth useArmor p_MuzzleFlash[6] pDoomedSelf[3] pSuitLines[15] pFlare playerMats[15]");
 		for (int i = 0; i < 16; i++) {
 			float a = i * Mathf.PI / 8f;
 			w.tpts[i].transform.localPosition = new Vector3(Mathf.Sin(a), 0f, Mathf.Cos(a)) * 1.8f;
@@ -81,7 +81,7 @@ public static class PrefabPlayer
 		tl.npcHealthBar = bar.transform;
 		tl.playerWalk = w;
 
-		Bind(items, "npcEyeTarget playerGun lowHealthSigns*1 auSrc clip_WaterD clip_p1_Pain1 clip_p1_Pain2 clip_p2_Pain1 clip_p2_Pain2 clip_FreeFall clip_Cough1 clip_Cough2 clip_p1_death1 clip_p1_death2 clip_p1_death3 clip_p2_death1 clip_p2_death2 clip_p2_death3");
+		Bind(items, "npcEyeTarget playerGun lowHealthSigns[1] auSrc clip_WaterD clip_p1_Pain1 clip_p1_Pain2 clip_p2_Pain1 clip_p2_Pain2 clip_FreeFall clip_Cough1 clip_Cough2 clip_p1_death1 clip_p1_death2 clip_p1_death3 clip_p2_death1 clip_p2_death2 clip_p2_death3");
 		items.npcEyeTarget.localPosition = new Vector3(0f, 1.4f, 0f);
 		items._transform = p.transform;
 		items.playerSound = snd;
@@ -112,7 +112,7 @@ public static class PrefabPlayer
 			}
 			if (i == 2 || i == 4) {
 				Player_ripJoint rip = Add<Player_ripJoint>(b);
-				Bind(rip, "auSrc*1 ps_p1_BloodSprays*1 ps_p2_BloodSprays*1");
+				Bind(rip, "auSrc[1] ps_p1_BloodSprays[1] ps_p2_BloodSprays[1]");
 				rip.rb_Rip = brb;
 				rip.confJoint = b.GetComponent<ConfigurableJoint>();
 				items.playerRipJoints[i / 2 - 1] = rip;

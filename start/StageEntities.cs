@@ -12,13 +12,6 @@ public static class StageEntities
 		return g;
 	}
 
-	static AudioSource Sound(GameObject g, string clip, float length = 1f)
-	{
-		AudioSource a = Add<AudioSource>(g);
-		a.clip = Clip(clip, length);
-		return a;
-	}
-
 	public static void Build()
 	{
 		Props();
@@ -90,7 +83,7 @@ public static class StageEntities
 
 		GameObject di = Trigger("distanceIndicator", 14f, 8f, 3f, 2f, 3f, null, PrefabFx.playerTriggerLayer);
 		entity_PlayerDistanceIndicator pdi = Add<entity_PlayerDistanceIndicator>(di);
-		Bind(pdi, "iLights*2");
+		Bind(pdi, "iLights[2]");
 		pdi.iLights[0].color = pdi.iLights[1].color = Color.yellow;
 		pdi.Target = lamp;
 		pdi.ENTERMSG = Ents.E.LIGHT_SWITCH;
@@ -101,7 +94,7 @@ public static class StageEntities
 		sender.targetEntity = door.gameObject;
 		GameObject di2 = Trigger("senderIndicator", 14f, 11f, 1.5f, 2f, 1.5f, null, PrefabFx.playerTriggerLayer);
 		entity_PlayerDistanceIndicator pdi2 = Add<entity_PlayerDistanceIndicator>(di2);
-		Bind(pdi2, "iLights*1");
+		Bind(pdi2, "iLights[1]");
 		pdi2.Target = senderGo;
 		pdi2.ENTERMSG = Ents.E.PLAYER_FIREAT_RESOURCEDRAIN;
 
@@ -158,7 +151,7 @@ public static class StageEntities
 		p.pHealth = 15f;
 		p.itemsToDrop = new[] { Load("start/item_health") };
 		p.itemMaxs = new[] { 2 };
-		Bind(p, "spawnPoints*2 spawnFx");
+		Bind(p, "spawnPoints[2] spawnFx");
 		p.spawnPoints[0].localPosition = new Vector3(-0.4f, 1.2f, 0f);
 		p.spawnPoints[1].localPosition = new Vector3(0.4f, 1.2f, 0f);
 		p.spawnFx.SetActive(false);
@@ -196,8 +189,7 @@ public static class StageEntities
 		GameObject g = Trigger("torch", 14f, 14f, 3f, 2f, 3f);
 		Body(g, true, false);
 		entity_torch t = Add<entity_torch>(g);
-		t.torchSound = Add<AudioSource>(g);
-		t.torchSound.clip = Clip("torchLoop", 2f);
+		t.torchSound = Sound(g, "torchLoop", 2f);
 		t.torchSound.loop = true;
 		GameObject flame = Node("flame", g.transform, 0f, 1f, 0f, "torch");
 		t.torchLight = Add<Light>(flame);

@@ -122,8 +122,7 @@ public static class Stages
 			GameObject sp = Node("p" + p + "Spawner", null, p == 1 ? -3f : 3f, 0f, -10f, "p" + p + "MpSpawn");
 			entity_MultiPlayerSpawner mps = Add<entity_MultiPlayerSpawner>(sp);
 			mps.mPLAYER = p;
-			mps.as_self = Add<AudioSource>(sp);
-			mps.as_self.clip = Clip("playerSpawn");
+			mps.as_self = Sound(sp, "playerSpawn");
 			Bind(mps, "spawnFx");
 		}
 
@@ -148,7 +147,7 @@ public static class Stages
 		GameObject sfxGo = Node("levelSfx");
 		entity_levelSfx ls = Add<entity_levelSfx>(sfxGo);
 		ls.tr = Node("ambience", sfxGo.transform).transform;
-		Add<AudioSource>(ls.tr.gameObject).clip = Clip("ambience", 30f);
+		Sound(ls.tr.gameObject, "ambience", 30f);
 		ls.awayPos = new Vector3(0f, -500f, 0f);
 		GameObject light = Node("sceneLight", null, 0f, 12f, 0f, "scene_light");
 		entity_bgDarkening dark = Add<entity_bgDarkening>(light);
