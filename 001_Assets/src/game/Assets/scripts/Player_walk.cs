@@ -240,7 +240,7 @@ public class Player_walk : Player_mm
 	void vibrate(float v)
 	{
 		if (pInput >= 0 && pInput < InputManager.Devices.Count) {
-			InputManager.Devices[pInput].Vibrate(v);
+			InputManager.Devices[pInput].Vibrate(menu_gameMenu.ITEM_VIBRATION == 1 ? v : 0f);
 		}
 	}
 
