@@ -193,9 +193,29 @@ public static class MenuScenes
 		{
 			ml.hudTexts[p].hText = Label("hText", ml.hudTexts[p].transform);
 			Bind(ml.playerHudScores[p], "s_shadow1 s_shadow2 scoreText scoreFx1", true);
+			DoomMeter(ml.pPanels[p].transform, p);
 		}
 		ml.globalHudtext.gText = Label("gText", ml.globalHudtext.transform);
 		ml.bossHealthBar = Bar(Node("bossHealthBar", hud));
+	}
+
+	// The player's DOOM meter: four letters, each a bone rising from its lower to its upper point as the charge fills,
+	// and their glow when it is full.
+	static void DoomMeter(Transform panel, int p)
+	{
+		Player_hudChargeLetter d = Add<Player_hudChargeLetter>("doomMeter" + p, panel, p == 1 ? -1f : 1f, -1f);
+		d.id = p;
+		Bind(d, "glowLetters[4] ectoSparks", true);
+		d.cItems = new Player_hudChargeLetter.chargeItem[4];
+		for (int l = 0; l < 4; l++)
+		{
+			Transform letter = Node("doom" + p + "DOOM"[l] + l, d.transform, l * 0.4f).transform;
+			d.cItems[l] = new Player_hudChargeLetter.chargeItem { lower_point = letter, upper_point = Node("top", letter, 0f, 0.4f).transform };
+			d.cItems[l].upper_bone = Add<MeshRenderer>(Node(letter.name + "_bone", letter)).transform;
+			d.glowLetters[l].name = letter.name + "_glow";
+			d.glowLetters[l].transform.localPosition = letter.localPosition + Vector3.up * 0.4f;
+			Add<MeshRenderer>(d.glowLetters[l]);
+		}
 	}
 
 	// The end-of-stage screens (LCS: failure, VCS: victory) live in the hub, as their after-load resets expect.
@@ -256,6 +276,7 @@ public static class MenuScenes
 		{
 			Transform root = (p == 1 ? u.p1Root : u.p2Root).transform;
 			u.lines[p].SetVertexCount(6);
+			u.NodeExplanation[p].transform.SetParent(root, false);
 			u.presT[p] = new Player_upgrade.pts { t = Add<Text>("res" + p, root) };
 			u.pexpT[p] = new Player_upgrade.pts { t = Add<Text>("exp" + p, root) };
 			u.ptriPercent[p] = new Player_upgrade.ptp { t = new[] { Add<Text>("speed%" + p, root), Add<Text>("gun%" + p, root), Add<Text>("sword%" + p, root) } };

@@ -118,7 +118,7 @@ public static class PrefabFx
 	{
 		GameObject root = Node(name, null, 0f, 0f, 0f, null, playerTriggerLayer);
 		Rigidbody rb = Body(root, !skull && !rhBall, false);
-		GameObject g = Node("gas", root.transform, 0f, 0f, 0f, skull ? "SKULLBALL" : rhBall ? "REDHAND" : "GAS");
+		GameObject g = Node("gas", root.transform, 0f, 0f, 0f, skull || rhBall ? "SKULLBALL" : "GAS");
 		Ball(g, skull || rhBall ? 0.4f : 1.5f, true);
 		entity_squidGas gas = Add<entity_squidGas>(g);
 		gas.isSkullBall = skull;
@@ -201,7 +201,8 @@ public static class PrefabFx
 		return g;
 	}
 
-	// a pickup: a body with a trigger child named res_Res, res_Health or res_Armor (entity_item)
+	// a pickup: a body with a child named res_Res, res_Health or res_Armor (entity_item), whose sCollider names the item
+	// to the player; the trigger that detects the player is apart, on the child's own body, so the item is taken once
 	public static GameObject Item(string name, string trigger, e.RT type)
 	{
 		GameObject g = Node(name, null, 0f, 0f, 0f, null, 13);
@@ -212,8 +213,11 @@ public static class PrefabFx
 		ic.selfIc = ic;
 		ic.resType = type;
 		GameObject t = Node(trigger, g.transform);
+		Body(t, true, false);
 		entity_item it = Add<entity_item>(t);
-		it.sCollider = Ball(t, 0.7f, true);
+		it.sCollider = Ball(t, 0.25f, true);
+		it.sCollider.enabled = false;
+		Ball(Node("itemTrigger", t.transform), 0.7f, true);
 		it.myType = type;
 		it.myItemCollectable = ic;
 		return g;

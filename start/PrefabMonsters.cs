@@ -86,8 +86,8 @@ public static class PrefabMonsters
 		s.npcSfx = sfx;
 		s.npc_RootMover = body;
 		s.isBoss = boss;
-		s.npc_Health = boss ? 80f : 6f;
-		s.npc_Health_Duo = boss ? 120f : 6f;
+		s.npc_Health = boss ? 2000f : 150f;
+		s.npc_Health_Duo = boss ? 3000f : 225f;
 		s.npcProjectileDamage = 5f;
 		s.npc_painChance = 0.6f;
 		s.npc_strafeChance = 0.3f;

@@ -54,6 +54,7 @@ public static class PrefabPlayer
 		Body(blade, true, false);
 		Player_swordTrigger st = Add<Player_swordTrigger>(blade);
 		st.c_Coll = Box(blade, 0.2f, 0.2f, 1.4f);
+		st.c_Coll.sharedMaterial = new PhysicMaterial("pSword_pmat");
 		st.playerWalk = w;
 		w.swordTrigger = st;
 		blade.SetActive(false);

@@ -6,7 +6,7 @@ using static PrefabKit;
 // prefab), the "npcList" whose waves hold the stage's monsters (from the table below), the "levelfloor", the two
 // player spawners, the npc_Cache spawn points, the level-end gate and the level entities (the failure and victory
 // screens and entity_fxWait are the hub's). A custom game (MouseLookY.GAMEMODE CUSTOM_*) takes its monsters from the
-// level code's monster set.
+// level code's monster set and holds its props and background sets.
 public static class Stages
 {
 	public const int lastStage = 27;
@@ -42,14 +42,23 @@ public static class Stages
 	// the waves a stage holds: its own, or the custom level code's monster set
 	public static string Monsters(int stage)
 	{
-		bool custom = MouseLookY.GAMEMODE == e.GM.CUSTOM_SOLO || MouseLookY.GAMEMODE == e.GM.CUSTOM_DUO || MouseLookY.GAMEMODE == e.GM.CUSTOM_VERSUS;
 		int set = MouseLookY.levelCodeHolder != null ? MouseLookY.levelCodeHolder[5] : 0;
-		return custom && set > 0 && set < regionMonsters.Length ? regionMonsters[set] : stageMonsters[stage];
+		return Custom && set > 0 && set < regionMonsters.Length ? regionMonsters[set] : stageMonsters[stage];
 	}
+
+	static bool Custom { get { return MouseLookY.GAMEMODE == e.GM.CUSTOM_SOLO || MouseLookY.GAMEMODE == e.GM.CUSTOM_DUO || MouseLookY.GAMEMODE == e.GM.CUSTOM_VERSUS; } }
 
 	public static void BuildStage(int stage)
 	{
 		Build(Monsters(stage), null);
+		if (Custom) { Scenery(MouseLookY.levelCodeHolder[3], MouseLookY.levelCodeHolder[4]); }
+	}
+
+	// a custom stage's props and background: the level code's sets [3] and [4], named as the builder names them
+	static void Scenery(int props, int background)
+	{
+		for (int i = 0; i < 3; i++) { Add<MeshRenderer>(Node(levelNames.propNames[props] + " prop" + i, null, i * 6f - 6f, 0.5f, 2f)); }
+		Add<MeshRenderer>(Node(levelNames.E[background] + " background", null, 0f, 0f, 24f));
 	}
 
 	public static void BuildWarp()

@@ -202,5 +202,9 @@ public class MenuTests
 		Assert.Equal("upgrade", SceneManager.GetActiveScene().name);
 		Assert.Equal(e.GM.CUSTOM_SOLO, MouseLookY.GAMEMODE);
 		Assert.Equal(3, MouseLookY.Instance.currentStage);
+		Play.Do("S", "S", "S", "S", "S", "S", "Mouse1", "wait 6");	// OK: the stage holds the chosen props and background
+		Assert.Equal("lev03", SceneManager.GetActiveScene().name);
+		Assert.NotNull(GameObject.Find("Swamp prop0"));
+		Assert.NotNull(GameObject.Find("Tomb background"));
 	}
 }

@@ -103,6 +103,11 @@ public class PlayerTests
 		Tap(KeyCode.Mouse0);
 		Assert.Equal(Player_walk.P.SWORDATTACK, w.PLAYER);
 		Play.Do("wait 0.2");
+		for (int i = 0; i < 60 && n.npcState.NPCSTATE != npc_State.IS.DEATH; i++) {
+			Approach(w, 2.5f);
+			Tap(KeyCode.Mouse0);
+			Play.Do("wait 0.4");
+		}
 		Assert.Equal(npc_State.IS.DEATH, n.npcState.NPCSTATE);
 		Assert.Equal(0, Profile.Instance.currentPlayerResources[1]);
 		Play.Do("wait 4");
@@ -116,29 +121,43 @@ public class PlayerTests
 		Stage("RAVEN1:1");
 		Play.Do("F", "wait 1");
 		npc_Self n = Living().Single();
+		float health = n.npc_Health;
 		Player_grenade g = Object.FindObjectsOfType<Player_grenade>().Single(x => x.gameObject.activeInHierarchy);
 		Assert.Equal("Grenade1", g.tag);
 		n.npcMovement.Agent.Warp(g.transform.position);
 		n.npcMovement.moveModel.position = g.transform.position + Vector3.up * 0.6f;
 		Play.Do("wait 0.1");
-		Assert.True(n.npc_Health < 6f);
+		Assert.True(n.npc_Health < health);
 	}
 
 	[Fact]
-	public void EctoRageWaitsForAFullDoomMeterThenDropsAWaveBombWhoseKillIsScoredToThePlayer()
+	public void DamageDealtFillsTheDoomMeterThenEctoRageDropsAWaveBombWhoseKillIsScoredToThePlayer()
 	{
-		Player_walk w = Stage("RAVEN1:2");
+		Player_walk w = Stage("RAVEN1:3");
+		Player_hudChargeLetter meter = Object.FindObjectsOfType<Player_hudChargeLetter>().Single(h => h.id == 1);
 		Approach(w, 3f);
 		Tap(KeyCode.E);
 		Assert.False(w.isECTOCHARGE);
-		w.OnHit(Profile.Instance.pMaxHitCharge);
-		Tap(KeyCode.E);
+		for (int i = 0; i < 400 && Profile.Instance.hitCharge[1] < Profile.Instance.pMaxHitCharge; i++) {
+			Approach(w, 2.5f);
+			Tap(KeyCode.Mouse0);
+			Play.Do("wait 0.4");
+			Assert.Equal(Profile.Instance.hitCharge[1] >= Profile.Instance.pMaxHitCharge, meter.glowLetters[3].activeSelf);
+		}
+		Assert.Equal(meter.cItems[3].upper_point.position, meter.cItems[3].upper_bone.position);
+		npc_Self n = null;
+		int exp = 0;
+		for (int i = 0; i < 20 && !w.isECTOCHARGE; i++) {	// E is taken when the player is free to act
+			n = Approach(w, 3f);
+			n.npc_Health = game_Manager.waveBombDamage;
+			exp = Profile.Instance.currentPlayerExp[1];
+			Tap(KeyCode.E);
+		}
 		Assert.True(w.isECTOCHARGE);
 		Play.Do("wait 0.5");
-		npc_Self dead = Object.FindObjectsOfType<npc_Self>().Single(n => n.npcState.NPCSTATE == npc_State.IS.DEATH);
-		Assert.True(Dist(dead, w) < 4f);
-		Assert.Equal(e.AT.P1_WAVE, dead.npcAttacker);
-		Assert.Equal((int)Mathf.Ceil(game_Manager.waveBombDamage) * 10, Profile.Instance.currentPlayerExp[1]);
+		Assert.Equal(npc_State.IS.DEATH, n.npcState.NPCSTATE);
+		Assert.Equal(e.AT.P1_WAVE, n.npcAttacker);
+		Assert.True(Profile.Instance.currentPlayerExp[1] >= exp + (int)Mathf.Ceil(game_Manager.waveBombDamage) * 10);
 		Assert.True(Profile.Instance.currentResourcesWasted[1] > 0);
 	}
 
@@ -183,6 +202,17 @@ public class PlayerTests
 		w.playerItems.addArmor(10f);
 		Assert.Equal(new[] { 100f, 100f }, new[] { w.playerHealth, w.playerArmor });
 		Assert.Equal("100", MouseLookY.t_p1_armor.text);
+	}
+
+	[Fact]
+	public void AHealthItemHealsByItsValueOnceThoughTheArmourIsFull()
+	{
+		Player_walk w = Stage("");
+		w.playerHealth = 50f;
+		GameObject item = (GameObject)Object.Instantiate(PrefabKit.Load("start/item_health"), w.transform.position + Vector3.up, Quaternion.identity);
+		Play.Do("wait 1");
+		Assert.Equal(new[] { 50f + Profile.Instance.itemHealth, 100f }, new[] { w.playerHealth, w.playerArmor });
+		Assert.True(item == null);
 	}
 
 	[Fact]
@@ -267,8 +297,11 @@ public class PlayerTests
 		Play.Do("wait 1.5");
 		npc_Self scarab = Approach(w, 2.5f);
 		Assert.Equal(npc_State.TYPE.SCARABEUS, scarab.npcState.NPCTYPE);
-		Tap(KeyCode.Mouse0);
-		Play.Do("wait 0.1");
+		for (int i = 0; i < 10 && scarab.npcState.NPCSTATE != npc_State.IS.PAIN; i++) {
+			w.transform.rotation = Quaternion.LookRotation(Flat(scarab.npcMovement.moveModel.position - w.transform.position));
+			Tap(KeyCode.Mouse0);
+			Play.Do("wait 0.1");
+		}
 		Assert.Equal(npc_State.IS.PAIN, scarab.npcState.NPCSTATE);
 		Play.Do("wait 1");
 		Assert.NotEqual(npc_State.IS.PAIN, scarab.npcState.NPCSTATE);

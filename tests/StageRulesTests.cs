@@ -77,6 +77,23 @@ public class StageRulesTests
 	}
 
 	[Fact]
+	public void TheSwordBreaksTheBarrelWhichDropsItsHealthItems()
+	{
+		StageTests.Stage(e.GM.SOLO);
+		Play.Do("Mouse1", "wait 1");
+		entity_physicsProp barrel = Object.FindObjectOfType<entity_physicsProp>();
+		for (int i = 0; i < 4 && barrel.gameObject.activeSelf; i++)	// 10 a blow; it is thrown back each time
+		{
+			Vector3 at = barrel.transform.position;
+			PutPlayer(new Vector3(at.x, 0.2f, at.z - 1.2f));
+			game_Manager.p1Items.playerWalk.transform.rotation = Quaternion.identity;
+			Play.Do("Mouse0");
+		}
+		Assert.False(barrel.gameObject.activeSelf);
+		Assert.NotEmpty(Object.FindObjectsOfType<entity_item>());
+	}
+
+	[Fact]
 	public void ASnakeShotsBodySegmentHurtsThePlayerItTouches()
 	{
 		StageTests.Stage(e.GM.SOLO);
@@ -98,6 +115,17 @@ public class StageRulesTests
 	}
 
 	[Fact]
+	public void TheRedHandsBallHurtsThePlayerItReaches()
+	{
+		StageTests.Stage(e.GM.SOLO);
+		Play.Do("Mouse1", "wait 1");
+		float before = HealthAndArmor();
+		Object.Instantiate(Resources.Load("bouncyboom1", typeof(GameObject)), game_Manager.p1Items.playerWalk.p_ragdollRigidBodies[0].position, Quaternion.identity);
+		Play.Do("wait 0.1");
+		Assert.True(before - HealthAndArmor() >= 29f);
+	}
+
+	[Fact]
 	public void TheScarabMakerOpensTheDoorDropsTwoScarabsAndWhenBothDieFiresTheDoorAgainAndGoes()
 	{
 		StageTests.Stage(e.GM.SOLO);
@@ -115,7 +143,7 @@ public class StageRulesTests
 		foreach (npc_Self s in scarabs)
 		{
 			Collider body = s.npcMovement.moveModel.GetComponent<Collider>();
-			for (int i = 0; i < 10 && s.npcState.NPCSTATE != npc_State.IS.DEATH; i++)
+			for (int i = 0; i < 30 && s.npcState.NPCSTATE != npc_State.IS.DEATH; i++)
 			{
 				s.npc_WaveDamage(body.transform.position, body.transform.position + Vector3.back, 1, body);
 				Play.Do("wait 0.1");

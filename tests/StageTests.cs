@@ -44,7 +44,7 @@ public class StageTests
 	internal static string Fight(Action afterEach = null)
 	{
 		string cleared = null;
-		for (int i = 0; i < 30 && Play.Line("headCount") != "headCount: 0"; i++)
+		for (int i = 0; i < 60 && Play.Line("headCount") != "headCount: 0"; i++)
 			foreach (string c in new[] { "Mouse2", "Mouse0", "Mouse1", "hold A 0.5", "Mouse0", "Mouse1", "hold D 0.5" })
 			{
 				Play.Do(c);

@@ -25,7 +25,7 @@ public class entity_item:MonoBehaviour
 							myItemCollectable.removeSelf ();
 						game_Manager.p1Items.playerOnTriggerEnter (sCollider);
 					}
-				} else if (game_Manager.p1Items.playerWalk.PLAYER != Player_walk.P.DEATH && !game_Manager.p1Items.playerWalk.isBooting && game_Manager.p1Items.playerWalk.playerArmor < game_Manager.p1Items.playerWalk.playerMaxArmor) {
+				} else if (game_Manager.p1Items.playerWalk.PLAYER != Player_walk.P.DEATH && !game_Manager.p1Items.playerWalk.isBooting && (myType == e.RT.HEALTH ? game_Manager.p1Items.playerWalk.playerHealth < game_Manager.p1Items.playerWalk.playerMaxHealth : game_Manager.p1Items.playerWalk.playerArmor < game_Manager.p1Items.playerWalk.playerMaxArmor)) {
 					isCollided = true;
 					if (myItemCollectable != null)
 						myItemCollectable.removeSelf ();
@@ -40,7 +40,7 @@ public class entity_item:MonoBehaviour
 							myItemCollectable.removeSelf ();
 						game_Manager.p2Items.playerOnTriggerEnter (sCollider);
 					}
-				} else if (game_Manager.p2Items.playerWalk.PLAYER != Player_walk.P.DEATH && !game_Manager.p2Items.playerWalk.isBooting && game_Manager.p2Items.playerWalk.playerArmor < game_Manager.p2Items.playerWalk.playerMaxArmor) {
+				} else if (game_Manager.p2Items.playerWalk.PLAYER != Player_walk.P.DEATH && !game_Manager.p2Items.playerWalk.isBooting && (myType == e.RT.HEALTH ? game_Manager.p2Items.playerWalk.playerHealth < game_Manager.p2Items.playerWalk.playerMaxHealth : game_Manager.p2Items.playerWalk.playerArmor < game_Manager.p2Items.playerWalk.playerMaxArmor)) {
 					isCollided = true;
 					if (myItemCollectable != null)
 						myItemCollectable.removeSelf ();
