@@ -61,6 +61,7 @@ public static class PrefabFx
 		GameObject g = Node("waveBomb");
 		Add<Player_waveBomb>(g);
 		Add<ParticleSystem>(g);
+		Add<MeshRenderer>(g);
 		return g;
 	}
 
