@@ -13,6 +13,9 @@ public static class MenuScenes
 		Add<Camera>("Main Camera").tag = "MainCamera";
 		entity_StartMenu sm = Add<entity_StartMenu>("entity_StartMenu", null, 0f, 0f, 10f);
 		Bind(sm, "stopPfx arteryLogo pkeyPFX fadePlane auSrc auSrc2 pressanykey", true);
+		sm.auSrc.clip = Clip("introMusic", 60f);
+		sm.auSrc2.clip = Clip("introAmbience", 60f);
+		sm.auSrc.playOnAwake = sm.auSrc2.playOnAwake = sm.auSrc.loop = sm.auSrc2.loop = true;
 		sm.alMoveCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 		sm.cBlack = Color.black;
 		sm.isWaitingForKey = true;
@@ -58,13 +61,15 @@ public static class MenuScenes
 
 		ml.gameSound = hub.AddComponent<game_Sound>();
 		Bind(ml.gameSound, "pSound menuAsrc playerUpgrSounds[1-2]", true);
-		Blanks(ml.gameSound, 0.2f);
+		Blanks(ml.gameSound);
+		ml.gameSound.pSound.outputAudioMixerGroup = MouseLookY.amg_menu;
 		MouseLookY.gameMusic = hub.AddComponent<game_music>();
 		Bind(MouseLookY.gameMusic, "as_gameMusic", true);
 		MouseLookY.gameMusic.as_gameMusic.loop = true;
 		MouseLookY.gameMusic.level = Clips("level", 1, 120f);
 		Sfx(hub.AddComponent<sfx>(), h);
 		Bind(ml, "crowdSound", true);
+		ml.crowdSound.outputAudioMixerGroup = MouseLookY.amg_music;
 		MouseLookY.p1ResColl = ResCollect(h, 1);
 		MouseLookY.p2ResColl = ResCollect(h, 2);
 		ml.crowdClips = Clips("crowd", 4, 2f);
@@ -83,7 +88,9 @@ public static class MenuScenes
 	{
 		s.sfxRoot = Node("sfxRoot", h).transform;
 		Bind(s, "AuSrcs[8] DMAT_NBLOODS[5]", true, s.sfxRoot);
-		Blanks(s, 0.5f);
+		Blanks(s);
+		foreach (AudioSource a in s.AuSrcs)
+			a.outputAudioMixerGroup = MouseLookY.amg_sfx;
 		s.floorMask = -1;
 		// effect prefabs that restart their particle system on "PfxEnabled", then the emitters'
 		foreach (string n in new[] { "DUSTFX1", "WATERFX1", "BLOODSPLASH01", "P1SPLASH1", "P2SPLASH1", "HITP1FX", "HITP2FX" })
@@ -111,7 +118,11 @@ public static class MenuScenes
 			"menuCurrentItemFx", true);
 		m.tod_title_Light = m.ttLight.transform;
 		foreach (entity_audioFader f in m.mapSfx)
-			f.auSrc = Add<AudioSource>(f.gameObject);
+		{
+			f.auSrc = Sound(f.gameObject, f.name, 10f);
+			f.auSrc.loop = true;
+			f.auSrc.outputAudioMixerGroup = MouseLookY.amg_menu;
+		}
 		Bind(m.menuCurrentItemFx, "itemFx[1]", true);
 
 		// menu groups 1..12 (11 and 12 share the yes/no panel), away below until shown
@@ -203,9 +214,12 @@ public static class MenuScenes
 	{
 		entity_levelCompleteScreen lcs = Add<entity_levelCompleteScreen>("LCS", h, 0f, 0f, 10f);
 		Bind(lcs, "auSrc_LCS k_restart k_esc c_restart c_esc rolRoot contRoot tm_continue", true);
+		lcs.auSrc_LCS.clip = Clip("failure", 3f);
+		lcs.auSrc_LCS.outputAudioMixerGroup = MouseLookY.amg_menu;
 		entity_VictoryScreen vcs = Add<entity_VictoryScreen>("VCS", h, 0f, 0f, 10f);
 		Bind(vcs, "skullRank[3] winSigns[3] offPanels[1-2] auSrc_LCS etcRoot p1roots[3] p2roots[3] ppanels[1-2] rolRoot " +
 			"endRolRoot cusendRoot playerStats", true);
+		vcs.auSrc_LCS.clip = Clip("victory", 3f);
 		Bind(vcs, "rol[3]", true, vcs.rolRoot.transform);
 		Bind(vcs, "end[1]", true, vcs.endRolRoot.transform);
 		Bind(vcs, "cus_end[1]", true, vcs.cusendRoot.transform);

@@ -1,9 +1,10 @@
 // The start: what Unity's player does. It runs the game's scenes frame by frame and takes typed commands, one a line
-// (see the README): a key name, hold, wait, mouse, click, screen, look, quit.
+// (see the README): a key name, hold, pad, wait, mouse, click, scene, screen, look, hear, quit.
 using System;
 using System.IO;
 using InControl;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Program
@@ -48,6 +49,15 @@ public static class Program
 			case "hold":
 				Press(Enum.Parse<KeyCode>(w[1], true), float.Parse(w[2]));
 				break;
+			case "pad":
+				InputDevice pad = InputManager.Devices[int.Parse(w[1]) - 1];
+				InputControlType control = Enum.Parse<InputControlType>(w[2], true);
+				Press(down => pad.SetControl(control, down ? 1f : 0f), w.Length > 3 ? float.Parse(w[3]) : 0f);
+				break;
+			case "scene":
+				SceneManager.LoadScene(w[1]);
+				Engine.Run(Settle);
+				break;
 			case "mouse":
 			case "click":
 				Input.SetMousePosition(new Vector2(float.Parse(w[1]), float.Parse(w[2])));
@@ -62,6 +72,9 @@ public static class Program
 			case "look":
 				PrintLook();
 				break;
+			case "hear":
+				PrintHear();
+				break;
 			case "quit":
 				Engine.quitRequested = true;
 				break;
@@ -71,13 +84,18 @@ public static class Program
 		}
 	}
 
-	// Down for one frame (or the seconds given), then up, then the game settles.
 	static void Press(KeyCode key, float seconds)
 	{
-		Input.SetKey(key, true);
+		Press(down => Input.SetKey(key, down), seconds);
+	}
+
+	// Down for one frame (or the seconds given), then up, then the game settles.
+	static void Press(Action<bool> set, float seconds)
+	{
+		set(true);
 		Engine.Step();
 		Engine.Run(seconds);
-		Input.SetKey(key, false);
+		set(false);
 		Engine.Run(Settle);
 	}
 
@@ -105,6 +123,18 @@ public static class Program
 	}
 
 	static string Hex(Color c) { return ((int)(c.r * 255f)).ToString("x2") + ((int)(c.g * 255f)).ToString("x2") + ((int)(c.b * 255f)).ToString("x2"); }
+
+	// the sources now playing (object: clip (output group)), then the mixer's volumes
+	static void PrintHear()
+	{
+		foreach (AudioSource a in Engine.Live<AudioSource>())
+			if (a.enabled && a.gameObject.activeInHierarchy && a.isPlaying)
+				Console.WriteLine(a.name + ": " + a.clip.name + " (" + (a.outputAudioMixerGroup == null ? "no group" : a.outputAudioMixerGroup.name) + ")");
+		if (MouseLookY.am_Sfx == null)
+			return;
+		foreach (string n in new[] { "master_volume", "music_outputVolume", "sfx_volume" })
+			Console.WriteLine(n + ": " + (MouseLookY.am_Sfx.GetFloat(n, out float v) ? v.ToString("0.##") : "unset"));
+	}
 
 	static void PrintLook()
 	{

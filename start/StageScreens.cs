@@ -19,7 +19,8 @@ public static class StageScreens
 		leg.tTarget = Node("tTarget", gate.transform, 0f, 0f, 2f).transform;
 	}
 
-	// the warp hub: a warp point per target stage, each holding the warp object a sword or stake hit starts
+	// the warp hub: a warp point per target stage, each holding the warp object a sword hit starts (Player_swordTrigger
+	// has a LevelWarp case; Player_pStake has none)
 	public static void Warp(int[] targets)
 	{
 		GameObject wtlsGo = Node("warpToLevelScreen", null, 0f, 3f, 0f);

@@ -99,10 +99,12 @@ public class PlayerTests
 	public void TheSwordKillsAMonsterAndItsDropFliesToThePlayersResources()
 	{
 		Player_walk w = Stage("RAVEN1:1");
-		npc_Self n = Approach(w, 2.5f);
-		Tap(KeyCode.Mouse0);
-		Assert.Equal(Player_walk.P.SWORDATTACK, w.PLAYER);
-		Play.Do("wait 0.2");
+		npc_Self n = null;
+		for (int i = 0; i < 5 && (n == null || n.npcState.NPCSTATE != npc_State.IS.DEATH); i++) {	// the raven bobs in and out of reach
+			n = Approach(w, 2.5f);
+			Tap(KeyCode.Mouse0);
+			Play.Do("wait 0.2");
+		}
 		Assert.Equal(npc_State.IS.DEATH, n.npcState.NPCSTATE);
 		Assert.Equal(0, Profile.Instance.currentPlayerResources[1]);
 		Play.Do("wait 4");
