@@ -86,8 +86,8 @@ public static class PrefabMonsters
 		s.npcSfx = sfx;
 		s.npc_RootMover = body;
 		s.isBoss = boss;
-		s.npc_Health = boss ? 2000f : 150f;
-		s.npc_Health_Duo = boss ? 3000f : 225f;
+		s.npc_Health = boss ? 1730f : 130f;
+		s.npc_Health_Duo = boss ? 2600f : 195f;
 		s.npcProjectileDamage = 5f;
 		s.npc_painChance = 0.6f;
 		s.npc_strafeChance = 0.3f;

@@ -58,6 +58,25 @@ public class PlayerTests
 		throw new Xunit.Sdk.XunitException("no monster came near");
 	}
 
+	// Puts the player at the sword's best reach from the closest living monster, facing it.
+	static npc_Self Face(Player_walk w)
+	{
+		npc_Self n = Living().OrderBy(m => Dist(m, w)).First();
+		Vector3 at = Flat(n.npcMovement.moveModel.position);
+		w.playerRB.velocity = Vector3.zero;
+		w.playerRB.position = w.transform.position = at - Flat(at - w.transform.position).normalized * 1.2f + Vector3.up * w.transform.position.y;
+		w.transform.rotation = Quaternion.LookRotation(at - Flat(w.transform.position));
+		return n;
+	}
+
+	static npc_Self Strike(Player_walk w)
+	{
+		npc_Self n = Face(w);
+		Tap(KeyCode.Mouse0);
+		Play.Do("wait 0.4");
+		return n;
+	}
+
 	[Fact]
 	public void TheSuitFliesOnItsMoveKeysAndJumpsOnceFromTheGroundAndTwiceInTheAir()
 	{
@@ -88,6 +107,7 @@ public class PlayerTests
 		Player_walk w = Stage("MUMMY1:1");
 		npc_Self n = Approach(w, 5f);
 		float health = n.npc_Health;
+		Tap(KeyCode.Mouse2);	// locked, the stake flies at the monster
 		Tap(KeyCode.Mouse1);
 		Assert.Equal("ammoText [ffffff]: 9", Play.Line("ammoText"));
 		Play.Do("wait 1");
@@ -99,15 +119,9 @@ public class PlayerTests
 	public void TheSwordKillsAMonsterAndItsDropFliesToThePlayersResources()
 	{
 		Player_walk w = Stage("RAVEN1:1");
-		npc_Self n = Approach(w, 2.5f);
-		Tap(KeyCode.Mouse0);
-		Assert.Equal(Player_walk.P.SWORDATTACK, w.PLAYER);
-		Play.Do("wait 0.2");
-		for (int i = 0; i < 60 && n.npcState.NPCSTATE != npc_State.IS.DEATH; i++) {
-			Approach(w, 2.5f);
-			Tap(KeyCode.Mouse0);
-			Play.Do("wait 0.4");
-		}
+		npc_Self n = Strike(w);
+		for (int i = 0; i < 60 && n.npcState.NPCSTATE != npc_State.IS.DEATH; i++)
+			Strike(w);
 		Assert.Equal(npc_State.IS.DEATH, n.npcState.NPCSTATE);
 		Assert.Equal(0, Profile.Instance.currentPlayerResources[1]);
 		Play.Do("wait 4");
@@ -135,20 +149,18 @@ public class PlayerTests
 	{
 		Player_walk w = Stage("RAVEN1:3");
 		Player_hudChargeLetter meter = Object.FindObjectsOfType<Player_hudChargeLetter>().Single(h => h.id == 1);
-		Approach(w, 3f);
+		Face(w);
 		Tap(KeyCode.E);
 		Assert.False(w.isECTOCHARGE);
-		for (int i = 0; i < 400 && Profile.Instance.hitCharge[1] < Profile.Instance.pMaxHitCharge; i++) {
-			Approach(w, 2.5f);
-			Tap(KeyCode.Mouse0);
-			Play.Do("wait 0.4");
+		for (int i = 0; i < 100 && Profile.Instance.hitCharge[1] < Profile.Instance.pMaxHitCharge; i++) {
+			Strike(w);
 			Assert.Equal(Profile.Instance.hitCharge[1] >= Profile.Instance.pMaxHitCharge, meter.glowLetters[3].activeSelf);
 		}
 		Assert.Equal(meter.cItems[3].upper_point.position, meter.cItems[3].upper_bone.position);
 		npc_Self n = null;
 		int exp = 0;
 		for (int i = 0; i < 20 && !w.isECTOCHARGE; i++) {	// E is taken when the player is free to act
-			n = Approach(w, 3f);
+			n = Face(w);
 			n.npc_Health = game_Manager.waveBombDamage;
 			exp = Profile.Instance.currentPlayerExp[1];
 			Tap(KeyCode.E);

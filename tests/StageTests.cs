@@ -139,9 +139,9 @@ public class StageTests
 		Fight();
 		Assert.True(trigger_LevelEndGate.LEG.activeInHierarchy);
 		int exp = Number(Play.Line("pExpT1")), res = Number(Play.Line("t_p1_res"));
-		for (int i = 0; i < 20 && P1.x < -1.5f; i++)
+		for (int i = 0; i < 60 && P1.x < -1.5f; i++)
 			Play.Do("hold D 0.3");
-		for (int i = 0; i < 20 && P1.x > 1.5f; i++)
+		for (int i = 0; i < 60 && P1.x > 1.5f; i++)
 			Play.Do("hold A 0.3");
 		for (int i = 0; i < 20 && MouseLookY.GAMESTATE == e.GS.PLAY; i++)
 			Play.Do("hold W 1");

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.NavMeshAgent, NavMesh, NavMeshHit, OffMeshLink and ObstacleAvoidanceType (Unity 5.3/5.4,
-// absent here): the whole world is walkable; an agent walks straight, level, toward its destination at its speed
-// each fixed step and turns toward where it walks; SamplePosition answers the point itself.
+// absent here): what has ground under it (a collider other than the monsters' bodies) is walkable; an agent walks
+// straight, level, toward its destination at its speed each fixed step, stops at the edge of the ground and turns
+// toward where it walks; SamplePosition answers the point itself.
 namespace UnityEngine
 {
 	public enum ObstacleAvoidanceType
@@ -47,7 +48,17 @@ namespace UnityEngine
 		public void ResetPath() { hasPath = false; }
 		public void Stop() { stopped = true; walking = Vector3.zero; }
 		public void Resume() { stopped = false; }
-		public void Move(Vector3 offset) { transform.position += offset; }
+		public void Move(Vector3 offset)
+		{
+			if (Walkable(transform.position + offset))
+				transform.position += offset;
+		}
+
+		static bool Walkable(Vector3 p)
+		{
+			RaycastHit hit;
+			return Physics.Raycast(p + Vector3.up * 0.5f, Vector3.down, out hit, 2f, ~(1 << 17), QueryTriggerInteraction.Ignore);
+		}
 
 		public bool Warp(Vector3 newPosition)
 		{
@@ -65,6 +76,8 @@ namespace UnityEngine
 			if (dist <= stoppingDistance || dist < 1e-4f)
 				return;
 			Vector3 dir = d / dist;
+			if (!Walkable(transform.position + dir * Mathf.Min(speed * dt, dist)))
+				return;
 			transform.position += dir * Mathf.Min(speed * dt, dist);
 			walking = dir * speed;
 			if (updateRotation)
