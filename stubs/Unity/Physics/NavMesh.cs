@@ -76,9 +76,10 @@ namespace UnityEngine
 			if (dist <= stoppingDistance || dist < 1e-4f)
 				return;
 			Vector3 dir = d / dist;
-			if (!Walkable(transform.position + dir * Mathf.Min(speed * dt, dist)))
+			Vector3 next = transform.position + dir * Mathf.Min(speed * dt, dist);
+			if (!Walkable(next))
 				return;
-			transform.position += dir * Mathf.Min(speed * dt, dist);
+			transform.position = next;
 			walking = dir * speed;
 			if (updateRotation)
 				transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(dir), 120f * dt);
