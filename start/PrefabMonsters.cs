@@ -105,7 +105,8 @@ public static class PrefabMonsters
 		s.npc_useProjectileAttack = type != npc_State.TYPE.TINY && type != npc_State.TYPE.EYETOWER && type != npc_State.TYPE.SCARABEUS;
 		s.npcLookMask = 1 | (1 << 15) | (1 << 29);
 		// the bones: the body, the snakes' two neck bones, the two hands (the melee weapons), each held to the body by a
-		// joint and following its animation bone under the agent's eye during melee
+		// joint and following its animation bone under the agent's eye during melee; the PMASTER's, on layer 17 as its body
+		// is not, are what the sword hits
 		bool snake = type == npc_State.TYPE.SNAKE1 || type == npc_State.TYPE.SNAKE2;
 		string[] bones = snake ? new[] { "neck1", "neck2", "lhand", "rhand" } : new[] { "lhand", "rhand" };
 		s.npc_Rigidbodies = new Rigidbody[bones.Length + 1];
@@ -116,7 +117,7 @@ public static class PrefabMonsters
 		for (int i = 0; i < bones.Length; i++) {
 			bool hand = bones[i].EndsWith("hand");
 			Vector3 at = hand ? new Vector3(bones[i] == "lhand" ? -0.4f : 0.4f, 0f, 0.4f) : new Vector3(0f, 0.3f, 0.3f) * (i + 1);
-			GameObject b = Node(bones[i], body.transform, at.x, at.y, at.z);
+			GameObject b = Node(bones[i], body.transform, at.x, at.y, at.z, type == npc_State.TYPE.PMASTER ? "EnemyTarget" : null);
 			s.npc_Rigidbodies[i + 1] = Body(b, true, false);
 			Add<FixedJoint>(b).connectedBody = brb;
 			s.npc_AnimBones[i + 1] = Node(bones[i] + "Bone", eye.transform, at.x, at.y, at.z).transform;

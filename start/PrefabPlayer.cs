@@ -2,8 +2,9 @@ using UnityEngine;
 using static PrefabKit;
 
 // The player prefab that game_Manager instantiates twice as PLAYER1/PLAYER2 (its mPlayerPrefab): the jet-pack suit's
-// body, its items, sounds and lock-on, the sword and its trigger, the 16 surround points and the ragdoll whose bones
-// follow the animation skeleton. setPID turns layer 15 / tag Player1 into 29 / Player2 for the second player.
+// body, its items, sounds and lock-on, the sword and its trigger, the shield (on while SWORD is held), the 16 surround
+// points and the ragdoll whose bones follow the animation skeleton. setPID turns layer 15 / tag Player1 into 29 / Player2
+// for the second player.
 public static class PrefabPlayer
 {
 	// ragdoll bones: name, position, the bone its joint holds to; [0] hips, [5] chest (block push), [10] head
@@ -58,6 +59,10 @@ public static class PrefabPlayer
 		st.playerWalk = w;
 		w.swordTrigger = st;
 		blade.SetActive(false);
+		GameObject shield = Node("shield", p.transform, 0f, 0.95f, 0.55f, "shield1");
+		Body(shield, true, false);
+		Box(shield, 1.2f, 1.8f, 0.1f).sharedMaterial = new PhysicMaterial("metal");
+		w.playerShield = shield;
 
 		GameObject trails = Node("trails", p.transform);
 		Player_trails tr = Add<Player_trails>(trails);
@@ -71,6 +76,7 @@ public static class PrefabPlayer
 		Bind(snd, "pStepSound pSound pWeaponSound pJetpackSound ectoSound pJetpackStart pJetpackStop pChargedSound");
 		Bind(snd, "clip_Jump clip_JumpFirst clip_JumpAir clip_DeathProtect clip_PickHealth clip_PickArmor clip_HandGrab clip_PickWeapon clip_HandPush clip_chargeInc clip_swordCharge clip_HitResource clip_ChargedFireStake clip_FireStake clip_PickResource clip_CanGrabBall clip_Shield suitMsgSound suitMsgTyping clip_swordBlock clip_tlock_Miss clip_tlock_Lock clip_tlock_Unlock clip_AmmoOut clip_StakeReload clip_StakeReloadEnd clip_SG_Shot clip_SG_Out clip_JumpWarning clip_fatality clip_coolDownSmoke clip_becomeGrounded clip_becomeGrounded2 clip_ectoStart");
 		snd.playerWalk = w;
+		snd.ectoSound.outputAudioMixerGroup = MouseLookY.amg_sfx;
 
 		Bind(tl, "lockGfxRoot");
 		tl.lockGfx = Node("lockGfx", tl.lockGfxRoot).transform;

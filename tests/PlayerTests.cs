@@ -130,6 +130,16 @@ public class PlayerTests
 	}
 
 	[Fact]
+	public void TheSwordHurtsThePmaster()
+	{
+		Player_walk w = Stage("PMASTER:1");
+		npc_Self n = Face(w);
+		float health = n.npc_Health;
+		Strike(w);
+		Assert.True(n.npc_Health < health);
+	}
+
+	[Fact]
 	public void AGrenadeHurtsAMonsterThatComesOntoIt()
 	{
 		Stage("RAVEN1:1");
@@ -254,6 +264,29 @@ public class PlayerTests
 		Input.SetKey(KeyCode.Mouse0, false);
 		Play.Do("wait 0.5");
 		Assert.Equal(Player_walk.P.STAND, w.PLAYER);
+	}
+
+	// a raven's ball from 3 m in front, flying at the player: what it took of his health and armour
+	static float Shot(Player_walk w)
+	{
+		float before = w.playerHealth + w.playerArmor;
+		GameObject ball = (GameObject)Object.Instantiate(Resources.Load("fireBall10", typeof(GameObject)), w.transform.position + w.transform.forward * 3f + Vector3.up, Quaternion.identity);
+		ball.GetComponent<npc_projectile>().setDamage(5f);
+		ball.GetComponent<Rigidbody>().velocity = -w.transform.forward * 10f;
+		Play.Do("wait 0.5");
+		return before - w.playerHealth - w.playerArmor;
+	}
+
+	[Fact]
+	public void TheRaisedShieldStopsAMonstersShotWhichHurtsWithTheShieldDown()
+	{
+		Player_walk w = Stage("");
+		Input.SetKey(KeyCode.Mouse0, true);
+		Play.Do("wait 0.6");
+		Assert.Equal(0f, Shot(w));
+		Input.SetKey(KeyCode.Mouse0, false);
+		Play.Do("wait 0.5");
+		Assert.Equal(5f, Shot(w));
 	}
 
 	[Fact]

@@ -82,7 +82,7 @@ public class StageRulesTests
 		StageTests.Stage(e.GM.SOLO);
 		Play.Do("Mouse1", "wait 1");
 		entity_physicsProp barrel = Object.FindObjectOfType<entity_physicsProp>();
-		for (int i = 0; i < 4 && barrel.gameObject.activeSelf; i++)	// 10 a blow; it is thrown back each time
+		for (int i = 0; i < 4 && barrel.gameObject.activeSelf; i++)	// a blow that falls short throws it back
 		{
 			Vector3 at = barrel.transform.position;
 			PutPlayer(new Vector3(at.x, 0.2f, at.z - 1.2f));
@@ -90,7 +90,10 @@ public class StageRulesTests
 			Play.Do("Mouse0");
 		}
 		Assert.False(barrel.gameObject.activeSelf);
-		Assert.NotEmpty(Object.FindObjectsOfType<entity_item>());
+		Assert.Contains(MouseLookY.Instance.floatingItems, i => i.myTarget == 1 && i.resType == e.RT.HEALTH);
+		game_Manager.p1Items.playerWalk.playerHealth = 50f;
+		Play.Do("wait 2");
+		Assert.True(game_Manager.p1Items.playerWalk.playerHealth > 50f);
 	}
 
 	[Fact]

@@ -191,6 +191,7 @@ public class StageTests
 		Assert.NotSame(before, game_Manager.gm);
 		Assert.Equal(e.GS.PLAY, MouseLookY.GAMESTATE);
 		Assert.False(game_Manager.isPLAYER1);
+		Assert.Null(Play.Line("t_p1_health"));
 		Assert.Equal("headCount: 3", Play.Line("headCount"));
 
 		Play.Do("Escape", "DownArrow", "DownArrow", "DownArrow", "Return", "wait 2");

@@ -460,6 +460,7 @@ public class MouseLookY : MonoBehaviour {
 		levelCodeHolder[0] = currentStage;
 		menuHide();
 		hideGameHudStuff();
+		hidePanels();
 		hideNpcIndicators();
 		loadScene("lev" + currentStage.ToString("00"));
 	}
@@ -507,8 +508,6 @@ public class MouseLookY : MonoBehaviour {
 	public void showGameHudStuff(){
 		gameHud.SetActive(true);
 		stressClock.SetActive(true);
-		setpPanelToStart(1);
-		setpPanelToStart(2);
 	}
 
 	public void hideGameHudStuff(){

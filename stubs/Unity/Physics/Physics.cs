@@ -17,6 +17,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
+		public Vector3 normal;
 		public float distance;
 		public Collider collider;
 
@@ -105,7 +106,7 @@ namespace UnityEngine
 				float t;
 				if (s.Ray(origin, dir, out t) && t <= maxDistance && (!found || t < hitInfo.distance))
 				{
-					hitInfo = new RaycastHit { point = origin + dir * t, distance = t, collider = s.collider };
+					hitInfo = new RaycastHit { point = origin + dir * t, normal = s.Normal(origin + dir * t), distance = t, collider = s.collider };
 					found = true;
 				}
 			}

@@ -77,6 +77,16 @@ namespace UnityEngine
 			return box ? (ClosestOnBox(p) - p).magnitude : Mathf.Max(0f, (OnSegment(p0, p1, p) - p).magnitude - r);
 		}
 
+		// The outward normal at a point of the surface: from the axis, or of the box's nearest face.
+		public Vector3 Normal(Vector3 p)
+		{
+			if (!box)
+				return (p - OnSegment(p0, p1, p)).normalized;
+			Vector3 l = Local(p);
+			float x = h.x - Mathf.Abs(l.x), y = h.y - Mathf.Abs(l.y), z = h.z - Mathf.Abs(l.z);
+			return x <= y && x <= z ? a0 * Mathf.Sign(l.x) : y <= z ? a1 * Mathf.Sign(l.y) : a2 * Mathf.Sign(l.z);
+		}
+
 		// Overlap of this shape (A) with o (B): normal points from B toward A.
 		public bool Contact(PhysicsShape o, out Vector3 normal, out float depth, out Vector3 point)
 		{

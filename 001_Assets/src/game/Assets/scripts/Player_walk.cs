@@ -59,6 +59,7 @@ public class Player_walk : Player_mm
 	public Player_trails playerTrails;
 	public Player_sword playerSword;
 	public Player_swordTrigger swordTrigger;
+	public GameObject playerShield;
 	public Animation playerAnim;
 	public AnimationClip SWING;
 	public AnimationClip PLUNGE;
@@ -130,6 +131,7 @@ public class Player_walk : Player_mm
 				if (t.gameObject.layer == 15) { t.gameObject.layer = 29; }
 				if (t.gameObject.tag == "Player1") { t.gameObject.tag = "Player2"; }
 				if (t.gameObject.tag == "p1HS") { t.gameObject.tag = "p2HS"; }
+				if (t.gameObject.tag == "shield1") { t.gameObject.tag = "shield2"; }
 			}
 		}
 		playerTrails.initTrails(spid);
@@ -145,6 +147,7 @@ public class Player_walk : Player_mm
 	{
 		if (PLAYER == P.SWORDATTACK && s != P.SWORDATTACK) { bladeOff(); }
 		PLAYER = s;
+		playerShield.SetActive(s == P.SHIELD);
 		if (PID == 1) { game_Manager.PLAYER1State = s; }
 		if (PID == 2) { game_Manager.PLAYER2State = s; }
 	}
@@ -164,6 +167,7 @@ public class Player_walk : Player_mm
 	{
 		transform.rotation = rot;
 		refreshPINPUT();
+		MouseLookY.Instance.setpPanelToStart(PID);
 		playerRB.velocity = Vector3.zero;
 		playerHealth = playerMaxHealth;
 		playerArmor = playerMaxArmor;
@@ -516,12 +520,14 @@ public class Player_walk : Player_mm
 				swordHits.Add(n);
 				n.npc_SwordDamage(h, PID, swordAT, isECTOCHARGE, node(9));
 			}
-		} else if (isVersus() && (tag == "Player" + otherPID || tag == "p" + otherPID + "HS")) {
+		} else if (isVersus() && (tag == "Player" + otherPID || tag == "p" + otherPID + "HS" || tag == "shield" + otherPID)) {
 			Player_items other = otherPID == 1 ? game_Manager.p1Items : game_Manager.p2Items;
 			if (!swordHits.Contains(other)) {
 				swordHits.Add(other);
 				other.addDamage(h, swordAT, ecto, ecto);
 			}
+		} else if (h.collider.GetComponentInParent<entity_physicsProp>() != null) {
+			h.collider.GetComponentInParent<entity_physicsProp>().swordDamage(PID, h.point, h.normal, game_Manager.swordDamage, Profile.Instance.getItemDiscovery(PID));
 		}
 	}
 
