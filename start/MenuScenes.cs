@@ -62,7 +62,8 @@ public static class MenuScenes
 		ml.gameSound = hub.AddComponent<game_Sound>();
 		Bind(ml.gameSound, "pSound menuAsrc playerUpgrSounds[1-2]", true);
 		Blanks(ml.gameSound);
-		ml.gameSound.pSound.outputAudioMixerGroup = MouseLookY.amg_menu;
+		ml.gameSound.pSound.outputAudioMixerGroup = ml.gameSound.menuAsrc.outputAudioMixerGroup = MouseLookY.amg_menu;
+		ml.gameSound.playerUpgrSounds[1].outputAudioMixerGroup = ml.gameSound.playerUpgrSounds[2].outputAudioMixerGroup = MouseLookY.amg_menu;
 		MouseLookY.gameMusic = hub.AddComponent<game_music>();
 		Bind(MouseLookY.gameMusic, "as_gameMusic", true);
 		MouseLookY.gameMusic.as_gameMusic.loop = true;
@@ -246,6 +247,7 @@ public static class MenuScenes
 		Player_stats ps = vcs.playerStats;
 		Bind(ps, "text_levelTime text_p1Score text_p2Score p1_plasmWasted p1_plasmColl p2_plasmWasted p2_plasmColl " +
 			"skullRanks[1-2] statAS statBonusAS statClips[3] p1pfxs[6] p2pfxs[6] statPfx[1]", true);
+		ps.statAS.outputAudioMixerGroup = ps.statBonusAS.outputAudioMixerGroup = MouseLookY.amg_menu;
 		ps.rotStuff = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 		for (int p = 1; p < 3; p++)
 		{

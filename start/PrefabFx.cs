@@ -81,7 +81,7 @@ public static class PrefabFx
 			Bind(p, "exploRange");
 			p.exploRange.isTrigger = true;
 			p.rbSelf = g.GetComponent<Rigidbody>();
-			p.auSrc = Sound(g, name);
+			p.auSrc = Sound(g, name, 1f, MouseLookY.amg_sfx);
 			p.specProjectileType = kind;
 		}
 		return g;
@@ -94,7 +94,7 @@ public static class PrefabFx
 		Body(g, true, false);
 		npc_projectileChain c = Add<npc_projectileChain>(g);
 		c.myC = Ball(g, 0.25f, true, "npcProjectile");
-		c.auSrc = Sound(g, name);
+		c.auSrc = Sound(g, name, 1f, MouseLookY.amg_sfx);
 		c.lifeTime = 3f;
 		c.projectileSpeed = 0.15f;
 		Bind(c, "pS rbChilds[2]");
@@ -108,7 +108,7 @@ public static class PrefabFx
 		Body(g, true, false);
 		npc_triggerProjectile t = Add<npc_triggerProjectile>(g);
 		t.myC = Ball(g, 1f, true);
-		t.auSrc = Sound(g, name);
+		t.auSrc = Sound(g, name, 1f, MouseLookY.amg_sfx);
 		t.lifeTime = 2f;
 		t.doesGoThruWalls = true;
 		return g;
@@ -126,8 +126,8 @@ public static class PrefabFx
 		gas.isRhBall = rhBall;
 		gas.rbSelf = rb;
 		Bind(gas, "startFx endFx turnOffthis");
-		gas.endSfx = Sound(g, name + "_end");
-		gas.hurtSfx = Sound(g, name + "_hurt");
+		gas.endSfx = Sound(g, name + "_end", 1f, MouseLookY.amg_sfx);
+		gas.hurtSfx = Sound(g, name + "_hurt", 1f, MouseLookY.amg_sfx);
 		gas.startFx.duration = 3f;
 		return root;
 	}
@@ -139,7 +139,7 @@ public static class PrefabFx
 		b.myColl = Ball(g, 1f, true);
 		Body(g, true, false);
 		Bind(b, "wbps[1] explops[1]");
-		b.ausrcs = new[] { Sound(g, "wizBomb_fuse"), Sound(g, "wizBomb_explo") };
+		b.ausrcs = new[] { Sound(g, "wizBomb_fuse", 1f, MouseLookY.amg_sfx), Sound(g, "wizBomb_explo", 1f, MouseLookY.amg_sfx) };
 		return g;
 	}
 
@@ -150,7 +150,7 @@ public static class PrefabFx
 		Body(g, false, false);
 		entity_mummy2Projectile m = Add<entity_mummy2Projectile>(g);
 		Bind(m, "nrbs[3]");
-		m.auSrc = Sound(g, name);
+		m.auSrc = Sound(g, name, 1f, MouseLookY.amg_sfx);
 		entity_mummy2ProjectileHelper h = Add<entity_mummy2ProjectileHelper>(g);
 		h.master = m;
 		h.myColl = Ball(g, 0.5f, true);
@@ -170,7 +170,7 @@ public static class PrefabFx
 			w.cTrigger = r.colliders[i] = Box(piece, 1f, 2f, 0.4f, true);
 			w.meshR = r.meshRs[i] = Add<MeshRenderer>(piece);
 			Bind(w, "ps");
-			w.auSrc = Sound(piece, "iceWall");
+			w.auSrc = Sound(piece, "iceWall", 1f, MouseLookY.amg_sfx);
 		}
 		return root;
 	}

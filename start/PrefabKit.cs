@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Audio;
 
 // The start's makers for its scenes and prefabs: nodes, components with the values Unity's serializer gives them
 // (empty arrays and lists, new serializable classes), blank children bound to fields by name, texts, clips, sounds,
@@ -145,11 +146,12 @@ public static class PrefabKit
 		return list;
 	}
 
-	// an AudioSource with a blank clip
-	public static AudioSource Sound(GameObject g, string clip, float length = 1f)
+	// an AudioSource with a blank clip, sent to the mixer group given
+	public static AudioSource Sound(GameObject g, string clip, float length = 1f, AudioMixerGroup group = null)
 	{
 		AudioSource a = Add<AudioSource>(g);
 		a.clip = Clip(clip, length);
+		a.outputAudioMixerGroup = group;
 		return a;
 	}
 

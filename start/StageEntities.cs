@@ -19,7 +19,7 @@ public static class StageEntities
 		GameObject hurt = Trigger("hurtVolume", -14f, -8f, 2f, 1f, 2f, "smallDmg");
 		trigger_Hurt th = Add<trigger_Hurt>(hurt);
 		Bind(th, "hurtPfx1 hurtPfx2");
-		th.asrc = Sound(hurt, "hurt");
+		th.asrc = Sound(hurt, "hurt", 1f, MouseLookY.amg_sfx);
 
 		GameObject remove = Node("removeVolume", null, 0f, -30f, 0f);
 		Box(remove, 300f, 2f, 300f, true);
@@ -31,7 +31,7 @@ public static class StageEntities
 		iw.cTrigger = Box(ice, 2f, 2f, 0.4f, true);
 		iw.meshR = Add<MeshRenderer>(ice);
 		Bind(iw, "ps");
-		iw.auSrc = Sound(ice, "iceBreak");
+		iw.auSrc = Sound(ice, "iceBreak", 1f, MouseLookY.amg_sfx);
 
 		GameObject water = Trigger("water", -14f, 0f, 3f, 0.6f, 3f, "water");
 		trigger_Water tw = Add<trigger_Water>(water);
@@ -122,6 +122,7 @@ public static class StageEntities
 		GameObject amb = Node("ambientSounds", null, 0f, 2f, 0f);
 		entity_audio_playrandom ap = Add<entity_audio_playrandom>(amb);
 		ap.asrc = Add<AudioSource>(amb);
+		ap.asrc.outputAudioMixerGroup = MouseLookY.amg_music;
 		ap.clips = new[] { Clip("ambient1", 2f), Clip("ambient2", 3f) };
 	}
 
@@ -172,7 +173,7 @@ public static class StageEntities
 		d.A_OpenDoor.AddEvent(new AnimationEvent { time = 1f, functionName = "OnDoorHitBottom" });
 		d.A_CloseDoor.AddEvent(new AnimationEvent { time = 0f, functionName = "OnDoorMoveClose" });
 		d.A_CloseDoor.AddEvent(new AnimationEvent { time = 1f, functionName = "OnDoorHitTop" });
-		Add<AudioSource>(g);
+		Add<AudioSource>(g).outputAudioMixerGroup = MouseLookY.amg_sfx;
 		d.S_DoorMoveLoop = Clip("doorMove", 0.5f);
 		d.S_DoorStop = Clip("doorStop", 0.5f);
 		d.doorCollider = Node("doorCollider", g.transform, 0f, 0f, 1.5f);
@@ -209,7 +210,7 @@ public static class StageEntities
 		hurt.transform.SetParent(g.transform, true);
 		Body(hurt, true, false);
 		trigger_Hurt th = Add<trigger_Hurt>(hurt);
-		th.asrc = Sound(hurt, "trainHit");
+		th.asrc = Sound(hurt, "trainHit", 1f, MouseLookY.amg_sfx);
 		th.tWait = 1f;
 	}
 
@@ -228,7 +229,7 @@ public static class StageEntities
 		Animation anim = Add<Animation>(g);
 		anim.playAutomatically = false;
 		Anim(anim, "NPCMAKER_PRESS", 0.5f);
-		Sound(g, "npcMaker");
+		Sound(g, "npcMaker", 1f, MouseLookY.amg_sfx);
 		Node("button", g.transform);
 		for (int i = 0; i < 6; i++) { Node("point" + i, g.transform, (i - 2.5f) * 1.5f, 0f, 3f); }
 	}

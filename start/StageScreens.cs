@@ -12,8 +12,8 @@ public static class StageScreens
 		Body(gate, true, false);
 		Box(gate, 16f, 2f, 2f, true);
 		trigger_LevelEndGate leg = Add<trigger_LevelEndGate>(gate);
-		leg.auSrc = Sound(gate, "gateEnter");
-		leg.gateLoop = Sound(Node("gateLoop", gate.transform), "gateLoop");
+		leg.auSrc = Sound(gate, "gateEnter", 1f, MouseLookY.amg_sfx);
+		leg.gateLoop = Sound(Node("gateLoop", gate.transform), "gateLoop", 1f, MouseLookY.amg_sfx);
 		leg.gateLoop.loop = true;
 		leg.gateLoop.playOnAwake = true;
 		leg.tTarget = Node("tTarget", gate.transform, 0f, 0f, 2f).transform;

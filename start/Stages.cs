@@ -156,7 +156,7 @@ public static class Stages
 		GameObject sfxGo = Node("levelSfx");
 		entity_levelSfx ls = Add<entity_levelSfx>(sfxGo);
 		ls.tr = Node("ambience", sfxGo.transform).transform;
-		Sound(ls.tr.gameObject, "ambience", 30f);
+		Sound(ls.tr.gameObject, "ambience", 30f, MouseLookY.amg_music);
 		ls.awayPos = new Vector3(0f, -500f, 0f);
 		GameObject light = Node("sceneLight", null, 0f, 12f, 0f, "scene_light");
 		entity_bgDarkening dark = Add<entity_bgDarkening>(light);
