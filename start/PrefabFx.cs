@@ -209,6 +209,7 @@ public static class PrefabFx
 		GameObject g = Node(name, null, 0f, 0f, 0f, null, 13);
 		Rigidbody rb = Body(g, false);
 		Ball(g, 0.25f, false, "pottery");
+		Add<MeshRenderer>(g);
 		entity_ItemCollectable ic = Add<entity_ItemCollectable>(g);
 		ic.selfRb = rb;
 		ic.selfIc = ic;

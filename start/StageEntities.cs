@@ -147,6 +147,7 @@ public static class StageEntities
 		p.rigidbod.drag = 1f;
 		p.collid = Box(g, 1f, 2f, 1f);
 		p.collid.sharedMaterial = new PhysicMaterial("wood");
+		Add<MeshRenderer>(g);
 		p.allRb = new[] { p.rigidbod };
 		p.isBreakable = true;
 		p.pHealth = 15f;

@@ -40,12 +40,22 @@ public class StageTests
 		return int.Parse(line.Substring(line.LastIndexOf(' ') + 1));
 	}
 
-	// Lock, sword, gun, sideways and again, until the head count is 0; returns the first "LEVEL CLEARED" seen.
+	// The key toward the nearest living monster, held a little, as a player goes for what he sees; a wait when it is near.
+	static string Toward()
+	{
+		Vector3 d = UnityEngine.Object.FindObjectsOfType<npc_Self>().Where(n => n.gameObject.activeInHierarchy && n.npcState.NPCSTATE != npc_State.IS.DEATH)
+			.Select(n => n.npcMovement.moveModel.position - P1).Select(v => new Vector3(v.x, 0f, v.z)).OrderBy(v => v.magnitude).FirstOrDefault();
+		if (d.magnitude < 1.6f)
+			return "wait 0.1";
+		return "hold " + (Mathf.Abs(d.x) > Mathf.Abs(d.z) ? (d.x > 0f ? "D" : "A") : (d.z > 0f ? "W" : "S")) + " 0.3";
+	}
+
+	// Toward the nearest monster, sword and gun, and again, until the head count is 0; returns the first "LEVEL CLEARED" seen.
 	internal static string Fight(Action afterEach = null)
 	{
 		string cleared = null;
-		for (int i = 0; i < 60 && Play.Line("headCount") != "headCount: 0"; i++)
-			foreach (string c in new[] { "Mouse2", "Mouse0", "Mouse1", "hold A 0.5", "Mouse0", "Mouse1", "hold D 0.5" })
+		for (int i = 0; i < 300 && Play.Line("headCount") != "headCount: 0"; i++)
+			foreach (string c in new[] { Toward(), "Mouse0", "Mouse1" })
 			{
 				Play.Do(c);
 				cleared = cleared ?? Play.Line("gText");
