@@ -141,7 +141,7 @@ public static class PrefabMonsters
 		anim.clip = s.ac_Spawn;
 		if (boss) {
 			npc_bossAnims ba = Add<npc_bossAnims>(root);
-			Bind(ba, "idle[2] closeMeleeStart[5] closeMelee[5] midMeleeStart[3] midMelee[3] farMeleeStart[3] farMelee[3] vulnerAttackStart[1] vulnerAttack[1] specAttackStart[2] specAttack[2] death[2] aFx[7]");
+			Bind(ba, "idle[2] closeMeleeStart[5] closeMelee[5] midMeleeStart[3] midMelee[3] farMeleeStart[3] farMelee[3] vulnerAttackStart[1] vulnerAttack[1] specAttackStart[2] specAttack[2] death[2] aFx[7]", false, body.transform);
 			ba.npcSelf = s;
 			s.npcBossAnims = ba;
 			AddClips(anim, ba);
@@ -165,14 +165,14 @@ public static class PrefabMonsters
 		Bind(sc, "npcDropFx");
 	}
 
-	// the PMASTER's close melee (aFx[0]: its trigger hands the hit to npc_pmasterMelee), lava plane and light
+	// the PMASTER's close melee (aFx[0], on its body: its trigger hands the hit to npc_pmasterMelee), lava plane and light
 	static void pmasterParts(npc_Self s, npc_movement m, npc_bossAnims ba)
 	{
 		npc_pmasterMelee pm = Add<npc_pmasterMelee>(ba.aFx[0].gameObject);
 		pm.npcSelf = s;
 		pm.meleeTime = 0.5f;
 		pm.damage = 20f;
-		GameObject hit = Node("meleeHit", ba.aFx[0], 0f, 1f, 1.5f);
+		GameObject hit = Node("meleeHit", ba.aFx[0], 0f, 0f, 1.5f);
 		pm.coll = Ball(hit, 1.2f, true);
 		Body(hit, true, false);
 		Add<entity_triggerSend>(hit).pmasterScript = pm;

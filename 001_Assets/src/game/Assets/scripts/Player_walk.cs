@@ -41,7 +41,7 @@ public class Player_walk : Player_mm
 	const float SWORD_REACH = 2.4f;
 	const float PLUNGE_SPEED = 10f;
 	const float VIBRATE = 0.6f;
-	const int GROUND_MASK = ~((1 << 2) | (1 << 15) | (1 << 29));
+	const int GROUND_MASK = ~((1 << 2) | (1 << 15) | (1 << 25) | (1 << 29));
 
 	[HideInInspector] public P PLAYER = P.DEATH;
 	[HideInInspector] public int otherPID;
