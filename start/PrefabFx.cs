@@ -111,6 +111,7 @@ public static class PrefabFx
 		t.auSrc = Sound(g, name, 1f, MouseLookY.amg_sfx);
 		t.lifeTime = 2f;
 		t.doesGoThruWalls = true;
+		Add<MeshRenderer>(g);
 		return g;
 	}
 
@@ -121,6 +122,7 @@ public static class PrefabFx
 		Rigidbody rb = Body(root, !skull && !rhBall, false);
 		GameObject g = Node("gas", root.transform, 0f, 0f, 0f, skull || rhBall ? "SKULLBALL" : "GAS");
 		Ball(g, skull || rhBall ? 0.4f : 1.5f, true);
+		Add<MeshRenderer>(g);
 		entity_squidGas gas = Add<entity_squidGas>(g);
 		gas.isSkullBall = skull;
 		gas.isRhBall = rhBall;
@@ -175,13 +177,13 @@ public static class PrefabFx
 		return root;
 	}
 
-	// the red hand's ground waves: a hurting trigger
-	public static GameObject Wave(string name)
+	// the red hand's ground waves (REDWAVE1, REDWAVE2 for the second attack): a hurting trigger that is gone after 2 s
+	public static GameObject Wave(string name, string tag)
 	{
-		GameObject g = Node(name, null, 0f, 0f, 0f, "REDHAND", playerTriggerLayer);
-		Body(g, true, false);
-		Ball(g, 1.5f, true);
+		GameObject g = Twigs(name);
+		g.tag = tag;
 		Add<trigger_Hurt>(g).tWait = 0.5f;
+		g.GetComponent<SphereCollider>().radius = 1.5f;
 		return g;
 	}
 

@@ -15,6 +15,9 @@ public static class PrefabMonsters
 		"SQUIDBOSS", "REDHAND", "PMASTER"
 	};
 
+	// SQUIDBOSS, REDHAND, PMASTER: what one player with a new save beats in one life on NORMAL (half again in duologue)
+	static readonly float[] bossHealth = { 2000f, 200f, 2500f };
+
 	public static bool isBoss(string name)
 	{
 		return name == "SQUIDBOSS" || name == "REDHAND" || name == "PMASTER";
@@ -86,8 +89,8 @@ public static class PrefabMonsters
 		s.npcSfx = sfx;
 		s.npc_RootMover = body;
 		s.isBoss = boss;
-		s.npc_Health = boss ? 1730f : 130f;
-		s.npc_Health_Duo = boss ? 2600f : 195f;
+		s.npc_Health = boss ? bossHealth[Array.IndexOf(names, name) - names.Length + 3] : 130f;
+		s.npc_Health_Duo = s.npc_Health * 1.5f;
 		s.npcProjectileDamage = 5f;
 		s.npc_painChance = 0.6f;
 		s.npc_strafeChance = 0.3f;

@@ -44,8 +44,8 @@ public static class Prefabs
 		R("wizardDropping", () => PrefabFx.WizBomb("wizardDropping"));
 		R("icewallshot1", () => PrefabFx.IceWall("icewallshot1"));
 		R("redHandTwigs", () => PrefabFx.Twigs("redHandTwigs"));
-		R("redhandWave", () => PrefabFx.Wave("redhandWave"));
-		R("redhandWave2", () => PrefabFx.Wave("redhandWave2"));
+		R("redhandWave", () => PrefabFx.Wave("redhandWave", "REDWAVE1"));
+		R("redhandWave2", () => PrefabFx.Wave("redhandWave2", "REDWAVE2"));
 		R("Sound/Button", () => PrefabKit.Clip("Button", 0.3f));
 		R("start/PLAYER", PrefabPlayer.Build);
 		foreach (string n in PrefabMonsters.names) { R("start/npc/" + n, () => PrefabMonsters.Build(n)); }
