@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using static PrefabKit;
@@ -15,12 +16,12 @@ public static class PrefabMonsters
 		"SQUIDBOSS", "REDHAND", "PMASTER"
 	};
 
-	// SQUIDBOSS, REDHAND, PMASTER: what one player with a new save beats in one life on NORMAL (half again in duologue)
-	static readonly float[] bossHealth = { 2000f, 200f, 2500f };
+	// the bosses' health: what one player with a new save beats in one life on NORMAL (half again in duologue)
+	static readonly Dictionary<string, float> bossHealth = new Dictionary<string, float> { { "SQUIDBOSS", 2000f }, { "REDHAND", 200f }, { "PMASTER", 2500f } };
 
 	public static bool isBoss(string name)
 	{
-		return name == "SQUIDBOSS" || name == "REDHAND" || name == "PMASTER";
+		return bossHealth.ContainsKey(name);
 	}
 
 	public static GameObject Build(string name)
@@ -89,7 +90,7 @@ public static class PrefabMonsters
 		s.npcSfx = sfx;
 		s.npc_RootMover = body;
 		s.isBoss = boss;
-		s.npc_Health = boss ? bossHealth[Array.IndexOf(names, name) - names.Length + 3] : 130f;
+		s.npc_Health = boss ? bossHealth[name] : 130f;
 		s.npc_Health_Duo = s.npc_Health * 1.5f;
 		s.npcProjectileDamage = 5f;
 		s.npc_painChance = 0.6f;

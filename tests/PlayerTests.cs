@@ -28,13 +28,13 @@ public class PlayerTests
 		Engine.Step();
 	}
 
-	static Vector3 Flat(Vector3 v)
+	internal static Vector3 Flat(Vector3 v)
 	{
 		v.y = 0f;
 		return v;
 	}
 
-	static npc_Self[] Living()
+	internal static npc_Self[] Living()
 	{
 		return Object.FindObjectsOfType<npc_Self>().Where(n => n.gameObject.activeInHierarchy && n.npcState.NPCSTATE != npc_State.IS.DEATH).ToArray();
 	}

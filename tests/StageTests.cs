@@ -43,8 +43,7 @@ public class StageTests
 	// The key toward the nearest living monster, held a little, as a player goes for what he sees; a wait when it is near.
 	static string Toward()
 	{
-		Vector3 d = UnityEngine.Object.FindObjectsOfType<npc_Self>().Where(n => n.gameObject.activeInHierarchy && n.npcState.NPCSTATE != npc_State.IS.DEATH)
-			.Select(n => n.npcMovement.moveModel.position - P1).Select(v => new Vector3(v.x, 0f, v.z)).OrderBy(v => v.magnitude).FirstOrDefault();
+		Vector3 d = PlayerTests.Living().Select(n => PlayerTests.Flat(n.npcMovement.moveModel.position - P1)).OrderBy(v => v.magnitude).FirstOrDefault();
 		if (d.magnitude < 1.6f)
 			return "wait 0.1";
 		return "hold " + (Mathf.Abs(d.x) > Mathf.Abs(d.z) ? (d.x > 0f ? "D" : "A") : (d.z > 0f ? "W" : "S")) + " 0.3";

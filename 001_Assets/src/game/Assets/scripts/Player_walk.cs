@@ -526,8 +526,9 @@ public class Player_walk : Player_mm
 				swordHits.Add(other);
 				other.addDamage(h, swordAT, ecto, ecto);
 			}
-		} else if (h.collider.GetComponentInParent<entity_physicsProp>() != null) {
-			h.collider.GetComponentInParent<entity_physicsProp>().swordDamage(PID, h.point, h.normal, game_Manager.swordDamage, Profile.Instance.getItemDiscovery(PID));
+		} else {
+			entity_physicsProp prop = h.collider.GetComponentInParent<entity_physicsProp>();
+			if (prop != null) { prop.swordDamage(PID, h.point, h.normal, game_Manager.swordDamage, Profile.Instance.getItemDiscovery(PID)); }
 		}
 	}
 
