@@ -1,6 +1,7 @@
 // The start: what Unity's player does. It runs the game's scenes frame by frame and takes typed commands, one a line
 // (see the README): a key name, hold, pad, wait, mouse, click, scene, screen, look, hear, quit.
 using System;
+using System.Globalization;
 using System.IO;
 using InControl;
 using UnityEngine;
@@ -44,15 +45,15 @@ public static class Program
 		switch (w[0])
 		{
 			case "wait":
-				Engine.Run(float.Parse(w[1]));
+				Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
 				break;
 			case "hold":
-				Press(Enum.Parse<KeyCode>(w[1], true), float.Parse(w[2]));
+				Press(Enum.Parse<KeyCode>(w[1], true), float.Parse(w[2], CultureInfo.InvariantCulture));
 				break;
 			case "pad":
 				InputDevice pad = InputManager.Devices[int.Parse(w[1]) - 1];
 				InputControlType control = Enum.Parse<InputControlType>(w[2], true);
-				Press(down => pad.SetControl(control, down ? 1f : 0f), w.Length > 3 ? float.Parse(w[3]) : 0f);
+				Press(down => pad.SetControl(control, down ? 1f : 0f), w.Length > 3 ? float.Parse(w[3], CultureInfo.InvariantCulture) : 0f);
 				break;
 			case "scene":
 				SceneManager.LoadScene(w[1]);
@@ -60,7 +61,7 @@ public static class Program
 				break;
 			case "mouse":
 			case "click":
-				Input.SetMousePosition(new Vector2(float.Parse(w[1]), float.Parse(w[2])));
+				Input.SetMousePosition(new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture)));
 				if (w[0] == "click")
 					Press(KeyCode.Mouse0, 0f);
 				else

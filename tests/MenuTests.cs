@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using InControl;
@@ -19,6 +20,22 @@ public class MenuTests
 		for (int i = 0; i < 5; i++)
 			Assert.Contains("save_select_menu" + i + " ", s);
 		Assert.Contains("1 : Empty", s);
+	}
+
+	[Fact]
+	public void TypedDecimalsReadTheSameUnderACommaCulture()
+	{
+		CultureInfo old = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Play.Boot();
+			float t = Time.time;
+			Play.Do("wait 0.5", "mouse 960.5 10");
+			Assert.InRange(Time.time - t, 0.45f, 0.6f);
+			Assert.Equal(960.5f, Input.mousePosition.x);
+		}
+		finally { CultureInfo.CurrentCulture = old; }
 	}
 
 	[Fact]

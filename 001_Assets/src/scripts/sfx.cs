@@ -484,11 +484,11 @@ public class sfx : MonoBehaviour {
 		dustFx [dustFxIndex].SetActive (true);
 		dustFx[dustFxIndex].SendMessage ("PfxEnabled", SendMessageOptions.RequireReceiver);
 		dustFx [dustFxIndex].transform.position = cPoint;
-		dustFx [dustFxIndex].GetComponent<ParticleSystem> ().Emit(2*cPower);
 		if (cPower<29)
 			dustFx [dustFxIndex].GetComponent<ParticleSystem>().startSize = 2.4f;
 		else
 			dustFx [dustFxIndex].GetComponent<ParticleSystem>().startSize = 7f;
+		dustFx [dustFxIndex].GetComponent<ParticleSystem> ().Emit(2*cPower);
 	}
 
 	public void impactSfx(string iMat, Vector3 iPos, float iPower, Vector3 iNormal) {
@@ -690,7 +690,7 @@ public class sfx : MonoBehaviour {
 						Debug.Log ("unhandled hit: " + iCollision.collider.name+" physmat: "+iCollision.collider.sharedMaterial.name);
 					decal.SetActive (false);
 					Destroy (decal);
-					break;
+					return;
 				}
 				if (iCollision.collider.gameObject.layer == 23) {
 					decal.GetComponent<Renderer> ().material = DMAT_EXPLODARK;

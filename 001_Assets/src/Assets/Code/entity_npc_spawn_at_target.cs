@@ -44,7 +44,7 @@ public class entity_npc_spawn_at_target : MonoBehaviour {
 		if (!isSpawnerIsActivated){
 			if (targetEntity != null && triggerMsgs.Length != 0){
 				foreach (GameObject go in targetEntity) {
-					go.SendMessage ("MESSAGE", triggerMsgs [i], SendMessageOptions.DontRequireReceiver);
+					if (i < triggerMsgs.Length) go.SendMessage ("MESSAGE", triggerMsgs [i], SendMessageOptions.DontRequireReceiver);
 				 	i++;
 				}
 			}

@@ -24,5 +24,6 @@ public class CopyToScreenRT : MonoBehaviour
             else if (Application.isEditor)
                 Debug.LogWarning("Cant resolve texture, because of different formats!");
         }
+        Graphics.Blit(src, dest);
     }
 }

@@ -396,7 +396,7 @@ public class menu_gameMenu : MonoBehaviour {
 	
     IEnumerator waitForMlooky() {
         yield return new WaitForSeconds(0.1f);
-        OnStart();
+        OnEnable();
     }
 
     void doFade() {

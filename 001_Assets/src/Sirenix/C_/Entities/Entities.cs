@@ -65,17 +65,17 @@ public class entity_Door : MonoBehaviour {
 		}
 
         //Slow down a few animations!
-        if(A_OpenDoor.name == "5h_OPEN"){
+        if(A_OpenDoor != null && A_OpenDoor.name == "5h_OPEN"){
             GetComponent<Animation>()[A_OpenDoor.name].speed = 0.5f;
         }
-        if(A_CloseDoor.name == "5h_CLOSE"){
+        if(A_CloseDoor != null && A_CloseDoor.name == "5h_CLOSE"){
             GetComponent<Animation>()[A_CloseDoor.name].speed = 0.5f;
         }
 
-        if (A_OpenDoor.name == "4h_OPEN"){
+        if (A_OpenDoor != null && A_OpenDoor.name == "4h_OPEN"){
             GetComponent<Animation>()[A_OpenDoor.name].speed = 0.5f;
         }
-        if (A_CloseDoor.name == "4h_CLOSE"){
+        if (A_CloseDoor != null && A_CloseDoor.name == "4h_CLOSE"){
             GetComponent<Animation>()[A_CloseDoor.name].speed = 0.5f;
         }
 

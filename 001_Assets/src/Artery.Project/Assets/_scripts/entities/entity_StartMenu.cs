@@ -135,7 +135,7 @@ public class entity_StartMenu : MonoBehaviour {
 		fc.a = 0f;
 		while(Time.time - fadeOutStarted <= fadeInTime){
 			fc.a = Mathf.Lerp( 0f , 1f , ( Time.time - fadeOutStarted ) / fadeInTime );
-			auSrc.volume = Mathf.Lerp( 1f , 0f , ( Time.time - fadeOutStarted ) / fadeInTime );
+			auSrc.volume = Mathf.Lerp( PlayerPrefs.GetInt( "MUTEAUDIO" ) == 1 ? 0f : 1f , 0f , ( Time.time - fadeOutStarted ) / fadeInTime );
 			fadePlane.material.color = fc;
 			yield return 0;
 		}

@@ -21,6 +21,7 @@ public class entity_TiltingPlatform : MonoBehaviour {
 		if( isActive && isTiltingRandom ){
 			tiltPos = transform.position;
 			tiltPos.y = Mathf.Cos( Time.time * 0.5f ) * 0.5f;
+			transform.position = tiltPos;
 			tiltRot = transform.eulerAngles;
 			tiltRot.z = Mathf.Cos( Time.time * 1.5f ) * 4f;
 			transform.eulerAngles = tiltRot;
