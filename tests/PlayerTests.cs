@@ -6,7 +6,7 @@ using Xunit;
 public class PlayerTests
 {
 	// A solo stage of the start's builder holding these waves, loaded as the hub loads a stage, player 1 joined by GUN.
-	static Player_walk Stage(string monsters)
+	internal static Player_walk Stage(string monsters)
 	{
 		Play.Menu();
 		Play.Do("Return");

@@ -227,7 +227,10 @@ public class entity_physicsProp : MonoBehaviour {
 	    {
 		    sfx.Instance.impactSfx(this.pMatName, collPoint, this.dPower, collNormal);
 	    }
-        base.StartCoroutine(this.dmgWait());
+        if (base.gameObject.activeInHierarchy)
+        {
+	        base.StartCoroutine(this.dmgWait());
+        }
     }
 
     private IEnumerator dmgWait()
@@ -288,7 +291,7 @@ public class entity_physicsProp : MonoBehaviour {
 		    {
 			    if (this.customBreakModel == null)
 			    {
-				    sfx.Instance.breakSfx(dColl.contacts[0].otherCollider.sharedMaterial.name, dColl.contacts[0].point, dColl.contacts[0].thisCollider.GetComponent<Rigidbody>().velocity.normalized * 10f);
+				    sfx.Instance.breakSfx(dColl.contacts[0].otherCollider.sharedMaterial.name, dColl.contacts[0].point, dColl.relativeVelocity.normalized * 10f);
 				    this.objectDeath();
 			    }
 			    else
@@ -296,7 +299,7 @@ public class entity_physicsProp : MonoBehaviour {
 				    sfx.Instance.spawnDustPfx(dColl.contacts[0].point, 30);
 				    sfx.Instance.impactSfx(dColl.contacts[0].otherCollider.sharedMaterial.name, dColl.contacts[0].point, this.dPower, dColl.contacts[0].normal);
 				    sfx.Instance.playBreakSfx(dColl.contacts[0].point, dColl.contacts[0].otherCollider.sharedMaterial.name);
-				    base.StartCoroutine(this.spawnPhysGibs(dColl.contacts[0].thisCollider.GetComponent<Rigidbody>().velocity.normalized));
+				    base.StartCoroutine(this.spawnPhysGibs(dColl.relativeVelocity.normalized));
 			    }
 
 			    if (dColl.contacts[0].thisCollider.gameObject.layer == 11)
@@ -365,7 +368,7 @@ public class entity_physicsProp : MonoBehaviour {
 
 		    for (this.ti = 0; this.ti < this.itt; this.ti++)
 		    {
-			    this.it = (UnityEngine.Object.Instantiate(this.itemsToDrop[this.t], this.spawnPoints[this.spoint].position, Quaternion.identity) as GameObject);
+			    this.it = (UnityEngine.Object.Instantiate(this.itemsToDrop[this.t], this.spawnPoints[this.spoint % this.spawnPoints.Length].position, Quaternion.identity) as GameObject);
 			    MouseLookY.Instance.floatingItems.Add(this.it.GetComponent<entity_ItemCollectable>() as entity_ItemCollectable);
 			    MouseLookY.Instance.floatingItems[MouseLookY.Instance.floatingItems.Count - 1].sTime = Time.time;
 			    MouseLookY.Instance.floatingItems[MouseLookY.Instance.floatingItems.Count - 1].myTarget = playerId;

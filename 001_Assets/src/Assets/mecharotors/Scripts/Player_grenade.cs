@@ -23,6 +23,7 @@ public class Player_grenade : MonoBehaviour
     void OnEnable() {
       StartCoroutine("safeDestroyGrenade");
       tform = null;
+      isTriggered = false;
     }
  
     // the owner travels in the "Grenade1/2" tag that game_Manager sets
