@@ -604,7 +604,10 @@ public class Player_walk : Player_mm
 			break;
 		case P.PUSHED:
 		case P.BLENDBACK:
-			if (Time.time >= stateEnd) { setState(grounded ? P.STAND : P.JUMP); }
+			if (Time.time >= stateEnd) {
+				StopVibrate();
+				setState(grounded ? P.STAND : P.JUMP);
+			}
 			break;
 		case P.SWORDATTACK:
 			if (Time.time >= swordHitAt) {
@@ -668,6 +671,8 @@ public class Player_walk : Player_mm
 				setState(P.STAND);
 			}
 			if (PLAYER == P.SWORDATTACK && isPlunge) {
+				pSound.jetPackStop();
+				playerTrails.switchJumpTrails(false);
 				isPlunge = false;
 				swordHitAt = Time.time;
 				stateEnd = Time.time + SWORD_TIME;
