@@ -20,6 +20,9 @@ public class entity_propRespawn : MonoBehaviour {
 		if(spawnFx != null)
 		{
 			spawnFx.SetActive (true);
+		}
+		if(obj2spawn != null)
+		{
 			StartCoroutine(respawn());
 		}
 	}

@@ -127,6 +127,7 @@ private bool isp2done=false;
  }
  
  
+ float scoreTime=0;
  if(id==1){scoreTime=Profile.Instance.currentPlayerExp[1]*0.0004f;}
  if(id==2){scoreTime=Profile.Instance.currentPlayerExp[2]*0.0004f;}
  
@@ -134,7 +135,7 @@ private bool isp2done=false;
   	scoreTime=1.5f;
   }
   
- scoret=0;
+ float scoret=0;
 
 if(Profile.Instance.currentPlayerExp[id]>0){
 
@@ -172,6 +173,7 @@ if(id==2){text_p2Score.text = Profile.Instance.currentPlayerExp[2].ToString();}
 if(id==1){p1pfxs[1].Play();}
 if(id==2){p2pfxs[1].Play();}
 
+  float collTime=0;
   if(id==1){collTime=Profile.Instance.currentPlayerResources[1]*0.1f;}
   if(id==2){collTime=Profile.Instance.currentPlayerResources[2]*0.1f;}
   
@@ -179,7 +181,7 @@ if(id==2){p2pfxs[1].Play();}
   	collTime=1.5f;
   }
   
-  collt=0;
+  float collt=0;
   
  if(Profile.Instance.currentPlayerResources[id]>0){
   while(collt<=collTime){
@@ -217,13 +219,14 @@ private IEnumerator writeWasted(int id) {
   if(id==1){p1pfxs[2].Play();}
 if(id==2){p2pfxs[2].Play();}
  
+  float wasTime=0;
   if(id==1){wasTime= Profile.Instance.currentResourcesWasted[1]*0.1f;}
   if(id==2){wasTime= Profile.Instance.currentResourcesWasted[2]*0.1f;}
   
    if(wasTime>1.5f){
   	wasTime=1.5f;
   }
-  wast=0;
+  float wast=0;
   
   if( Profile.Instance.currentResourcesWasted[id]>0){
    while( wast<=wasTime){

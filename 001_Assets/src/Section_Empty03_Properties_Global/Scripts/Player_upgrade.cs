@@ -95,6 +95,7 @@ public class Player_upgrade : MonoBehaviour
 	Vector3[] pPunchLpos;
 	Vector3 movSelFx;
 	Vector3 mfvelocity;
+	Vector3 mfvelocity2;
 	float mInTime;
 
 
@@ -381,7 +382,7 @@ public class Player_upgrade : MonoBehaviour
 		if (isInstant)
 			currentFx1.position = movSelFx;
 		else
-			currentFx1.position = Vector3.SmoothDamp(movSelFx, currentFx1.position,ref mfvelocity, 0.05f);
+			currentFx1.position = Vector3.SmoothDamp(currentFx1.position, movSelFx, ref mfvelocity, 0.05f);
 		#endregion
 
 		#region p2
@@ -443,7 +444,7 @@ public class Player_upgrade : MonoBehaviour
 		if (isInstant)
 			currentFx2.position = movSelFx;
 		else
-			currentFx2.position = Vector3.SmoothDamp(movSelFx, currentFx2.position, ref mfvelocity, 0.05f);
+			currentFx2.position = Vector3.SmoothDamp(currentFx2.position, movSelFx, ref mfvelocity2, 0.05f);
 
 		#endregion
 	}

@@ -31,6 +31,7 @@ public class Player_items : MonoBehaviour
 		this.setLowHealthSign(false);
 		this.setPlayerPainInvincibilityFx(false);
 		this.prevHealth = 100f;
+		this.canColl = true;
 	}
 
 	private void OnTriggerEnter(Collider tC)

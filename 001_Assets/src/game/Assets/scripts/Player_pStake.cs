@@ -63,8 +63,10 @@ public class Player_pStake : MonoBehaviour {
 			case "Player1":
 				this.inColl = true;
 				if (game_Manager.PLAYER1.GetComponent<Player_walk> ().isBooting) { this.selfDestruct (); return; }
-				if (this.gameObject.tag == "pStake1" && collision.gameObject.layer == 15)
+				if (this.gameObject.tag == "pStake1" && collision.gameObject.layer == 15) {
+					this.inColl = false;
 					return;
+				}
 				sfx.Instance.impactSfx ("Player1", collision.contacts [0].point, 1, collision.contacts [0].normal);
 				game_Manager.playerHit (this.playerId, collision.contacts [0].point);
 				if (MouseLookY.GAMEMODE == e.GM.VERSUS || MouseLookY.GAMEMODE == e.GM.CUSTOM_VERSUS) {
@@ -75,8 +77,10 @@ public class Player_pStake : MonoBehaviour {
 			case "Player2":
 				this.inColl = true;
 				if (collision.gameObject.layer == 29 && game_Manager.PLAYER2.GetComponent<Player_walk> ().isBooting) { this.selfDestruct (); return; }
-				if (this.gameObject.tag == "pStake2" && collision.gameObject.layer == 29)
+				if (this.gameObject.tag == "pStake2" && collision.gameObject.layer == 29) {
+					this.inColl = false;
 					return;
+				}
 				sfx.Instance.impactSfx ("Player2", collision.contacts [0].point, 1, collision.contacts [0].normal);
 				game_Manager.playerHit (this.playerId, collision.contacts [0].point);
 				if (MouseLookY.GAMEMODE == e.GM.VERSUS || MouseLookY.GAMEMODE == e.GM.CUSTOM_VERSUS) {

@@ -84,6 +84,7 @@ public class Player_ragdollBone : MonoBehaviour
 							Debug.Log ("NO CONTACTPOINT CN CONTACT? we hit: " + coll.collider);
 						if(Application.isEditor)
 							Debug.Break ();
+						return;
 					} 
 					else {
 						vMag = Mathf.Clamp (this.rb_Self.velocity.magnitude, 0, 5);
