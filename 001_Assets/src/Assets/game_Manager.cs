@@ -868,7 +868,7 @@ public class game_Manager : MonoBehaviour {
 			npcSpawnFxCache[i].SetActive(false);
 		}
 
-		if(npcList.npcWaves.Length > 0){
+		if(npcList.npcWaves != null && npcList.npcWaves.Length > 0){
 			switch(npcList.npcWaves[0].npcCache[0].name){
 				case "REDHAND":
 				{
@@ -891,10 +891,10 @@ public class game_Manager : MonoBehaviour {
 		}
 		initNpcWarps();
 		if(npcList.aNpc != null){
-			if(npcList.aNpc.aNpcMin == 1 && npcList.aNpc.aNpcMax == 1){
-				ans = 1;
+			if(npcList.aNpc.aNpcMin == npcList.aNpc.aNpcMax){
+				ans = npcList.aNpc.aNpcMax;
 			}else{
-				ans = UnityEngine.Random.Range(npcList.aNpc.aNpcMin, npcList.aNpc.aNpcMax);
+				ans = UnityEngine.Random.Range(npcList.aNpc.aNpcMin, npcList.aNpc.aNpcMax + 1);
 			}
 			aNpcs = new GameObject[ans];
 			for(i = 0; i < ans; i++){
@@ -1679,8 +1679,11 @@ public class game_Manager : MonoBehaviour {
 				return Vector3.zero;
 			}
 		} else {
+			if(spawned.Count >= npcSpawnPoints.Length){
+				spawned.Clear();
+			}
 			while(true){
-				checkPos = npcSpawnPoints[UnityEngine.Random.Range(0, npcSpawnPoints.Length-1)];
+				checkPos = npcSpawnPoints[UnityEngine.Random.Range(0, npcSpawnPoints.Length)];
 				if(!spawned.Contains(checkPos)){
 					spawned.Add(checkPos);
 					return checkPos;

@@ -128,6 +128,8 @@ public class trigger_LevelEndGate : MonoBehaviour {
 
 			checkPlayerAchi(2);
 			checkTime();
+			
+			MouseLookY.Instance.setLastPlayedLevel(MouseLookY.Instance.currentStage != 27);
 
 			game_Manager.p2Items.playerWalk.onLevelEndGate();
 			

@@ -73,8 +73,8 @@ public class trigger_warp2Level : MonoBehaviour {
 						wtls.setWarpMsg("Warp to level "+ warpPoints[i].i_level2load);
 						isP1IN = true;
 						isP2IN = false;
-						break;
 					}
+					break;
 				}	
 				i++;
 			}
@@ -130,8 +130,8 @@ public class trigger_warp2Level : MonoBehaviour {
 					if( wtls.isActive ){
 						wtls.setActive(false);
 						entity_WarpToLevelScreen.WTLS.SetActive(false);
-						isP2IN = false;
 					}
+					isP2IN = false;
 				}
 			}
 		}
