@@ -32,6 +32,24 @@ public class MenuRulesTests
 	}
 
 	[Fact]
+	public void OnAnAppleIosAndroidOrHumbleBuildASavedSlotLoadsBack()
+	{
+		foreach (Publisher pub in new[] { Publisher.Apple, Publisher.iOS, Publisher.GooglePlay, Publisher.Humble })
+		{
+			Play.Menu();
+			Profile.Instance.en_publisher = pub;
+			Play.Do("Return");	// slot 1, new
+			Profile.Instance.playerExp[1] = 99;
+			Profile.Instance.SaveGame(0);
+
+			Play.Menu(Play.dir);
+			Profile.Instance.en_publisher = pub;
+			Play.Do("Return");
+			Assert.Equal(99, Profile.Instance.playerExp[1]);
+		}
+	}
+
+	[Fact]
 	public void RandomizeReachesEveryPropBackgroundAndMonsterSet()
 	{
 		Play.Menu();

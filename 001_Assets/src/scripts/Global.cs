@@ -51,6 +51,7 @@ public class Global : MonoBehaviour
 	{
 		if (t != 0)
 		{	
+			t = Mathf.RoundToInt (t*100) / 100f;
 			int totalSec = Mathf.FloorToInt(t);
 			int min = Mathf.FloorToInt (totalSec/60);		
 			int sec = totalSec - (min*60);

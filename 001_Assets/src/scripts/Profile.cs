@@ -870,7 +870,6 @@ public class Profile : MonoBehaviour {
 		b_ready = true;
 		
 		
-		if (en_publisher == Publisher.Steam || en_publisher == Publisher.Standalone)
 		{
 			
 			
@@ -1196,31 +1195,32 @@ public class Profile : MonoBehaviour {
 	void Decrypt(FileInfo sourceFile, string password)
 	{
 		// Read salt
-		FileStream inFs = sourceFile.OpenRead();
-		byte[] readSalt = new byte[SaltSize];
-		inFs.Read(readSalt, 0, SaltSize);
-		
-		// File size, in bytes, +/- error
-		int fileSize = (int)sourceFile.Length;
-		
-		Rfc2898DeriveBytes keyGenerator = new Rfc2898DeriveBytes(password, readSalt);
-		Rijndael aesManaged = Rijndael.Create();
-		
-		aesManaged.IV = keyGenerator.GetBytes(aesManaged.BlockSize / 8);
-		aesManaged.Key = keyGenerator.GetBytes(aesManaged.KeySize / 8);
-		
+		using (FileStream inFs = sourceFile.OpenRead())
+		{
+			byte[] readSalt = new byte[SaltSize];
+			inFs.Read(readSalt, 0, SaltSize);
+			
+			// File size, in bytes, +/- error
+			int fileSize = (int)sourceFile.Length;
+			
+			Rfc2898DeriveBytes keyGenerator = new Rfc2898DeriveBytes(password, readSalt);
+			Rijndael aesManaged = Rijndael.Create();
+			
+			aesManaged.IV = keyGenerator.GetBytes(aesManaged.BlockSize / 8);
+			aesManaged.Key = keyGenerator.GetBytes(aesManaged.KeySize / 8);
+			
 
-		CryptoStream inStreamEncrypted =
-			new CryptoStream(inFs, aesManaged.CreateDecryptor(), CryptoStreamMode.Read);
+			using (CryptoStream inStreamEncrypted =
+				new CryptoStream(inFs, aesManaged.CreateDecryptor(), CryptoStreamMode.Read))
+			{
+				byte[] byteArray = new byte[fileSize];
+				inStreamEncrypted.ReadAtLeast(byteArray, fileSize, false);
 
-		byte[] byteArray = new byte[fileSize];
-		inStreamEncrypted.ReadAtLeast(byteArray, fileSize, false);
+				ASCIIEncoding ascii = new ASCIIEncoding();
 
-		ASCIIEncoding ascii = new ASCIIEncoding();
-
-		
-		s_saveData = ascii.GetString(byteArray);
-		inStreamEncrypted.Close();
-		inFs.Close();
+				
+				s_saveData = ascii.GetString(byteArray);
+			}
+		}
 	}
 }
