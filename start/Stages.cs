@@ -135,7 +135,7 @@ public static class Stages
 			Bind(mps, "spawnFx");
 		}
 
-		// spawn points for the pool, twice over for HARD, and one more (the last one is never picked)
+		// spawn points for the pool, twice over for HARD, and a few more
 		npc_Cache cache = Add<npc_Cache>(Node("npc_Cache"));
 		cache.spointsRoot = Node("spawnPoints", cache.transform, 0f, 0f, 6f).transform;
 		int points = pool * 2 + 3;
