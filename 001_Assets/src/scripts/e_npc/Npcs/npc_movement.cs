@@ -405,14 +405,11 @@ public class npc_movement : MonoBehaviour
 			switch (this.npcState.NPCTYPE)
 			{
 				case npc_State.TYPE.WIZARD1:
+					isFastSpeedEvent = true;
+					fastSpeedStartTime = Time.time;
+					npcState.npcSelf.onFastSpeedEvent();
 					break;
-				default:
-					return;
 			}
-
-			isFastSpeedEvent = true;
-			fastSpeedStartTime = Time.time;
-			npcState.npcSelf.onFastSpeedEvent();
 		}
 		if (isFastSpeedEvent)
 		{
@@ -2336,7 +2333,7 @@ public class npc_movement : MonoBehaviour
 					this.targetPlayer = game_Manager.PLAYER1.transform.position;
 				}
 				
-				currentTargetType = 1;
+				setCurrentTargetType(1);
 			}
 			if (playerNum == 2)
 			{
@@ -2344,7 +2341,7 @@ public class npc_movement : MonoBehaviour
 				{
 					this.targetPlayer = game_Manager.PLAYER2.transform.position;
 				}
-				currentTargetType = 2;
+				setCurrentTargetType(2);
 			}
 			
 			if (playerNum == 0)
