@@ -3679,6 +3679,7 @@ public class npc_Self : MonoBehaviour
 			}
 		}
 		this.npcMovement.ClearAndStop();
+		this.npcMovement.setCurrentTargetType(0);
 		this.npcSfx.nsPlay(npc_sfx.NSF.SFX_DEATH);
 		this.setPainColor(false);
 		base.gameObject.SendMessage("OnDeath", SendMessageOptions.DontRequireReceiver);
@@ -4003,6 +4004,7 @@ public class npc_Self : MonoBehaviour
 	public void fallingDeathRemove()
 	{
 		base.StopAllCoroutines();
+		this.npcMovement.setCurrentTargetType(0);
 		this.setProjectileChargePfx(false);
 		if (this.npcState.NPCSTATE != npc_State.IS.DEATH)
 		{
