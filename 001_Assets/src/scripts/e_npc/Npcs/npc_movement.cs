@@ -343,7 +343,7 @@ public class npc_movement : MonoBehaviour
 				waterFxPos.y = 500f;
 			}
 			wRipple.transform.position = waterFxPos;
-			this.wRipple.gameObject.SetActive(false);
+			this.wRipple.gameObject.SetActive(true);
 		}
 
 		fCheckPos = moveModel.transform.position;
@@ -1096,8 +1096,8 @@ public class npc_movement : MonoBehaviour
 		{
 			if (npcState.npcSelf.npc_Rigidbodies[anm].isKinematic)
 			{
-				npcState.npcSelf.npc_Rigidbodies[anm].MovePosition(Vector3.Lerp(npcState.npcSelf.npc_Rigidbodies[anm].position, npcState.npcSelf.npc_AnimBones[anm].position,  Time.time * 20f));
-				npcState.npcSelf.npc_Rigidbodies[anm].MoveRotation(Quaternion.Slerp(npcState.npcSelf.npc_Rigidbodies[anm].rotation, npcState.npcSelf.npc_AnimBones[anm].rotation,  Time.time * 20f));
+				npcState.npcSelf.npc_Rigidbodies[anm].MovePosition(Vector3.Lerp(npcState.npcSelf.npc_Rigidbodies[anm].position, npcState.npcSelf.npc_AnimBones[anm].position,  MouseLookY.deltaTime * 20f));
+				npcState.npcSelf.npc_Rigidbodies[anm].MoveRotation(Quaternion.Slerp(npcState.npcSelf.npc_Rigidbodies[anm].rotation, npcState.npcSelf.npc_AnimBones[anm].rotation,  MouseLookY.deltaTime * 20f));
 			}
 		}
 	}
@@ -1413,7 +1413,7 @@ public class npc_movement : MonoBehaviour
 							}
 							else
 							{
-								if (p2Dist < meleeFarDistance)
+								if (p2Dist < meleeFarDistance && this.npcState.NPCTYPE != npc_State.TYPE.REDHAND)
 								{
 									npcState.npcSelf.npc_MeleeTriggered(2, npc_Self.MD.FAR);
 								}
@@ -2096,6 +2096,7 @@ public class npc_movement : MonoBehaviour
 	{
 		this.StopAllCoroutines();
 		npc_clearTarget(0);
+		m_currentTarget = -1;
 		if (this.Agent.isOnNavMesh)
 		{
 			this.Agent.Stop();
