@@ -778,7 +778,7 @@ public class npc_Self : MonoBehaviour
 		this.isINITED = false;
 		this.isZombie = true;
 		this.zombieLevel++;
-		this.npcMovement.Agent.Warp(game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length - 1)]);
+		this.npcMovement.Agent.Warp(game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length)]);
 		this.do_OnEnable();
 		this.npcMovement.do_OnEnable();
 		this.npcState.NPCSTATE = npc_State.IS.IDLE;
@@ -1261,7 +1261,7 @@ public class npc_Self : MonoBehaviour
 					if (Time.time - this.lastStuckCheckTime > 1f)
 					{
 						this.lastStuckCheckTime = Time.time;
-						if (this.npcState.NPCSTATE == npc_State.IS.MOVE)
+						if (this.npcState.NPCSTATE == npc_State.IS.FLEE)
 						{
 							if (Vector3.Distance(this.npcMovement.Agent.transform.position, this.lastAgentPos) < 0.0005f)
 							{
@@ -2436,7 +2436,7 @@ public class npc_Self : MonoBehaviour
 			{
 				if (Application.isEditor)
 				{
-					Debug.Log(dColl.rigidbody.name + " hit a dead npc");
+					Debug.Log(dColl.collider.name + " hit a dead npc");
 				}
 				if (dColl.rigidbody != null)
 				{
@@ -2457,11 +2457,13 @@ public class npc_Self : MonoBehaviour
 			case 2:
 				if (Attacker == 1)
 				{
-					this.damage = this.calcSwordDamage(Vector3.Distance(game_Manager.p1RB.position, dColl.collider.transform.position), Attacker);
+					this.pdist = Vector3.Distance(game_Manager.p1RB.position, dColl.collider.transform.position);
+					this.damage = this.calcSwordDamage(this.pdist, Attacker);
 				}
 				if (Attacker == 2)
 				{
-					this.damage = this.calcSwordDamage(Vector3.Distance(game_Manager.p2RB.position, dColl.collider.transform.position), Attacker);
+					this.pdist = Vector3.Distance(game_Manager.p2RB.position, dColl.collider.transform.position);
+					this.damage = this.calcSwordDamage(this.pdist, Attacker);
 				}
 				this.damage += Profile.Instance.perk_getSwordLevelPower(Attacker);
 				if (this.INFLICTOR == e.AA.DAMAGEPLUNGE)
@@ -4356,7 +4358,7 @@ public class npc_Self : MonoBehaviour
 				break;
 			}
 		}
-		else if (!this.npcState.isInPROJECTILECHARGE && this.npc_useMeleeAttack)
+		else if (!this.npcState.isInPROJECTILECHARGE && this.npc_useProjectileAttack)
 		{
 			this.npc_doRangedAttackCharge();
 		}
@@ -4632,7 +4634,7 @@ public class npc_Self : MonoBehaviour
 				else
 				{
 					this.pVec = base.transform.forward;
-					this.npcLeftHand.AddForce(this.pVec * (1400f * this.npcRightHand.mass));
+					this.npcLeftHand.AddForce(this.pVec * (1400f * this.npcLeftHand.mass));
 				}
 			}
 			if (playernum == 2 && game_Manager.isPLAYER2 && Vector3.Distance(base.transform.position, game_Manager.PLAYER2.transform.position) > 3f)
@@ -4645,7 +4647,7 @@ public class npc_Self : MonoBehaviour
 				else
 				{
 					this.pVec = base.transform.forward;
-					this.npcLeftHand.AddForce(this.pVec * (1400f * this.npcRightHand.mass));
+					this.npcLeftHand.AddForce(this.pVec * (1400f * this.npcLeftHand.mass));
 				}
 			}
 		}
