@@ -78,7 +78,7 @@ public class npc_bossAnims : MonoBehaviour {
 			
 			rndC = Random.Range(0,idle.Length);
 			npcSelf.npc_Animation.clip = idle[rndC];
-			npcSelf.npc_Animation.CrossFadeQueued(npcSelf.npc_Animation.clip.name, 0.45f, QueueMode.PlayNow);
+			npcSelf.npc_Animation.CrossFadeQueued(npcSelf.npc_Animation.clip.name, 0.45f, QueueMode.CompleteOthers);
 		}
 	}
 	

@@ -39,7 +39,7 @@ public class npc_meleeWeapon : MonoBehaviour {
 		switch(MELEETYPE){
 			case npc_State.TYPE.BISHOP3:
 			{
-
+				StopAllCoroutines();
 			}break;
 		}
 	}

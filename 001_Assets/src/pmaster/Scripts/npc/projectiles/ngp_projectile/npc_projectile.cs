@@ -78,7 +78,7 @@ public class npc_projectile : MonoBehaviour {
 				colliders = Physics.OverlapSphere (transform.position, explosionRadius , pMask);
 				for (i = 0; i < colliders.Length; i++){
 					if (colliders[i].GetComponent< Rigidbody >() && colliders[i].gameObject.tag != "npcProjectile" ) {
-						colliders[i].GetComponent< Rigidbody >().AddExplosionForce (3500  , transform.position , explosionRadius , pHmod );
+						colliders[i].GetComponent< Rigidbody >().AddExplosionForce (explosionPower  , transform.position , explosionRadius , pHmod );
 					}
 				}
 	
