@@ -43,7 +43,7 @@ public class NpcRulesTests
 	}
 
 	[Fact]
-	public void AMonsterGoingForPlayerTwoThatStrikesPlayerOneCountsAsPlayerOnesAttacker()
+	public void AMonsterGoingForPlayerTwoThatStrikesPlayerOneCountsAsPlayerOnesAttackerTillItDies()
 	{
 		npc_Self n = Stage("MUMMY1:1", e.GM.DUO);
 		npc_movement m = n.npcMovement;
@@ -57,5 +57,14 @@ public class NpcRulesTests
 		}
 		Assert.Equal(npc_movement.WTYPE.WALKMELEE, m.WALKTYPE);
 		Assert.Equal(new[] { 1, 1, 0 }, new[] { m.currentTargetType, game_Manager.p1AttackerCount, game_Manager.p2AttackerCount });
+
+		Collider body = m.moveModel.GetComponent<Collider>();
+		for (int i = 0; i < 30 && n.npcState.NPCSTATE != npc_State.IS.DEATH; i++)
+		{
+			n.npc_WaveDamage(body.transform.position, body.transform.position + Vector3.back, 1, body);
+			Play.Do("wait 0.1");
+		}
+		Assert.Equal(npc_State.IS.DEATH, n.npcState.NPCSTATE);
+		Assert.Equal(new[] { 0, 0 }, new[] { game_Manager.p1AttackerCount, game_Manager.p2AttackerCount });
 	}
 }
