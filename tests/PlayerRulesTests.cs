@@ -38,7 +38,12 @@ public class PlayerRulesTests
 		PlayerTests.Stage("MUMMY1:1");
 		Player_grenade g = Throw();
 		npc_Self n = PlayerTests.Living().First();
-		Play.Do("wait 5");
+		for (int i = 0; i < 25; i++)	// the monster kept off the grenade till it nearly goes off
+		{
+			n.npcMovement.Agent.Warp(new Vector3(-8f, 0.2f, 8f));
+			n.npcMovement.moveModel.position = new Vector3(-8f, 0.8f, 8f);
+			Play.Do("wait 0.2");
+		}
 		Assert.True(HitsTheMonster(n, g));
 		Play.Do("wait 0.4");
 		Assert.False(g.gameObject.activeSelf);

@@ -40,13 +40,11 @@ public class StageTests
 		return int.Parse(line.Substring(line.LastIndexOf(' ') + 1));
 	}
 
-	// The key toward the nearest living monster, held a little, as a player goes for what he sees; a wait when it is near.
+	// The key toward the nearest living monster, held a little, as a player goes for what he sees; a tap to face it when it is near.
 	static string Toward()
 	{
 		Vector3 d = PlayerTests.Living().Select(n => PlayerTests.Flat(n.npcMovement.moveModel.position - P1)).OrderBy(v => v.magnitude).FirstOrDefault();
-		if (d.magnitude < 1.6f)
-			return "wait 0.1";
-		return "hold " + (Mathf.Abs(d.x) > Mathf.Abs(d.z) ? (d.x > 0f ? "D" : "A") : (d.z > 0f ? "W" : "S")) + " 0.3";
+		return "hold " + (Mathf.Abs(d.x) > Mathf.Abs(d.z) ? (d.x > 0f ? "D" : "A") : (d.z > 0f ? "W" : "S")) + (d.magnitude < 1.6f ? " 0.02" : " 0.3");
 	}
 
 	// Toward the nearest monster, sword and gun, and again, until the head count is 0; returns the first "LEVEL CLEARED" seen.

@@ -1742,7 +1742,7 @@ public class npc_movement : MonoBehaviour
 			this.targetPlayer = Vector3.zero;
 			this.lastTimeOfGetTarget = Time.time;
 			this.setCurrentTargetType(0);
-			return game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length - 1)];
+			return game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length)];
 			
 			default:
 			if (!game_Manager.isPLAYER1 && !game_Manager.isPLAYER2)
@@ -1750,7 +1750,7 @@ public class npc_movement : MonoBehaviour
 				this.targetPlayer = Vector3.zero;
 				this.lastTimeOfGetTarget = Time.time;
 				this.setCurrentTargetType(0);
-				return game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length - 1)];
+				return game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length)];
 			}
 			
 			if (game_Manager.isPLAYER1 && game_Manager.isPLAYER2)
@@ -1778,7 +1778,7 @@ public class npc_movement : MonoBehaviour
 						this.targetPlayer = Vector3.zero;
 						this.lastTimeOfGetTarget = Time.time;
 						this.setCurrentTargetType(0);
-						return game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length - 1)];
+						return game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length)];
 					}
 				}
 				else
@@ -1804,7 +1804,7 @@ public class npc_movement : MonoBehaviour
 						this.targetPlayer = Vector3.zero;
 						this.lastTimeOfGetTarget = Time.time;
 						this.setCurrentTargetType(0);
-						return game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length - 1)];
+						return game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length)];
 					}
 				}
 			}
@@ -1833,7 +1833,7 @@ public class npc_movement : MonoBehaviour
 						this.targetPlayer = Vector3.zero;
 						this.lastTimeOfGetTarget = Time.time;
 						this.setCurrentTargetType(0);
-						return game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length - 1)];
+						return game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length)];
 					}
 				}
 				else
@@ -1861,7 +1861,7 @@ public class npc_movement : MonoBehaviour
 							this.targetPlayer = Vector3.zero;
 							this.lastTimeOfGetTarget = Time.time;
 							this.setCurrentTargetType(0);
-							return game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length - 1)];
+							return game_Manager.npcSpawnPoints[Random.Range(0, game_Manager.npcSpawnPoints.Length)];
 						}
 					}
 					else
