@@ -20,7 +20,7 @@ public class Player_levelStartUtils : MonoBehaviour
 	void startGravity()
 	{
 		if (gameData.playerGravity < gameData.playerGravityDefault - 1) {
-			gameData.playerGravity = gameData.playerGravityDefault;
+			gameData.playerGravity += 1f;
 			StartCoroutine (gravScaleWait ());
 		}
 		else
