@@ -25,12 +25,6 @@ public class NpcRulesTests
 		return n;
 	}
 
-	static void Put(Player_walk w, Vector3 at)
-	{
-		w.playerRB.velocity = Vector3.zero;
-		w.playerRB.position = w.transform.position = at;
-	}
-
 	[Fact]
 	public void AMonsterKnockedOffItsWalkerFasterThanItsSpeedLimitComesBackToIt()
 	{
@@ -49,10 +43,10 @@ public class NpcRulesTests
 		npc_movement m = n.npcMovement;
 		Assert.True(StageTests.Until(() => m.currentTargetType == 2, 10f));
 		Assert.Equal(new[] { 0, 1 }, new[] { game_Manager.p1AttackerCount, game_Manager.p2AttackerCount });
-		Put(game_Manager.p2Items.playerWalk, m.moveModel.position + new Vector3(0f, 0f, 12f));
+		StageRulesTests.Put(game_Manager.P2CC, m.moveModel.position + new Vector3(0f, 0f, 12f));
 		for (int i = 0; i < 600 && m.WALKTYPE != npc_movement.WTYPE.WALKMELEE; i++)
 		{
-			Put(game_Manager.p1Items.playerWalk, PlayerTests.Flat(m.moveModel.position) + new Vector3(1.2f, 0.2f, 0f));
+			StageRulesTests.Put(game_Manager.P1CC, PlayerTests.Flat(m.moveModel.position) + new Vector3(1.2f, 0.2f, 0f));
 			Engine.Step();
 		}
 		Assert.Equal(npc_movement.WTYPE.WALKMELEE, m.WALKTYPE);

@@ -5,13 +5,6 @@ using Xunit;
 
 public class PlayerRulesTests
 {
-	static void PutPlayer(Vector3 at)
-	{
-		Rigidbody rb = game_Manager.P1CC;
-		rb.position = rb.transform.position = at;
-		rb.velocity = Vector3.zero;
-	}
-
 	// The monster's body onto the grenade; the grenade's hit takes from its health.
 	static bool HitsTheMonster(npc_Self n, Player_grenade g)
 	{
@@ -28,7 +21,7 @@ public class PlayerRulesTests
 		Vector3 at = StageTests.P1;
 		Assert.True(StageTests.Until(() => game_Manager.p1Items.playerWalk.PLAYER == Player_walk.P.STAND, 2f));
 		Play.Do("F", "wait 0.6");
-		PutPlayer(at + new Vector3(8f, 0f, 0f));
+		StageRulesTests.PutPlayer(at + new Vector3(8f, 0f, 0f));
 		return UnityEngine.Object.FindObjectsOfType<Player_grenade>().Single(x => x.gameObject.activeInHierarchy);
 	}
 
@@ -68,7 +61,7 @@ public class PlayerRulesTests
 			for (int i = 0; i < 4 && barrel.activeSelf; i++)
 			{
 				Vector3 at = barrel.transform.position;
-				PutPlayer(new Vector3(at.x, 0.2f, at.z - 1.2f));
+				StageRulesTests.PutPlayer(new Vector3(at.x, 0.2f, at.z - 1.2f));
 				game_Manager.p1Items.playerWalk.transform.rotation = Quaternion.identity;
 				Play.Do("Mouse0");
 			}

@@ -9,13 +9,13 @@ using Object = UnityEngine.Object;
 
 public class StageRulesTests
 {
-	static void Put(Rigidbody rb, Vector3 at)
+	internal static void Put(Rigidbody rb, Vector3 at)
 	{
 		rb.position = rb.transform.position = at;
 		rb.velocity = Vector3.zero;
 	}
 
-	static void PutPlayer(Vector3 at)
+	internal static void PutPlayer(Vector3 at)
 	{
 		Put(game_Manager.P1CC, at);
 	}

@@ -28,12 +28,6 @@ private int p2plasm=0;
 
 private int p2wast=0;
 private int p1wast=0;
-private float scoreTime;
-private float collTime;
-private float wasTime;
-private float scoret=0;
-private float collt=0;
-private float wast=0;
 private float rott=0;
 public bool statUpdateIsDone=false;
 private bool isp1done=false;
