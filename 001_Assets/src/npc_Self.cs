@@ -2222,17 +2222,17 @@ public class npc_Self : MonoBehaviour
 
 	private Vector3 calculateShootSpeed(Vector3 origin, Vector3 target, float timeToTarget)
 	{
-		Vector3 vector = target - origin;
-		Vector3 vector2 = vector;
-		vector2.y = 0f;
-		float y = vector.y;
-		float magnitude = vector2.magnitude;
-		float num = y / timeToTarget + 0.5f * Physics.gravity.magnitude * timeToTarget;
-		float num2 = magnitude / timeToTarget;
-		Vector3 vector3 = vector2.normalized;
-		vector3 *= num2;
-		vector3.y = num;
-		return vector3;
+		Vector3 toTarget = target - origin;
+		Vector3 toTargetXZ = toTarget;
+		toTargetXZ.y = 0f;
+		float y = toTarget.y;
+		float distanceXZ = toTargetXZ.magnitude;
+		float speedY = y / timeToTarget + 0.5f * Physics.gravity.magnitude * timeToTarget;
+		float speedXZ = distanceXZ / timeToTarget;
+		Vector3 velocity = toTargetXZ.normalized;
+		velocity *= speedXZ;
+		velocity.y = speedY;
+		return velocity;
 	}
 
 	public bool isTheEyeCanSeeThisPlayer(int pla)
