@@ -2991,15 +2991,15 @@ public class npc_Self : MonoBehaviour
 		yield break;
 	}
 
-	private IEnumerator inflictDamageStakeAndCont(Vector3 sDir, Collision sRb, int attId)
+	private IEnumerator inflictDamageStakeAndCont(Vector3 sDir, Collision sColl, int attId)
 	{
 		yield return new WaitForFixedUpdate();
-		sRb.rigidbody.AddForceAtPosition(sDir * this.npcPainVelocityMagn, sRb.contacts[0].point, ForceMode.Acceleration);
+		sColl.rigidbody.AddForceAtPosition(sDir * this.npcPainVelocityMagn, sColl.contacts[0].point, ForceMode.Acceleration);
 		if (!this.npcMovement.moveModel.isKinematic)
 		{
-			this.npcMovement.moveModel.AddForceAtPosition(sDir * this.npcPainVelocityMagn, sRb.contacts[0].point, ForceMode.Acceleration);
+			this.npcMovement.moveModel.AddForceAtPosition(sDir * this.npcPainVelocityMagn, sColl.contacts[0].point, ForceMode.Acceleration);
 		}
-		this.afterDmgInflicted(sRb.rigidbody, attId);
+		this.afterDmgInflicted(sColl.rigidbody, attId);
 		yield break;
 	}
 
