@@ -70,8 +70,8 @@ public class Profile : MonoBehaviour {
 	private int allc;
 	private int allclear;
 	private string[] s_lines;
-	private string[] s_tmp;
-	private string temps;
+	private string[] s_keyValue;
+	private string s_key;
 	private int maxExp;
     internal bool b_tutorial = false;
     public static string s_tutorialText;
@@ -815,9 +815,9 @@ public class Profile : MonoBehaviour {
 		h_saveData.Clear();
 		if(s_lines!=null)
 			System.Array.Clear(s_lines,0,s_lines.Length);
-		if(s_tmp!=null)
-			System.Array.Clear(s_tmp,0,s_tmp.Length);
-		temps = string.Empty;
+		if(s_keyValue!=null)
+			System.Array.Clear(s_keyValue,0,s_keyValue.Length);
+		s_key = string.Empty;
 		i_idx = 0;
 		
 		i_idx = 0;
@@ -834,11 +834,11 @@ public class Profile : MonoBehaviour {
 				s_lines = s_saveData.Split("\n"[0]);
 				foreach (string s in s_lines)
 				{
-					s_tmp = s.Split("="[0]);
-					if (s_tmp.Length > 1)
+					s_keyValue = s.Split("="[0]);
+					if (s_keyValue.Length > 1)
 					{
-						temps = s_tmp[0] + i_idx.ToString();
-						h_saveData.Add(temps, s_tmp[1].Trim());
+						s_key = s_keyValue[0] + i_idx.ToString();
+						h_saveData.Add(s_key, s_keyValue[1].Trim());
 						
 					}
 				}
@@ -971,14 +971,14 @@ public class Profile : MonoBehaviour {
 		
 		
 		s_saveData = string.Empty;
-		foreach (var pair in h_saveData.Keys)
+		foreach (var key in h_saveData.Keys)
 			
 		{
 			
-			temps = pair.ToString();
-			if (temps.ToString().EndsWith("*" + ai_idx.ToString()))
+			s_key = key;
+			if (s_key.EndsWith("*" + ai_idx.ToString()))
 			{
-				s_saveData = s_saveData + string.Empty + temps.ToString().Substring(0,temps.ToString().Length - 1) + "=" + h_saveData[temps] + "\n";
+				s_saveData = s_saveData + s_key.Substring(0,s_key.Length - 1) + "=" + h_saveData[s_key] + "\n";
 			}
 		
 		}
