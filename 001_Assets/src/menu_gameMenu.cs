@@ -1963,7 +1963,7 @@ public class menu_gameMenu : MonoBehaviour {
             MouseLookY.Instance.createDefaultControlBindings(pid);
         }
 
-        if (Application.isEditor && Application.isEditor) Debug.Log("ITEM_P_INPUT[" + pid + "] = " + ITEM_P_INPUT[pid]);
+        if (Application.isEditor) Debug.Log("ITEM_P_INPUT[" + pid + "] = " + ITEM_P_INPUT[pid]);
     }
 
     void menu_p1Controls() {
