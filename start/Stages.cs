@@ -58,7 +58,7 @@ public static class Stages
 	static void Scenery(int props, int background)
 	{
 		for (int i = 0; i < 3; i++) { Add<MeshRenderer>(Node(levelNames.propNames[props] + " prop" + i, null, i * 6f - 6f, 0.5f, 2f)); }
-		Add<MeshRenderer>(Node(levelNames.E[background] + " background", null, 0f, 0f, 24f));
+		Add<MeshRenderer>(Node(levelNames.backgroundNames[background] + " background", null, 0f, 0f, 24f));
 	}
 
 	public static void BuildWarp()

@@ -63,9 +63,9 @@ public class MenuRulesTests
 			bgs.Add(MouseLookY.levelCodeHolder[4]);
 			npcs.Add(MouseLookY.levelCodeHolder[5]);
 		}
-		Assert.Equal(Enumerable.Range(1, levelNames.PLength), props.OrderBy(v => v));
-		Assert.Equal(Enumerable.Range(1, levelNames.ELength), bgs.OrderBy(v => v));
-		Assert.Equal(Enumerable.Range(1, levelNames.FLength), npcs.OrderBy(v => v));
+		Assert.Equal(Enumerable.Range(1, levelNames.propCount), props.OrderBy(v => v));
+		Assert.Equal(Enumerable.Range(1, levelNames.backgroundCount), bgs.OrderBy(v => v));
+		Assert.Equal(Enumerable.Range(1, levelNames.monsterSetCount), npcs.OrderBy(v => v));
 	}
 
 	[Fact]

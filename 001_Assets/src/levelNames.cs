@@ -9,14 +9,14 @@ public static class levelNames {
 		"Theatre Gate", "Backstage", "Marionette Hall", "The Strings", "Puppet Master"
 	};
 
-	public static string[] B = {"Solo", "Duologue", "Drama"};
+	public static string[] gameModeNames = {"Solo", "Duologue", "Drama"};
 
-	public static int PLength = 6;
+	public static int propCount = 6;
 	public static string[] propNames = {string.Empty, "Graveyard", "Swamp", "Tomb", "Ice", "Catacombs", "Theatre"};
 
-	public static int ELength = 6;
-	public static string[] E = {string.Empty, "Graveyard", "Swamp", "Tomb", "Ice", "Catacombs", "Theatre"};
+	public static int backgroundCount = 6;
+	public static string[] backgroundNames = {string.Empty, "Graveyard", "Swamp", "Tomb", "Ice", "Catacombs", "Theatre"};
 
-	public static int FLength = 6;
-	public static string[] F = {"Stage Monsters", "Graveyard", "Swamp", "Tomb", "Ice", "Catacombs", "Theatre"};
+	public static int monsterSetCount = 6;
+	public static string[] monsterSetNames = {"Stage Monsters", "Graveyard", "Swamp", "Tomb", "Ice", "Catacombs", "Theatre"};
 }

@@ -2615,7 +2615,7 @@ public class menu_gameMenu : MonoBehaviour {
                 if (gameModeIndex < 2) {
                     gSound.menuBar(1);
                     gameModeIndex++;
-                    levelcode_text[1].text = levelNames.B[gameModeIndex];
+                    levelcode_text[1].text = levelNames.gameModeNames[gameModeIndex];
                     setGameModeByGMIndex(gameModeIndex);
                     MouseLookY.Instance.menuTicket.setGameMode(gameModeIndex);
                 }
@@ -2624,7 +2624,7 @@ public class menu_gameMenu : MonoBehaviour {
                 if (gameModeIndex > 0) {
                     gSound.menuBar(1);
                     gameModeIndex--;
-                    levelcode_text[1].text = levelNames.B[gameModeIndex];
+                    levelcode_text[1].text = levelNames.gameModeNames[gameModeIndex];
                     setGameModeByGMIndex(gameModeIndex);
                     MouseLookY.Instance.menuTicket.setGameMode(gameModeIndex);
                 }
@@ -2649,11 +2649,11 @@ public class menu_gameMenu : MonoBehaviour {
                 func_setActiveMat(-1);
                 break;
             case MMI.RIGHT:
-                if (MouseLookY.customMenuCode[3] + 1 <= levelNames.PLength) {
+                if (MouseLookY.customMenuCode[3] + 1 <= levelNames.propCount) {
                     gSound.menuBar(1);
                 }
 
-                MouseLookY.customMenuCode[3] = Mathf.Clamp(MouseLookY.customMenuCode[3] + 1, 1, levelNames.PLength);
+                MouseLookY.customMenuCode[3] = Mathf.Clamp(MouseLookY.customMenuCode[3] + 1, 1, levelNames.propCount);
                 levelcode_text[2].text = levelNames.propNames[MouseLookY.customMenuCode[3]];
                 MouseLookY.Instance.menuTicket.setCustomPropSigil(MouseLookY.customMenuCode[3]);
                 MouseLookY.setLevelCodeFromCustom(
@@ -2669,7 +2669,7 @@ public class menu_gameMenu : MonoBehaviour {
                     gSound.menuBar(1);
                 }
 
-                MouseLookY.customMenuCode[3] = Mathf.Clamp(MouseLookY.customMenuCode[3] - 1, 1, levelNames.PLength);
+                MouseLookY.customMenuCode[3] = Mathf.Clamp(MouseLookY.customMenuCode[3] - 1, 1, levelNames.propCount);
                 levelcode_text[2].text = levelNames.propNames[MouseLookY.customMenuCode[3]];
                 MouseLookY.Instance.menuTicket.setCustomPropSigil(MouseLookY.customMenuCode[3]);
                 MouseLookY.setLevelCodeFromCustom(
@@ -2697,12 +2697,12 @@ public class menu_gameMenu : MonoBehaviour {
                 func_setActiveMat(-1);
                 break;
             case MMI.RIGHT:
-                if (MouseLookY.customMenuCode[4] + 1 <= levelNames.ELength) {
+                if (MouseLookY.customMenuCode[4] + 1 <= levelNames.backgroundCount) {
                     gSound.menuBar(1);
                 }
 
-                MouseLookY.customMenuCode[4] = Mathf.Clamp(MouseLookY.customMenuCode[4] + 1, 1, levelNames.ELength);
-                levelcode_text[3].text = levelNames.E[MouseLookY.customMenuCode[4]];
+                MouseLookY.customMenuCode[4] = Mathf.Clamp(MouseLookY.customMenuCode[4] + 1, 1, levelNames.backgroundCount);
+                levelcode_text[3].text = levelNames.backgroundNames[MouseLookY.customMenuCode[4]];
                 MouseLookY.Instance.menuTicket.setCustomBgSigil(MouseLookY.customMenuCode[4]);
                 MouseLookY.setLevelCodeFromCustom(
                     MouseLookY.customMenuCode[0],
@@ -2717,8 +2717,8 @@ public class menu_gameMenu : MonoBehaviour {
                     gSound.menuBar(1);
                 }
 
-                MouseLookY.customMenuCode[4] = Mathf.Clamp(MouseLookY.customMenuCode[4] - 1, 1, levelNames.ELength);
-                levelcode_text[3].text = levelNames.E[MouseLookY.customMenuCode[4]];
+                MouseLookY.customMenuCode[4] = Mathf.Clamp(MouseLookY.customMenuCode[4] - 1, 1, levelNames.backgroundCount);
+                levelcode_text[3].text = levelNames.backgroundNames[MouseLookY.customMenuCode[4]];
                 MouseLookY.Instance.menuTicket.setCustomBgSigil(MouseLookY.customMenuCode[4]);
                 MouseLookY.setLevelCodeFromCustom(
                     MouseLookY.customMenuCode[0],
@@ -2742,12 +2742,12 @@ public class menu_gameMenu : MonoBehaviour {
                 func_setActiveMat(1);
                 break;
             case MMI.RIGHT:
-                if (MouseLookY.customMenuCode[5] + 1 <= levelNames.FLength) {
+                if (MouseLookY.customMenuCode[5] + 1 <= levelNames.monsterSetCount) {
                     gSound.menuBar(1);
                 }
 
-                MouseLookY.customMenuCode[5] = Mathf.Clamp(MouseLookY.customMenuCode[5] + 1, 0, levelNames.FLength);
-                levelcode_text[4].text = levelNames.F[MouseLookY.customMenuCode[5]];
+                MouseLookY.customMenuCode[5] = Mathf.Clamp(MouseLookY.customMenuCode[5] + 1, 0, levelNames.monsterSetCount);
+                levelcode_text[4].text = levelNames.monsterSetNames[MouseLookY.customMenuCode[5]];
                 MouseLookY.Instance.menuTicket.setCustomNpcSigils(MouseLookY.customMenuCode[5]);
                 MouseLookY.setLevelCodeFromCustom(
                     MouseLookY.customMenuCode[0],
@@ -2762,8 +2762,8 @@ public class menu_gameMenu : MonoBehaviour {
                     gSound.menuBar(1);
                 }
 
-                MouseLookY.customMenuCode[5] = Mathf.Clamp(MouseLookY.customMenuCode[5] - 1, 0, levelNames.FLength);
-                levelcode_text[4].text = levelNames.F[MouseLookY.customMenuCode[5]];
+                MouseLookY.customMenuCode[5] = Mathf.Clamp(MouseLookY.customMenuCode[5] - 1, 0, levelNames.monsterSetCount);
+                levelcode_text[4].text = levelNames.monsterSetNames[MouseLookY.customMenuCode[5]];
                 MouseLookY.Instance.menuTicket.setCustomNpcSigils(MouseLookY.customMenuCode[5]);
                 MouseLookY.setLevelCodeFromCustom(
                     MouseLookY.customMenuCode[0],
@@ -2797,14 +2797,14 @@ public class menu_gameMenu : MonoBehaviour {
                 MouseLookY.customMenuCode[0] = UnityEngine.Random.Range(1, levelNames.cStageNames.Length);
                 levelcode_text[0].text = levelNames.cStageNames[MouseLookY.customMenuCode[0]];
                 MouseLookY.Instance.menuTicket.setStageSigil(MouseLookY.customMenuCode[0]);
-                MouseLookY.customMenuCode[3] = UnityEngine.Random.Range(1, levelNames.PLength + 1);
+                MouseLookY.customMenuCode[3] = UnityEngine.Random.Range(1, levelNames.propCount + 1);
                 levelcode_text[2].text = levelNames.propNames[MouseLookY.customMenuCode[3]];
                 MouseLookY.Instance.menuTicket.setCustomPropSigil(MouseLookY.customMenuCode[3]);
-                MouseLookY.customMenuCode[4] = UnityEngine.Random.Range(1, levelNames.ELength + 1);
-                levelcode_text[3].text = levelNames.E[MouseLookY.customMenuCode[4]];
+                MouseLookY.customMenuCode[4] = UnityEngine.Random.Range(1, levelNames.backgroundCount + 1);
+                levelcode_text[3].text = levelNames.backgroundNames[MouseLookY.customMenuCode[4]];
                 MouseLookY.Instance.menuTicket.setCustomBgSigil(MouseLookY.customMenuCode[4]);
-                MouseLookY.customMenuCode[5] = UnityEngine.Random.Range(1, levelNames.FLength + 1);
-                levelcode_text[4].text = levelNames.F[MouseLookY.customMenuCode[5]];
+                MouseLookY.customMenuCode[5] = UnityEngine.Random.Range(1, levelNames.monsterSetCount + 1);
+                levelcode_text[4].text = levelNames.monsterSetNames[MouseLookY.customMenuCode[5]];
                 MouseLookY.Instance.menuTicket.setCustomNpcSigils(MouseLookY.customMenuCode[5]);
                 MouseLookY.setLevelCodeFromCustom(
                     MouseLookY.customMenuCode[0],
@@ -3396,10 +3396,10 @@ public class menu_gameMenu : MonoBehaviour {
                 custom_game_menu[currentMenuItem].color = mWhiteColor;
 				
                 levelcode_text[0].text = levelNames.cStageNames[1];
-                levelcode_text[1].text = levelNames.B[0];
+                levelcode_text[1].text = levelNames.gameModeNames[0];
                 levelcode_text[2].text = levelNames.propNames[1];
-                levelcode_text[3].text = levelNames.E[1];
-                levelcode_text[4].text = levelNames.F[0];
+                levelcode_text[3].text = levelNames.backgroundNames[1];
+                levelcode_text[4].text = levelNames.monsterSetNames[0];
 				
                 MouseLookY.Instance.menuTicket.setGameMode(0);
                 MouseLookY.Instance.menuTicket.setStageSigil(1);
