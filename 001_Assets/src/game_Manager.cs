@@ -1127,8 +1127,7 @@ public class game_Manager : MonoBehaviour {
 	}
 
 	public void startGame(){
-		Scene scene; scene = SceneManager.GetActiveScene();
-		switch(scene.buildIndex){
+		switch(SceneManager.GetActiveScene().buildIndex){
 			case 0:
 			{
 				if(Application.isEditor){
