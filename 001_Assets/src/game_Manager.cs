@@ -1194,7 +1194,7 @@ public class game_Manager : MonoBehaviour {
 	IEnumerator levelStressWait () {
 		yield return new WaitForSeconds(stressTimeSpan);
 		levelStress++;
-		stress = (float)levelStress / 10;
+		stress = levelStress / 10;
 		OnLevelStressTick();
 		game_levelStressTick();
 	}
