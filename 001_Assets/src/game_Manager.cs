@@ -406,7 +406,7 @@ public class game_Manager : MonoBehaviour {
 			grenades[i].name = "grenade" + i.ToString();
 			grenades[i].SetActive(false);
 		}
-		for(i = 0; i < 10;i++){
+		for(i = 0; i < waveBombs.Length;i++){
 			waveBombs[i] = (GameObject)Instantiate(Resources.Load("Player/waveBomb", typeof(GameObject)),mDeadPlayerPos, Quaternion.identity);
 			waveBombs[i].name = "waveBomb" + i.ToString();
 			waveBombs[i].SetActive(false);
@@ -946,7 +946,7 @@ public class game_Manager : MonoBehaviour {
 
 	void initNpcWarps(){
 		npcWarp = new GameObject[20];
-		for(ci = 0; ci < 20; ci++){
+		for(ci = 0; ci < npcWarp.Length; ci++){
 			npcWarp[ci] = (GameObject)Instantiate(Resources.Load("npcAgentWarp", typeof(GameObject)));
 			npcWarp[ci].name = "npcWarp_" +ci.ToString();
 			npcWarp[ci].SetActive(false);
@@ -1062,10 +1062,10 @@ public class game_Manager : MonoBehaviour {
 	}
 
 	void initPtargets(){
-		for(int i = 0; i < 16; i++){
+		for(int i = 0; i < p1TargetOccupied.Length; i++){
 			p1TargetOccupied[i] = false;
 		}
-		for(int i = 0; i < 16; i++){
+		for(int i = 0; i < p2TargetOccupied.Length; i++){
 			p2TargetOccupied[i] = false;
 		}
 	}
