@@ -1888,7 +1888,7 @@ public class npc_movement : MonoBehaviour
 		}
 	}
 
-	public void setCurrentTargetType(int sc)
+	public void setCurrentTargetType(int targetType)
 	{
 		switch (currentTargetType)
 		{
@@ -1909,20 +1909,20 @@ public class npc_movement : MonoBehaviour
 			default:
 			break;
 		}
-		switch (sc)
+		switch (targetType)
 		{
 			case 1:
 			game_Manager.p1AttackerCount ++;
-			currentTargetType = sc;
+			currentTargetType = targetType;
 			break;
 			
 			case 2:
 			game_Manager.p2AttackerCount ++;
-			currentTargetType = sc;
+			currentTargetType = targetType;
 			break;
 			
 			default:
-			currentTargetType = sc;
+			currentTargetType = targetType;
 			break;
 		}
 	}
