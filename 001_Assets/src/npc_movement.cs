@@ -1927,9 +1927,9 @@ public class npc_movement : MonoBehaviour
 		}
 	}
 
-	public int getNewpTarget(int mode)
+	public int getNewpTarget(int playerNum)
 	{
-		switch (mode)
+		switch (playerNum)
 		{
 			case 1:
 			npc_clearTarget(1);
