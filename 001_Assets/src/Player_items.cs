@@ -852,28 +852,28 @@ public class Player_items : MonoBehaviour
 		}
 		if (this.playerWalk.playerArmor != 0f)
 		{
-			float num = Mathf.Abs(DMG);
-			float num2 = Mathf.Floor(Mathf.Sqrt(Mathf.Sqrt(num)));
-			float num3 = num - num2;
-			float num4 = this.playerWalk.playerArmor - num3;
-			float value = num2 + Mathf.Abs(num4);
-			if (num4 >= 0f)
+			float absDamage = Mathf.Abs(DMG);
+			float healthPart = Mathf.Floor(Mathf.Sqrt(Mathf.Sqrt(absDamage)));
+			float armorPart = absDamage - healthPart;
+			float armorLeft = this.playerWalk.playerArmor - armorPart;
+			float healthLoss = healthPart + Mathf.Abs(armorLeft);
+			if (armorLeft >= 0f)
 			{
-				if (num3 != 0f)
+				if (armorPart != 0f)
 				{
-					this.tempArmor = this.playerWalk.playerArmor - num3;
-					this.tempHealth = this.playerWalk.playerHealth - num2;
+					this.tempArmor = this.playerWalk.playerArmor - armorPart;
+					this.tempHealth = this.playerWalk.playerHealth - healthPart;
 				}
 				else
 				{
-					this.tempArmor = this.playerWalk.playerArmor - num2;
+					this.tempArmor = this.playerWalk.playerArmor - healthPart;
 					this.tempHealth = this.playerWalk.playerHealth;
 				}
 			}
 			else
 			{
 				this.tempArmor = 0f;
-				this.tempHealth = this.playerWalk.playerHealth - value;
+				this.tempHealth = this.playerWalk.playerHealth - healthLoss;
 			}
 		}
 		else
@@ -972,14 +972,14 @@ public class Player_items : MonoBehaviour
 		}
 		if (aMod > 0f)
 		{
-			float num = aMod + this.playerWalk.playerArmor;
-			if (num > this.playerWalk.playerMaxArmor)
+			float newArmor = aMod + this.playerWalk.playerArmor;
+			if (newArmor > this.playerWalk.playerMaxArmor)
 			{
 				this.playerWalk.playerArmor = this.playerWalk.playerMaxArmor;
 			}
 			else
 			{
-				this.playerWalk.playerArmor = num;
+				this.playerWalk.playerArmor = newArmor;
 			}
 			this.playerSound.playerSound(Player_walk.P.PICKARMOR);
 			if (this.playerWalk.PID == 1)
