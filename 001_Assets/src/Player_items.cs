@@ -1253,8 +1253,7 @@ public class Player_items : MonoBehaviour
 			this.updateHAR();
 			this.playerWalk.playerRB.velocity = Vector3.zero;
 			this.playerWalk.pSuitLines[14].gameObject.SetActive(false);
-			int num = fatalityCode;
-			if (num == 1)
+			if (fatalityCode == 1)
 			{
 				MouseLookY.Instance.hudTexts[this.playerWalk.otherPID].showHudText(3);
 				this.playerdropResources(6, attaker);
