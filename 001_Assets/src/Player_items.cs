@@ -278,9 +278,9 @@ public class Player_items : MonoBehaviour
 			this.addActualDamage(this.pDamage);
 			break;
 		case "GAS":
-			this.triggerHurt = gao.GetComponent<entity_squidGas>();
+			this.squidGas = gao.GetComponent<entity_squidGas>();
 			this.attacker = 0;
-			this.pDamage = 35f - Mathf.Floor(Time.time - this.triggerHurt.startTime) * 2f;
+			this.pDamage = 35f - Mathf.Floor(Time.time - this.squidGas.startTime) * 2f;
 			if (this.pDamage > 2f)
 			{
 				this.playerWalk.vomitPush((base.transform.position - gao.transform.position).normalized);
@@ -1708,7 +1708,7 @@ public class Player_items : MonoBehaviour
 
 	private int attacker;
 
-	private entity_squidGas triggerHurt;
+	private entity_squidGas squidGas;
 
 	private npc_Bone nBone;
 
