@@ -21,7 +21,7 @@ public class Player_items : MonoBehaviour
 
 	private void OnEnable()
 	{
-		this.addDCollDamage = 0f;
+		this.stakePower = 0f;
 		this.isHealthLow = false;
 		Player_items.swordDmgDir = Vector3.zero;
 		this.isInTeleWait = false;
@@ -740,8 +740,8 @@ public class Player_items : MonoBehaviour
 		case "pStake1":
 			if (this.playerWalk.PID == 2)
 			{
-				this.addDCollDamage = damColl.contacts[0].thisCollider.GetComponent<Player_pStake>().bulletPower;
-				this.pDamage = game_Manager.gm.perk_getStakeNodeDamage(1) * this.addDCollDamage + this.addDCollDamage * this.addDCollDamage / 5f;
+				this.stakePower = damColl.contacts[0].thisCollider.GetComponent<Player_pStake>().bulletPower;
+				this.pDamage = game_Manager.gm.perk_getStakeNodeDamage(1) * this.stakePower + this.stakePower * this.stakePower / 5f;
 				this.pDamage += Profile.Instance.perk_getGunLevelPower(1);
 				if (damColl.contacts[0].thisCollider.GetComponent<Player_pStake>().isEcto)
 				{
@@ -769,8 +769,8 @@ public class Player_items : MonoBehaviour
 		case "pStake2":
 			if (this.playerWalk.PID == 1)
 			{
-				this.addDCollDamage = damColl.contacts[0].thisCollider.GetComponent<Player_pStake>().bulletPower;
-				this.pDamage = game_Manager.gm.perk_getStakeNodeDamage(2) * this.addDCollDamage + this.addDCollDamage * this.addDCollDamage / 5f;
+				this.stakePower = damColl.contacts[0].thisCollider.GetComponent<Player_pStake>().bulletPower;
+				this.pDamage = game_Manager.gm.perk_getStakeNodeDamage(2) * this.stakePower + this.stakePower * this.stakePower / 5f;
 				this.pDamage += Profile.Instance.perk_getGunLevelPower(2);
 				if (damColl.contacts[0].thisCollider.GetComponent<Player_pStake>().isEcto)
 				{
@@ -1738,7 +1738,7 @@ public class Player_items : MonoBehaviour
 
 	private float squidGasPainTime;
 
-	private float addDCollDamage;
+	private float stakePower;
 
 	public static Vector3 swordDmgDir;
 
