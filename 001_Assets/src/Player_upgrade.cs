@@ -1144,27 +1144,27 @@ public class Player_upgrade : MonoBehaviour
 	}
 
 	int nodeCounter;
-	int can;
+	int nodeIndex;
 
 	void checkAllNodes()
 	{
 		nodeCounter = 0;
-		can = 0;
-		while (can < Profile.Instance.pnodes[1].nodes.Length)
+		nodeIndex = 0;
+		while (nodeIndex < Profile.Instance.pnodes[1].nodes.Length)
 		{
-			if (Profile.Instance.pnodes[1].nodes[can]) nodeCounter++;
-			can++;
+			if (Profile.Instance.pnodes[1].nodes[nodeIndex]) nodeCounter++;
+			nodeIndex++;
 		}
 		if (nodeCounter == Profile.Instance.pnodes[1].nodes.Length)
 		{
 			AchievementHandler.Instance.IncreaseAchievementProgress(8, 1);
 		}
 		nodeCounter = 0;
-		can = 0;
-		while (can < Profile.Instance.pnodes[2].nodes.Length)
+		nodeIndex = 0;
+		while (nodeIndex < Profile.Instance.pnodes[2].nodes.Length)
 		{
-			if (Profile.Instance.pnodes[2].nodes[can]) nodeCounter++;
-			can++;
+			if (Profile.Instance.pnodes[2].nodes[nodeIndex]) nodeCounter++;
+			nodeIndex++;
 		}
 		if (nodeCounter == Profile.Instance.pnodes[2].nodes.Length)
 		{
