@@ -21,7 +21,7 @@ public class Player_items : MonoBehaviour
 
 	private void OnEnable()
 	{
-		this.addDCollDamage = 0f;
+		this.stakePower = 0f;
 		this.isHealthLow = false;
 		Player_items.swordDmgDir = Vector3.zero;
 		this.isInTeleWait = false;
@@ -278,9 +278,9 @@ public class Player_items : MonoBehaviour
 			this.addActualDamage(this.pDamage);
 			break;
 		case "GAS":
-			this.triggerHurt = gao.GetComponent<entity_squidGas>();
+			this.squidGas = gao.GetComponent<entity_squidGas>();
 			this.attacker = 0;
-			this.pDamage = 35f - Mathf.Floor(Time.time - this.triggerHurt.startTime) * 2f;
+			this.pDamage = 35f - Mathf.Floor(Time.time - this.squidGas.startTime) * 2f;
 			if (this.pDamage > 2f)
 			{
 				this.playerWalk.vomitPush((base.transform.position - gao.transform.position).normalized);
@@ -740,8 +740,8 @@ public class Player_items : MonoBehaviour
 		case "pStake1":
 			if (this.playerWalk.PID == 2)
 			{
-				this.addDCollDamage = damColl.contacts[0].thisCollider.GetComponent<Player_pStake>().bulletPower;
-				this.pDamage = game_Manager.gm.perk_getStakeNodeDamage(1) * this.addDCollDamage + this.addDCollDamage * this.addDCollDamage / 5f;
+				this.stakePower = damColl.contacts[0].thisCollider.GetComponent<Player_pStake>().bulletPower;
+				this.pDamage = game_Manager.gm.perk_getStakeNodeDamage(1) * this.stakePower + this.stakePower * this.stakePower / 5f;
 				this.pDamage += Profile.Instance.perk_getGunLevelPower(1);
 				if (damColl.contacts[0].thisCollider.GetComponent<Player_pStake>().isEcto)
 				{
@@ -769,8 +769,8 @@ public class Player_items : MonoBehaviour
 		case "pStake2":
 			if (this.playerWalk.PID == 1)
 			{
-				this.addDCollDamage = damColl.contacts[0].thisCollider.GetComponent<Player_pStake>().bulletPower;
-				this.pDamage = game_Manager.gm.perk_getStakeNodeDamage(2) * this.addDCollDamage + this.addDCollDamage * this.addDCollDamage / 5f;
+				this.stakePower = damColl.contacts[0].thisCollider.GetComponent<Player_pStake>().bulletPower;
+				this.pDamage = game_Manager.gm.perk_getStakeNodeDamage(2) * this.stakePower + this.stakePower * this.stakePower / 5f;
 				this.pDamage += Profile.Instance.perk_getGunLevelPower(2);
 				if (damColl.contacts[0].thisCollider.GetComponent<Player_pStake>().isEcto)
 				{
@@ -852,28 +852,28 @@ public class Player_items : MonoBehaviour
 		}
 		if (this.playerWalk.playerArmor != 0f)
 		{
-			float num = Mathf.Abs(DMG);
-			float num2 = Mathf.Floor(Mathf.Sqrt(Mathf.Sqrt(num)));
-			float num3 = num - num2;
-			float num4 = this.playerWalk.playerArmor - num3;
-			float value = num2 + Mathf.Abs(num4);
-			if (num4 >= 0f)
+			float absDamage = Mathf.Abs(DMG);
+			float healthPart = Mathf.Floor(Mathf.Sqrt(Mathf.Sqrt(absDamage)));
+			float armorPart = absDamage - healthPart;
+			float armorLeft = this.playerWalk.playerArmor - armorPart;
+			float healthLoss = healthPart + Mathf.Abs(armorLeft);
+			if (armorLeft >= 0f)
 			{
-				if (num3 != 0f)
+				if (armorPart != 0f)
 				{
-					this.tempArmor = this.playerWalk.playerArmor - num3;
-					this.tempHealth = this.playerWalk.playerHealth - num2;
+					this.tempArmor = this.playerWalk.playerArmor - armorPart;
+					this.tempHealth = this.playerWalk.playerHealth - healthPart;
 				}
 				else
 				{
-					this.tempArmor = this.playerWalk.playerArmor - num2;
+					this.tempArmor = this.playerWalk.playerArmor - healthPart;
 					this.tempHealth = this.playerWalk.playerHealth;
 				}
 			}
 			else
 			{
 				this.tempArmor = 0f;
-				this.tempHealth = this.playerWalk.playerHealth - value;
+				this.tempHealth = this.playerWalk.playerHealth - healthLoss;
 			}
 		}
 		else
@@ -972,14 +972,14 @@ public class Player_items : MonoBehaviour
 		}
 		if (aMod > 0f)
 		{
-			float num = aMod + this.playerWalk.playerArmor;
-			if (num > this.playerWalk.playerMaxArmor)
+			float newArmor = aMod + this.playerWalk.playerArmor;
+			if (newArmor > this.playerWalk.playerMaxArmor)
 			{
 				this.playerWalk.playerArmor = this.playerWalk.playerMaxArmor;
 			}
 			else
 			{
-				this.playerWalk.playerArmor = num;
+				this.playerWalk.playerArmor = newArmor;
 			}
 			this.playerSound.playerSound(Player_walk.P.PICKARMOR);
 			if (this.playerWalk.PID == 1)
@@ -1253,8 +1253,7 @@ public class Player_items : MonoBehaviour
 			this.updateHAR();
 			this.playerWalk.playerRB.velocity = Vector3.zero;
 			this.playerWalk.pSuitLines[14].gameObject.SetActive(false);
-			int num = fatalityCode;
-			if (num == 1)
+			if (fatalityCode == 1)
 			{
 				MouseLookY.Instance.hudTexts[this.playerWalk.otherPID].showHudText(3);
 				this.playerdropResources(6, attaker);
@@ -1709,7 +1708,7 @@ public class Player_items : MonoBehaviour
 
 	private int attacker;
 
-	private entity_squidGas triggerHurt;
+	private entity_squidGas squidGas;
 
 	private npc_Bone nBone;
 
@@ -1739,7 +1738,7 @@ public class Player_items : MonoBehaviour
 
 	private float squidGasPainTime;
 
-	private float addDCollDamage;
+	private float stakePower;
 
 	public static Vector3 swordDmgDir;
 
