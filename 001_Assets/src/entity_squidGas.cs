@@ -79,11 +79,11 @@ public class entity_squidGas : MonoBehaviour {
 		rbSelf.AddForceAtPosition((transform.position - target).normalized* -0.5f,transform.position+(transform.forward*0.1f),ForceMode.Acceleration);
 		rbSelf.velocity=Vector3.ClampMagnitude(rbSelf.velocity,1.7f);
 	}
-	void OnTriggerEnter(Collider other3){
-		do_handleTrigger(other3);
+	void OnTriggerEnter(Collider other){
+		do_handleTrigger(other);
 	}
-	void OnTriggerStay(Collider other2){
-		do_handleTrigger(other2);
+	void OnTriggerStay(Collider other){
+		do_handleTrigger(other);
 	}
 	void do_handleTrigger(Collider other){
 		if(!isOver && !isTriggered){
