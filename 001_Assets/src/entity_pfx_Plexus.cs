@@ -25,7 +25,7 @@ public class entity_pfx_Plexus : MonoBehaviour
 	private Vector3 p1_position;
 	private Vector3 p2_position;
 	
-	private float distanceSqr;
+	private float distance;
 	private float maxDistanceSqr;
 	private float minDistanceSqr;
 	
@@ -71,8 +71,8 @@ public class entity_pfx_Plexus : MonoBehaviour
 				{
 					p2_position = particles[j].position;
 			
-					distanceSqr = Vector3.Distance(p1_position, p2_position);
-					if(distanceSqr < maxDistance && distanceSqr>minDistance)
+					distance = Vector3.Distance(p1_position, p2_position);
+					if(distance < maxDistance && distance>minDistance)
 					{
 						p2_color = particles[j].GetCurrentColor(pfx);
 						
