@@ -8,7 +8,7 @@ public class entity_propSpawnPoints : MonoBehaviour {
 	int rndDictItem;
 	int rndPos;
 	int propCount;
-	bool[] isSpawnPointAvailable;
+	bool[] isSpawnPointTaken;
 	Vector3 randomRot;
 	public static entity_propSpawnPoints Instance;
 	
@@ -29,12 +29,12 @@ public class entity_propSpawnPoints : MonoBehaviour {
 	{
 		//active in props, because aach mission uses differnt props
 		//array to be sure that two props are not in same position
-		isSpawnPointAvailable = new bool[propSpawnPoints.Length];
+		isSpawnPointTaken = new bool[propSpawnPoints.Length];
 		
 		//set false on all spawn points, becasue props may be not killed on time leaving props on those spawn points.
 		for(i=0;i<propSpawnPoints.Length;i++)
 		{
-			isSpawnPointAvailable[i] = false;
+			isSpawnPointTaken[i] = false;
 		}
 		
 		if(entity_physicsPropList.physPropDict != null)
@@ -54,9 +54,9 @@ public class entity_propSpawnPoints : MonoBehaviour {
 						while(true)
 						{
 							rndPos = Random.Range(0, propSpawnPoints.Length);
-							if(!isSpawnPointAvailable[rndPos])
+							if(!isSpawnPointTaken[rndPos])
 							{
-								isSpawnPointAvailable[rndPos] = true;
+								isSpawnPointTaken[rndPos] = true;
 								break;
 							}
 						}
