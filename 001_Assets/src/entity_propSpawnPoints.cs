@@ -12,8 +12,8 @@ public class entity_propSpawnPoints : MonoBehaviour {
 	Vector3 randomRot;
 	public static entity_propSpawnPoints Instance;
 	
-	GameObject tempgob;
-	GameObject tempgob2;
+	GameObject respawnCopy;
+	GameObject prop;
 	// Use this for initialization
 	void Awake()
 	{
@@ -65,10 +65,10 @@ public class entity_propSpawnPoints : MonoBehaviour {
 						randomRot = Vector3.zero;
 						randomRot.y = Random.Range(-29f, 29f);
 						
-						tempgob = Instantiate(entity_physicsPropList.physPropDict[rndDictItem.ToString()], propSpawnPoints[rndPos].position, Quaternion.Euler(randomRot)) as GameObject;
-						tempgob.SetActive(false);
-						tempgob2 = Instantiate(entity_physicsPropList.physPropDict[rndDictItem.ToString()], propSpawnPoints[rndPos].position, Quaternion.Euler(randomRot)) as GameObject;
-						tempgob2.SendMessage("setObjSpawn", tempgob);
+						respawnCopy = Instantiate(entity_physicsPropList.physPropDict[rndDictItem.ToString()], propSpawnPoints[rndPos].position, Quaternion.Euler(randomRot)) as GameObject;
+						respawnCopy.SetActive(false);
+						prop = Instantiate(entity_physicsPropList.physPropDict[rndDictItem.ToString()], propSpawnPoints[rndPos].position, Quaternion.Euler(randomRot)) as GameObject;
+						prop.SendMessage("setObjSpawn", respawnCopy);
 					}
 				}
 				else
