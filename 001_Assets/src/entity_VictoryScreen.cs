@@ -243,7 +243,7 @@ public class entity_VictoryScreen : MonoBehaviour {
 		}
 	}
 	
-	void restartOrLeave( int rol ){
+	void restartOrLeave( int choice ){
 		isAfterLoadResetNeeded = true;
 		
 		if(playerStats.gameObject.activeInHierarchy){
@@ -266,7 +266,7 @@ public class entity_VictoryScreen : MonoBehaviour {
 		
 		MouseLookY.Instance.screenDarkPfx.Play();
 		auSrc_LCS.Play();
-		switch(rol){
+		switch(choice){
 			case 2:
 				contnext1();
 			break;
