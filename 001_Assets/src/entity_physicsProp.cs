@@ -369,7 +369,7 @@ public class entity_physicsProp : MonoBehaviour {
 		    for (this.ti = 0; this.ti < this.itt; this.ti++)
 		    {
 			    this.it = (UnityEngine.Object.Instantiate(this.itemsToDrop[this.t], this.spawnPoints[this.spoint % this.spawnPoints.Length].position, Quaternion.identity) as GameObject);
-			    MouseLookY.Instance.floatingItems.Add(this.it.GetComponent<entity_ItemCollectable>() as entity_ItemCollectable);
+			    MouseLookY.Instance.floatingItems.Add(this.it.GetComponent<entity_ItemCollectable>());
 			    MouseLookY.Instance.floatingItems[MouseLookY.Instance.floatingItems.Count - 1].sTime = Time.time;
 			    MouseLookY.Instance.floatingItems[MouseLookY.Instance.floatingItems.Count - 1].myTarget = playerId;
 			    this.it.SendMessage("MESSAGE", Ents.E.PHYS_WAKEUP, SendMessageOptions.DontRequireReceiver);
