@@ -13,9 +13,9 @@ public class entity_propRespawn : MonoBehaviour {
 		StartCoroutine(waitRespawn(Random.Range(Random.Range(16f, 29f), 45)));
 	}
 	
-	private IEnumerator waitRespawn(float flo)
+	private IEnumerator waitRespawn(float delay)
 	{
-		yield return new WaitForSeconds(flo);
+		yield return new WaitForSeconds(delay);
 		
 		if(spawnFx != null)
 		{
