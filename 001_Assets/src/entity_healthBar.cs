@@ -6,7 +6,7 @@ public class entity_healthBar : MonoBehaviour {
 	public Transform startBone;
 	public Transform endBone;
 	
-	private float hNormalized;
+	private float barFill;
 	
 	public Transform AstartPos;
 	public Transform AendPos;
@@ -18,14 +18,14 @@ public class entity_healthBar : MonoBehaviour {
 	public Renderer armorR;
 	
 	public void updateHealth( float hMax , float hCurrent ){
-		hNormalized = hCurrent / hMax;
+		barFill = hCurrent / hMax;
 		
-		startBone.position = Vector3.Lerp( startPos.position , endPos.position , hNormalized );
+		startBone.position = Vector3.Lerp( startPos.position , endPos.position , barFill );
 	}
 	public void updateArmor( float aMax , float aCurrent ){
-		hNormalized = aCurrent / aMax;
+		barFill = aCurrent / aMax;
 		
-		AendBone.position = Vector3.Lerp( AstartPos.position , AendPos.position , hNormalized );
+		AendBone.position = Vector3.Lerp( AstartPos.position , AendPos.position , barFill );
 	}
 	
 	public void setArmorBar(bool set){
@@ -33,8 +33,8 @@ public class entity_healthBar : MonoBehaviour {
 	}
 	
 	public void updateBar( float aCurrent , float aMax ){
-		hNormalized = aCurrent / aMax;
+		barFill = aCurrent / aMax;
 		
-		AendBone.position = Vector3.Lerp( AstartPos.position , AendPos.position , hNormalized );
+		AendBone.position = Vector3.Lerp( AstartPos.position , AendPos.position , barFill );
 	}
 }
