@@ -118,7 +118,7 @@ public class entity_levelCompleteScreen:MonoBehaviour
 		if(canInput){
 			if(!isIn)
 			{
-				if((bool)MouseLookY.Instance.menuActions.ENTER)
+				if(MouseLookY.Instance.menuActions.ENTER)
 				{
 					isIn=true;
 					canInput=false;
