@@ -8,12 +8,12 @@ public class entity_propSpawnPoints : MonoBehaviour {
 	int rndDictItem;
 	int rndPos;
 	int propCount;
-	bool[] isSpawnPointAvailable;
+	bool[] isSpawnPointTaken;
 	Vector3 randomRot;
 	public static entity_propSpawnPoints Instance;
 	
-	GameObject tempgob;
-	GameObject tempgob2;
+	GameObject respawnCopy;
+	GameObject prop;
 	// Use this for initialization
 	void Awake()
 	{
@@ -29,12 +29,12 @@ public class entity_propSpawnPoints : MonoBehaviour {
 	{
 		//active in props, because aach mission uses differnt props
 		//array to be sure that two props are not in same position
-		isSpawnPointAvailable = new bool[propSpawnPoints.Length];
+		isSpawnPointTaken = new bool[propSpawnPoints.Length];
 		
 		//set false on all spawn points, becasue props may be not killed on time leaving props on those spawn points.
 		for(i=0;i<propSpawnPoints.Length;i++)
 		{
-			isSpawnPointAvailable[i] = false;
+			isSpawnPointTaken[i] = false;
 		}
 		
 		if(entity_physicsPropList.physPropDict != null)
@@ -54,9 +54,9 @@ public class entity_propSpawnPoints : MonoBehaviour {
 						while(true)
 						{
 							rndPos = Random.Range(0, propSpawnPoints.Length);
-							if(!isSpawnPointAvailable[rndPos])
+							if(!isSpawnPointTaken[rndPos])
 							{
-								isSpawnPointAvailable[rndPos] = true;
+								isSpawnPointTaken[rndPos] = true;
 								break;
 							}
 						}
@@ -65,10 +65,10 @@ public class entity_propSpawnPoints : MonoBehaviour {
 						randomRot = Vector3.zero;
 						randomRot.y = Random.Range(-29f, 29f);
 						
-						tempgob = Instantiate(entity_physicsPropList.physPropDict[rndDictItem.ToString()], propSpawnPoints[rndPos].position, Quaternion.Euler(randomRot)) as GameObject;
-						tempgob.SetActive(false);
-						tempgob2 = Instantiate(entity_physicsPropList.physPropDict[rndDictItem.ToString()], propSpawnPoints[rndPos].position, Quaternion.Euler(randomRot)) as GameObject;
-						tempgob2.SendMessage("setObjSpawn", tempgob);
+						respawnCopy = Instantiate(entity_physicsPropList.physPropDict[rndDictItem.ToString()], propSpawnPoints[rndPos].position, Quaternion.Euler(randomRot)) as GameObject;
+						respawnCopy.SetActive(false);
+						prop = Instantiate(entity_physicsPropList.physPropDict[rndDictItem.ToString()], propSpawnPoints[rndPos].position, Quaternion.Euler(randomRot)) as GameObject;
+						prop.SendMessage("setObjSpawn", respawnCopy);
 					}
 				}
 				else
