@@ -892,12 +892,12 @@ public class game_Manager : MonoBehaviour {
 		initNpcWarps();
 		if(npcList.aNpc != null){
 			if(npcList.aNpc.aNpcMin == npcList.aNpc.aNpcMax){
-				ans = npcList.aNpc.aNpcMax;
+				aNpcCount = npcList.aNpc.aNpcMax;
 			}else{
-				ans = UnityEngine.Random.Range(npcList.aNpc.aNpcMin, npcList.aNpc.aNpcMax + 1);
+				aNpcCount = UnityEngine.Random.Range(npcList.aNpc.aNpcMin, npcList.aNpc.aNpcMax + 1);
 			}
-			aNpcs = new GameObject[ans];
-			for(i = 0; i < ans; i++){
+			aNpcs = new GameObject[aNpcCount];
+			for(i = 0; i < aNpcCount; i++){
 				aNpcs[i] = (GameObject)Instantiate(npcList.aNpc.aNpc, playerSpawners[1].transform.position , Quaternion.identity);
 				aNpcs[i].name = npcList.aNpc.aNpc.name + "_" + i.ToString();
 				aNpcs[i].SetActive(false);
@@ -2137,9 +2137,9 @@ public class game_Manager : MonoBehaviour {
 	public static Vector3 p2GrHelper;
 	public static float pdist;
 	public static float checkDist;
-	public static int dis;
+	public static int closestNpcIndex;
 	public static int ti;
-	public static int ans;
+	public static int aNpcCount;
 	public static int si;
 
 	public static Vector3 averageNpcDir(Vector3 dfrom){
@@ -2222,7 +2222,7 @@ public class game_Manager : MonoBehaviour {
 		pos = Vector3.zero;
 		pdist = 0.0f;
 		checkDist = 0.0f;
-		dis = 0;
+		closestNpcIndex = 0;
 		if (PLAYER1State != Player_walk.P.DEATH || PLAYER2State != Player_walk.P.DEATH){
 				pos = p1RB.position;
 				if(pi == 2){
@@ -2235,7 +2235,7 @@ public class game_Manager : MonoBehaviour {
 						checkDist = Vector3.Distance(pos, livingNpcs[ti].position);
 						if (checkDist < pdist){
 							pdist = checkDist;
-							dis = ti;
+							closestNpcIndex = ti;
 						}
 					}
 				}
@@ -2245,7 +2245,7 @@ public class game_Manager : MonoBehaviour {
 				if(pi == 2 && Vector3.Distance(PLAYER1.transform.position, PLAYER2.transform.position) < pdist){
 					return p1RB;
 				}
-				return livingNpcs[dis];
+				return livingNpcs[closestNpcIndex];
 			}
 		}
 		if(pi == 1 && PLAYER2State != Player_walk.P.DEATH){return p2RB;}
