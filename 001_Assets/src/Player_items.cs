@@ -165,7 +165,7 @@ public class Player_items : MonoBehaviour
 				return;
 			}
 			this.nBone = coll.rigidbody.gameObject.GetComponent<npc_Bone>();
-			if (!(this.nBone != null) || this.nBone.npcSelf.isVULNERABLE || this.nBone.isPmasterHead)
+			if (this.nBone == null || this.nBone.npcSelf.isVULNERABLE || this.nBone.isPmasterHead)
 			{
 				return;
 			}
@@ -316,14 +316,7 @@ public class Player_items : MonoBehaviour
 		default:
 			if (Application.isEditor)
 			{
-				Debug.Log(string.Concat(new object[]
-				{
-					"player collided with ",
-					gao.name,
-					" ",
-					gao.tag,
-					" and that's not supported yet!"
-				}));
+				Debug.Log("player collided with " + gao.name + " " + gao.tag + " and that's not supported yet!");
 			}
 			break;
 		}

@@ -2933,13 +2933,7 @@ public class npc_Self : MonoBehaviour
 			{
 				if (Application.isEditor)
 				{
-					Debug.Log(string.Concat(new object[]
-					{
-						"dRb was null : ",
-						dRb.collider.name,
-						" tag: ",
-						dRb.collider.tag
-					}));
+					Debug.Log("dRb was null : " + dRb.collider.name + " tag: " + dRb.collider.tag);
 				}
 				if (Application.isEditor)
 				{
